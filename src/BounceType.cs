@@ -1,0 +1,7 @@
+/// <summary>
+/// Direction of a bounce easing.
+/// </summary>
+public enum BounceType {
+	bounceIn, 
+	bounceOut
+}

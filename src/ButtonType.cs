@@ -1,0 +1,7 @@
+/// <summary>
+/// Button appearance kinds.
+/// </summary>
+public enum ButtonType {
+	regular,
+	arrow
+}

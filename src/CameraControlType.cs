@@ -1,0 +1,8 @@
+/// <summary>
+/// Camera follow modes.
+/// </summary>
+public enum CameraControlType {
+	StationaryFollow,
+	FrontFenderFacingDriver,
+	Random
+}

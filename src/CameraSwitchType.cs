@@ -1,0 +1,7 @@
+/// <summary>
+/// How camera changes are shown.
+/// </summary>
+public enum CameraSwitchType {
+	hard,
+	crossfade
+}

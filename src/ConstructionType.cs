@@ -1,0 +1,8 @@
+/// <summary>
+/// Road piece shapes.
+/// </summary>
+public enum ConstructionType {
+	straight,
+	curved,
+	roundabout
+}

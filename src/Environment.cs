@@ -1,0 +1,7 @@
+/// <summary>
+/// Medium an object is in.
+/// </summary>
+public enum Environment {
+	land,
+	water
+}

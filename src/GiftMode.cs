@@ -1,0 +1,7 @@
+/// <summary>
+/// Gift behaviour setting.
+/// </summary>
+public enum GiftMode {
+	normal,
+	evil
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no behaviour.
+/// </summary>
+public class Log : MonoBehaviour 
+{
+    
+	
+}

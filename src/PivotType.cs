@@ -1,0 +1,8 @@
+/// <summary>
+/// How a pivot is aligned.
+/// </summary>
+public enum PivotType {
+	none, 
+	fixedAlign, 
+	freeAlign
+}

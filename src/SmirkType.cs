@@ -1,0 +1,10 @@
+/// <summary>
+/// Item kinds.
+/// </summary>
+public enum SmirkType {
+	generic,
+	goo,
+	missile,
+	speed,
+	gas
+}

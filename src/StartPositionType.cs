@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of start slot.
+/// </summary>
+public enum StartPositionType {
+	player,
+	generic,
+	podium
+}

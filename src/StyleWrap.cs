@@ -1,0 +1,7 @@
+/// <summary>
+/// Texture wrap for a style.
+/// </summary>
+public enum StyleWrap {
+	clamp,
+	repeat
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Ground surface kinds.
+/// </summary>
+public enum TerrainType {
+	sand,
+	grass,
+	dirt,
+	rock
+}

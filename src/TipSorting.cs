@@ -1,0 +1,7 @@
+/// <summary>
+/// Order in which tips are shown.
+/// </summary>
+public enum TipSorting {
+	random,
+	levelTipsFirst
+}

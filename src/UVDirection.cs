@@ -1,0 +1,7 @@
+/// <summary>
+/// UV direction along a mesh.
+/// </summary>
+public enum UVDirection {
+	normal,
+	inversed
+}

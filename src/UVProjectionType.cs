@@ -1,0 +1,8 @@
+/// <summary>
+/// How UVs are projected.
+/// </summary>
+public enum UVProjectionType {
+	distance,
+	projectX,
+	projectY
+}
