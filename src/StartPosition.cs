@@ -1,13 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Denotes the starting position of a player and/or opponent.
-/// </summary>
-public enum StartPositionType {
-	generic, player
-}
-
-/// <summary>
 /// Marks a grid slot. rank orders the slots, and the gizmo is green for generic slots and white for
 /// the player slot.
 /// </summary>

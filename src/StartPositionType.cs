@@ -4,5 +4,6 @@
 public enum StartPositionType {
 	player,
 	generic,
-	podium
+	podium,
+	arena
 }

@@ -1,15 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Selects where lightmap coordinates go: none, uv2, or the red and green of vertex colors.
-/// </summary>
-public enum UV2Type {
-	uniqueUV2    = 0,
-	classicUV2               = 1,
-	classicUV2InVertexColorsPlusBeast = 2,
-}
-
 [System.Serializable]
 public class SubMesh
 {

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class CoreTests {
+	class Phase : LevelPhase {
+		public int activations;
+		public override void OnActivate() { activations++; }
+	}
+
+	static Phase NewPhase(string name) {
+		return new GameObject(name).AddComponent<Phase>();
+	}
+
+	[Fact]
+	public void CompletingAPhaseStartsItsUnlocksAndStopsItsDeactivates() {
+		Player.Start();
+		Phase intro = null, race = null, music = null, retry = null;
+		PlayerLoop.Build(() => {
+			intro = NewPhase("Intro"); race = NewPhase("Race"); music = NewPhase("Music"); retry = NewPhase("Retry");
+			intro._running = true;
+			music._running = true;
+			intro.unlocks.Add(race);
+			intro.deactivates.Add(music);
+			race.unlockOnFailure.Add(retry);
+		});
+		Player.Frames(1);
+		Assert.Equal(1, intro.activations);
+		Assert.True(music.running);
+
+		intro.completed = true;
+		Assert.False(intro.running);
+		Assert.True(race.running);
+		Assert.False(music.running);
+		Assert.False(retry.running);
+
+		race.failed = true;
+		Assert.False(race.running);
+		Assert.True(retry.running);
+		Assert.Equal(1, retry.activations);
+	}
+
+	[Fact]
+	public void EncryptedPrefsReadBackAndRejectATamperedHash() {
+		PlayerPrefs.DeleteAll();
+		EncryptedPrefs.Set("_audio", "0");
+		EncryptedPrefs.Set("level1", "True");
+		Assert.Equal("0", EncryptedPrefs.Get("_audio"));
+		Assert.True(EncryptedPrefs.GetBool("level1"));
+
+		PlayerPrefs.SetString("_ep", PlayerPrefs.GetString("_ep").Replace("0", "1"));
+		Assert.Equal("none", EncryptedPrefs.Get("_audio", "none"));
+		Assert.Throws<KeyNotFoundException>(() => EncryptedPrefs.Get("level1"));
+	}
+
+	[System.Serializable]
+	class Standings { public Dictionary<string, int> points = new Dictionary<string, int>(); }
+
+	[Fact]
+	public void SerializedStructureRoundTrip() {
+		Standings s = new Standings();
+		s.points["Player"] = 8;
+		SerializedStructure stored = new SerializedStructure(s);
+		Assert.Equal(8, stored.Get<Standings>().points["Player"]);
+	}
+}
