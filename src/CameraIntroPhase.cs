@@ -81,7 +81,7 @@ public class CameraIntroPhase : LevelPhase {
 
 		if(index <= scripts.Count - 1) {
 			currentScript = scripts[index];
-			if(cut == CameraSwitchType.hard_cut) {
+			if(cut == CameraSwitchType.hard) {
 				cameraControl.HardSwitchTo(currentScript);
 			} else { //CROSSFADE
 				cameraControl.CrossFadeTo(currentScript, duration, easing);

@@ -9,7 +9,7 @@ public class CameraPanToTarget : CameraScript
 	public float waitTime;
 	public float tweenTime = 2f;
 	
-	public EasingType easingType = EasingType.Linear;
+	public EasingType easingType = EasingType.none;
 	
 	private Vector3 startPosition;
 	private Vector3 destPosition;

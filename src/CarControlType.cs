@@ -3,5 +3,6 @@
 /// </summary>
 public enum CarControlType {
 	Player,
-	AI
+	AI,
+	Remote
 }

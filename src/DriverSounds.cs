@@ -57,7 +57,7 @@ public class DriverSounds : MonoBehaviour
             return;
         }
         // Start sounds are only played for the keyboard-controlled car.
-        if (setup.controlType == VehicleControlType.Keyboard)
+        if (setup.controlType == CarControlType.Player)
         {
             phase.onRaceStarted.Subscribe(() => PlaySound(startSounds));
         }

@@ -329,7 +329,7 @@ public class Engine : MonoBehaviour
         // vertical speed is kept so the car can settle.
         if (!RacePhase.inProgress && wheelsBlocked && !rigid.isKinematic)
         {
-            Vector3 v = vehicleSetup.controlType == VehicleControlType.Keyboard ? transform.forward *0.1f : transform.forward * 0;
+            Vector3 v = vehicleSetup.controlType == CarControlType.Player ? transform.forward *0.1f : transform.forward * 0;
             v.y = rigid.velocity.y;
             rigid.velocity = v;
         }

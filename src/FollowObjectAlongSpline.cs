@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FollowObjectAlongSpline : MonoBehaviour {
 
-	public CurveObjectNew curve;
+	public CurveObject curve;
 	public Transform transformToFollow;
 	private Transform trans;
 	

@@ -163,7 +163,7 @@ public class Inventory : MonoBehaviour
                 cycleTime = 0.1f;
             }
 
-            if (vehicleSetup.controlType == VehicleControlType.Keyboard)
+            if (vehicleSetup.controlType == CarControlType.Player)
             {
                 cycleSound.PlayOnce(gameObject);
             }

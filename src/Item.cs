@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class Item
 {
 
-	public enum ItemType{thrown, used}
+	public enum ItemType{thrown, used, freeze}
 	public ItemType type = ItemType.used;
 	
 	// One entry per rank, last one filled in will repeat with higher indecies.

@@ -7,7 +7,7 @@ public class PlayerInput : DriverInput
 {
     void Update ()
     {
-        if (vehicleSetup.controlType != VehicleControlType.Keyboard)
+        if (vehicleSetup.controlType != CarControlType.Player)
             return;
 
         if (Pause.paused)

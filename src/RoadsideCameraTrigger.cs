@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class RoadsideCameraTrigger : MonoBehaviour 
 {
-	public CameraSwitchType cut = CameraSwitchType.immediate;
-	public EasingType easingType = EasingType.Linear;
+	public CameraSwitchType cut = CameraSwitchType.hard;
+	public EasingType easingType = EasingType.none;
 	public TargetedCameraScript myCamera;
 	public TargetedCameraScript alternative;
 	public float cutDuration = 1f;
@@ -38,7 +38,7 @@ public class RoadsideCameraTrigger : MonoBehaviour
 		{
 			VehicleSetup setup = car.GetComponent<VehicleSetup>();
 			// Remote-controlled cars are ignored.
-			if(setup.controlType == VehicleSetup.ControlType.Remote)
+			if(setup.controlType == CarControlType.Remote)
 				return;
 			
 			TargetedCameraScript chosen = myCamera;
@@ -49,7 +49,7 @@ public class RoadsideCameraTrigger : MonoBehaviour
 			chosen.target = car.transform;
 			// Lets pan cameras reset and start before being shown.
 			chosen.SendMessage("OnSelected", null, SendMessageOptions.DontRequireReceiver);
-			if(cut == CameraSwitchType.immediate || force)
+			if(cut == CameraSwitchType.hard || force)
 				control.HardSwitchTo(chosen);
 			else
 				control.CrossFadeTo(chosen, cutDuration, easingType);

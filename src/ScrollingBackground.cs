@@ -19,7 +19,7 @@ public class ScrollingBackground : MonoBehaviour {
 	
 	void OnGUI () {
 		GUI.depth = 2;
-		GUIUtility.RotateAroundPivot(rotateAngle, Math.Center(bgRect));
+		GUIUtility.RotateAroundPivot(rotateAngle, Utils.Center(bgRect));
 		// Texture coordinates of 20 repeat the tile twenty times across each axis.
 		GUI.DrawTextureWithTexCoords(bgRect, tile, new Rect(0, scroll, 20, 20), true);
 	}

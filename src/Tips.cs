@@ -49,7 +49,7 @@ public class Tips : MonoBehaviour
     }
 
     // shuffle the combined list
-    if (sorting == TipSorting.noOrdering)
+    if (sorting == TipSorting.random)
       allTips = Shuffle(allTips);
   }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Dest.Math;
 
 /// <summary>
 /// Drives one car on top of its Engine and WheelControl children: filters input, runs jump, fall

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Dest.Math;
 
 [System.Serializable]
 public class WheelControl : MonoBehaviour, SuspensionData {

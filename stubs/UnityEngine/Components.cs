@@ -3,8 +3,6 @@
 namespace UnityEngine {
 	public class Rigidbody : Component { }
 	public class Collider : Component { }
-	public class Renderer : Component { }
-	public class Animation : Behaviour { }
 	public class AudioSource : Behaviour { }
 	public class Camera : Behaviour { }
 	public class Light : Behaviour { }

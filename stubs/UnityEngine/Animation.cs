@@ -1,0 +1,62 @@
+// Stand-in for the Unity engine (UnityEngine.dll): legacy animation. Nothing is animated; each state's
+// time runs while it plays, so scripts that wait on normalizedTime go on.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class AnimationClip : Object {
+		public float length = 1f;
+	}
+
+	public class AnimationState {
+		public string name;
+		public AnimationClip clip;
+		public float weight;
+		float m_Speed = 1f, m_Time, stamp;
+		bool m_Enabled;
+		void Advance() { if (m_Enabled) m_Time += (Time.time - stamp) * m_Speed; stamp = Time.time; }
+		public bool enabled { get { return m_Enabled; } set { Advance(); m_Enabled = value; } }
+		public float speed { get { return m_Speed; } set { Advance(); m_Speed = value; } }
+		public float time { get { Advance(); return m_Time; } set { Advance(); m_Time = value; } }
+		public float length { get { return clip.length; } }
+		public float normalizedTime { get { return time / length; } set { time = value * length; } }
+	}
+
+	public class Animation : Behaviour, IEnumerable {
+		List<AnimationState> states = new List<AnimationState>();
+		public AnimationClip clip;
+		public void AddClip(AnimationClip clip, string name) {
+			AnimationState s = new AnimationState();
+			s.name = name;
+			s.clip = clip;
+			states.Add(s);
+			if (this.clip == null) this.clip = clip;
+		}
+		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
+		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+		public bool Play() { return clip != null && Play(clip.name); }
+		/// <summary>Plays the state from its start and stops the others.</summary>
+		public bool Play(string name) {
+			AnimationState s = this[name];
+			if (s == null) { Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+			foreach (AnimationState o in states) if (o != s) { o.enabled = false; o.weight = 0f; }
+			s.time = 0f;
+			s.enabled = true;
+			s.weight = 1f;
+			return true;
+		}
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
+		public void Blend(string name, float targetWeight, float fadeLength) {
+			AnimationState s = this[name];
+			if (s == null) return;
+			if (!s.enabled) { s.time = 0f; s.enabled = true; }
+			s.weight = targetWeight;
+		}
+		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+	}
+}
