@@ -40,6 +40,16 @@ public static class Player {
 			case "where":
 				Where(w[1]);
 				break;
+			case "click":
+				if (Master2D.HasElement2D(w[1])) Click(Master2D.Rectangle(w[1]).center);
+				else Console.WriteLine("click: no element " + w[1]);
+				break;
+			case "clickat":
+				Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
+				break;
+			case "screen":
+				PrintScreen();
+				break;
 			default:
 				Console.WriteLine("unknown command: " + w[0]);
 				break;
@@ -49,6 +59,20 @@ public static class Player {
 
 	public static void Frames(int n) {
 		for (int i = 0; i < n; i++) PlayerLoop.Frame();
+	}
+
+	/// <summary>Presses and releases the left mouse button at a GUI point (origin top left), then runs a frame.</summary>
+	public static void Click(Vector2 p) {
+		Input.mousePosition = new Vector3(p.x, Screen.height - p.y, 0f);
+		Input.SetMouseButton(0, true);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
+	static void PrintScreen() {
+		Console.WriteLine("scene " + Application.loadedLevelName + " (" + Application.loadedLevel + "), time " + Time.time.ToString("F2")
+			+ ", screen " + Screen.width + "x" + Screen.height);
+		foreach (GUIDrawing d in GUIPasses.lastRepaint) Console.WriteLine("  " + d);
 	}
 
 	static void Where(string nameOrTag) {

@@ -9,5 +9,26 @@ public static partial class Scenes {
 	/// <summary>Scene 0, the first loading screen.</summary>
 	static void LoadingScreen() {
 		new GameObject("LoadingScreen");
+		Element("BACKGROUND", 0, 0, 950, 500, Art("loading_background", 950, 500));
+		Element("LOADINGTEXT", 375, 320, 200, 30, Art("loading_text", 200, 30));
+		Element("LOADINGBAR", 275, 360, 400, 30, Art("loading_bar", 400, 30));
+		Element("LOADINGBAR_FG", 280, 365, 390, 20, null);
+		Element("STARTBUTTON", 375, 350, 200, 60, null);
+		Element("STARTBUTTON_TEXT", 375, 350, 200, 60, null);
+	}
+
+	/// <summary>A blank placeholder for a piece of art: a named, sized texture.</summary>
+	static Texture2D Art(string name, int width, int height) {
+		Texture2D t = new Texture2D(width, height);
+		t.name = name;
+		return t;
+	}
+
+	/// <summary>A Master2D layout element at a rect of the 950x500 reference screen, showing an image.</summary>
+	static Element2D Element(string name, float x, float y, float width, float height, Texture2D image) {
+		Element2D e = new GameObject(name).AddComponent<Element2D>();
+		e.referenceRect = new Rect(x, y, width, height);
+		e.content.image = image;
+		return e;
 	}
 }

@@ -180,4 +180,19 @@ public static class Utils {
 		float angle = Mathf.Atan2(Vector3.Dot(axis.normalized, Vector3.Cross(reference, v)), Vector3.Dot(reference, v)) * Mathf.Rad2Deg;
 		return Mathf.Repeat(angle, 360f);
 	}
+
+	public enum DrainDirection { left, right }
+
+	/// <summary>
+	/// Draws the filled fraction of a bar, cut from the rect and the texture alike; it empties towards the
+	/// drain side.
+	/// </summary>
+	public static void SimpleStatBar(Rect r, Texture2D bar, float fraction, DrainDirection drain) {
+		fraction = Mathf.Clamp01(fraction);
+		float cut = r.width * (1f - fraction);
+		r.width -= cut;
+		if (drain == DrainDirection.right)
+			r.x += cut;
+		GUI.DrawTextureWithTexCoords(r, bar, new Rect(drain == DrainDirection.right ? 1f - fraction : 0f, 0f, fraction, 1f), true);
+	}
 }

@@ -34,6 +34,7 @@ namespace UnityEngine {
 			if (down) anyDownFrame = Time.frameCount + 1;
 		}
 		public static void SetMouseButton(int button, bool down) {
+			Event.queued.Add(new Event(down ? EventType.MouseDown : EventType.MouseUp));
 			if (down) anyDownFrame = Time.frameCount + 1;
 			else mouseUp[button] = Time.frameCount + 1;
 		}
