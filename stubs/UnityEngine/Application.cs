@@ -64,10 +64,12 @@ namespace UnityEngine {
 			}
 		}
 		public static bool isLoadingLevel { get { return pending.Count > 0; } }
-		public static bool CanStreamedLevelBeLoaded(string name) { return true; }
-		public static bool CanStreamedLevelBeLoaded(int index) { return true; }
-		public static float GetStreamProgressForLevel(string name) { return 1f; }
-		public static float GetStreamProgressForLevel(int index) { return 1f; }
+		/// <summary>The web player streams the game's data: every level but the first is in after this many seconds.</summary>
+		const float streamTime = 1f;
+		public static bool CanStreamedLevelBeLoaded(string name) { return GetStreamProgressForLevel(name) >= 1f; }
+		public static bool CanStreamedLevelBeLoaded(int index) { return GetStreamProgressForLevel(index) >= 1f; }
+		public static float GetStreamProgressForLevel(string name) { return GetStreamProgressForLevel(IndexOf(name)); }
+		public static float GetStreamProgressForLevel(int index) { return index <= 0 ? 1f : Mathf.Clamp01(Time.realtimeSinceStartup / streamTime); }
 
 		public static void ExternalCall(string functionName, params object[] args) {
 			if (externalCallHandler != null) externalCallHandler(functionName, args);
