@@ -3,7 +3,6 @@
 namespace UnityEngine {
 	public class Rigidbody : Component { }
 	public class Collider : Component { }
-	public class AudioSource : Behaviour { }
 	public class Camera : Behaviour { }
 	public class Light : Behaviour { }
 	public class ParticleEmitter : Component { }
