@@ -2,7 +2,6 @@
 // name, as plain holders.
 namespace UnityEngine {
 	public class Rigidbody : Component { }
-	public class Collider : Component { }
 	public class AudioSource : Behaviour { }
 	public class Camera : Behaviour { }
 	public class Light : Behaviour { }

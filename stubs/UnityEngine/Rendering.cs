@@ -55,5 +55,6 @@ namespace UnityEngine {
 			get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
 			set { sharedMaterial = value; instanced = true; }
 		}
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 }
