@@ -8,13 +8,23 @@ public static partial class Scenes {
 
 	/// <summary>Scene 0, the first loading screen.</summary>
 	static void LoadingScreen() {
-		new GameObject("LoadingScreen");
+		new GameObject("LoadingScreen").AddComponent<LoadingScreen>().barFG = Art("loading_bar_fg", 390, 20);
+		Buttons();
 		Element("BACKGROUND", 0, 0, 950, 500, Art("loading_background", 950, 500));
 		Element("LOADINGTEXT", 375, 320, 200, 30, Art("loading_text", 200, 30));
 		Element("LOADINGBAR", 275, 360, 400, 30, Art("loading_bar", 400, 30));
 		Element("LOADINGBAR_FG", 280, 365, 390, 20, null);
 		Element("STARTBUTTON", 375, 350, 200, 60, null);
 		Element("STARTBUTTON_TEXT", 375, 350, 200, 60, null);
+	}
+
+	/// <summary>The ButtonManager that every menu scene holds; its button styles have placeholder backgrounds.</summary>
+	static void Buttons() {
+		ButtonManager buttons = new GameObject("ButtonManager").AddComponent<ButtonManager>();
+		buttons.buttonStyle.normal.background = Art("button", 200, 60);
+		buttons.buttonStyle.fontSize = 20;
+		buttons.smallbuttonStyle.normal.background = Art("button_small", 150, 40);
+		buttons.smallbuttonStyle.fontSize = 16;
 	}
 
 	/// <summary>A blank placeholder for a piece of art: a named, sized texture.</summary>
