@@ -4,6 +4,7 @@ using UnityEngine;
 public static partial class Scenes {
 	public static void Register() {
 		Application.RegisterScene("_LoadingScreen", LoadingScreen);
+		RegisterMenus();
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>
@@ -11,9 +12,7 @@ public static partial class Scenes {
 		new GameObject("LoadingScreen").AddComponent<LoadingScreen>().barFG = Art("loading_bar_fg", 390, 20);
 		Buttons();
 		Element("BACKGROUND", 0, 0, 950, 500, Art("loading_background", 950, 500));
-		Element("LOADINGTEXT", 375, 320, 200, 30, Art("loading_text", 200, 30));
-		Element("LOADINGBAR", 275, 360, 400, 30, Art("loading_bar", 400, 30));
-		Element("LOADINGBAR_FG", 280, 365, 390, 20, null);
+		LoadingBar();
 		Element("STARTBUTTON", 375, 350, 200, 60, null);
 		Element("STARTBUTTON_TEXT", 375, 350, 200, 60, null);
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -194,5 +195,40 @@ public static class Utils {
 		if (drain == DrainDirection.right)
 			r.x += cut;
 		GUI.DrawTextureWithTexCoords(r, bar, new Rect(drain == DrainDirection.right ? 1f - fraction : 0f, 0f, fraction, 1f), true);
+	}
+
+	/// <summary>
+	/// Runs the scene loads; kept across loads.
+	/// </summary>
+	class SceneLoading : MonoBehaviour { }
+	static SceneLoading sceneLoading;
+
+	static Coroutine RunLoad(IEnumerator load) {
+		if (sceneLoading == null) {
+			sceneLoading = new GameObject("SceneLoading").AddComponent<SceneLoading>();
+			Object.DontDestroyOnLoad(sceneLoading);
+		}
+		return sceneLoading.StartCoroutine(load);
+	}
+
+	/// <summary>
+	/// Yieldable: done once the scene has replaced the current one.
+	/// </summary>
+	public static Coroutine LoadScene(string name) {
+		Application.LoadLevel(name);
+		return RunLoad(WaitWhileLoading());
+	}
+
+	static IEnumerator WaitWhileLoading() {
+		while (Application.isLoadingLevel)
+			yield return null;
+	}
+
+	/// <summary>
+	/// Yieldable: done once the scene has been added to the current one.
+	/// </summary>
+	public static Coroutine LoadSceneAdditive(string name) {
+		Application.LoadLevelAdditive(name);
+		return RunLoad(WaitWhileLoading());
 	}
 }
