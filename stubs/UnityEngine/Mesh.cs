@@ -50,6 +50,8 @@ namespace UnityEngine {
 	public class MeshCollider : Collider {
 		public Mesh sharedMesh;
 
+		public override Bounds bounds { get { return sharedMesh == null ? base.bounds : WorldBounds(sharedMesh.bounds); } }
+
 		/// <summary>The nearest of the mesh's triangles (either side) in world space that the ray crosses.</summary>
 		internal override bool Raycast(Ray ray, float maxDistance, out RaycastHit hit) {
 			hit = new RaycastHit();

@@ -137,6 +137,7 @@ namespace UnityEngine {
 			foreach (GameObject g in GameObject.all.ToArray()) if (!g.destroyed && g.transform.parent == null) g.DestroyNow();
 			behaviours.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			Application.ClearPending();
+			Physics.Reset();
 			Time.time = Time.unscaledTime = fixedAccumulator = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
