@@ -47,6 +47,15 @@ public static class Player {
 			case "clickat":
 				Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
 				break;
+			case "axis":
+				Input.SetAxis(w[1], float.Parse(w[2]));
+				break;
+			case "button":
+				Input.SetButton(w[1], w[2] == "down");
+				break;
+			case "teleport":
+				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])));
+				break;
 			case "screen":
 				PrintScreen();
 				break;
@@ -78,6 +87,14 @@ public static class Player {
 	static void Where(string nameOrTag) {
 		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
 		if (go == null) { Console.WriteLine("where: no object " + nameOrTag); return; }
-		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0"));
+		Rigidbody body = go.GetComponent<Rigidbody>();
+		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
+			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : ""));
+	}
+
+	static void Teleport(string nameOrTag, Vector3 position) {
+		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
+		if (go == null) Console.WriteLine("teleport: no object " + nameOrTag);
+		else go.transform.position = position;
 	}
 }

@@ -31,6 +31,7 @@ namespace UnityEngine {
 
 	public class MeshFilter : Component {
 		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public class MeshRenderer : Renderer {

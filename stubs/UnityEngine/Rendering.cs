@@ -57,4 +57,8 @@ namespace UnityEngine {
 		}
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
+
+	public class Projector : Behaviour {
+		public Material material;
+	}
 }
