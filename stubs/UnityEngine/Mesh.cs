@@ -31,6 +31,7 @@ namespace UnityEngine {
 
 	public class MeshFilter : Component {
 		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public class MeshRenderer : Renderer {
@@ -49,6 +50,8 @@ namespace UnityEngine {
 
 	public class MeshCollider : Collider {
 		public Mesh sharedMesh;
+
+		public override Bounds bounds { get { return sharedMesh == null ? base.bounds : WorldBounds(sharedMesh.bounds); } }
 
 		/// <summary>The nearest of the mesh's triangles (either side) in world space that the ray crosses.</summary>
 		internal override bool Raycast(Ray ray, float maxDistance, out RaycastHit hit) {
