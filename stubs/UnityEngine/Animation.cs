@@ -58,5 +58,6 @@ namespace UnityEngine {
 		}
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 	}
 }

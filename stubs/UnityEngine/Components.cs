@@ -2,9 +2,4 @@
 // name, as plain holders.
 namespace UnityEngine {
 	public class Rigidbody : Component { }
-	public class Camera : Behaviour { }
-	public class Light : Behaviour { }
-	public class ParticleEmitter : Component { }
-	public class ParticleSystem : Component { }
-	public class ParticleRenderer : Renderer { }
 }

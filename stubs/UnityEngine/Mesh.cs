@@ -1,7 +1,14 @@
 // Stand-in for the Unity engine (UnityEngine.dll): meshes as holders of the arrays the scripts set, with
-// normals and bounds worked out from them, and the filter, renderer and collider that hold a mesh.
-// Nothing is drawn.
+// normals and bounds worked out from them, meshes combined into one, and the filter, renderer and collider
+// that hold a mesh. Nothing is drawn.
+using System;
+
 namespace UnityEngine {
+	public struct CombineInstance {
+		public Mesh mesh;
+		public Matrix4x4 transform;
+	}
+
 	public class Mesh : Object {
 		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0];
@@ -27,10 +34,63 @@ namespace UnityEngine {
 			bounds = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
 			foreach (Vector3 v in vertices) bounds.Encapsulate(v);
 		}
+		/// <summary>Reorders the mesh for the graphics card; nothing is drawn here.</summary>
+		public void Optimize() { }
+
+		/// <summary>Replaces this mesh by the given meshes, each put through its matrix, as one submesh.</summary>
+		public void CombineMeshes(CombineInstance[] parts) {
+			vertices = Join(parts, m => m.vertices, (v, t) => t.MultiplyPoint3x4(v));
+			normals = Join(parts, m => m.normals, (n, t) => t.MultiplyVector(n).normalized);
+			tangents = Join(parts, m => m.tangents, (v, t) => { Vector4 r = t.MultiplyVector(v).normalized; r.w = v.w; return r; });
+			uv = Join(parts, m => m.uv, (v, t) => v);
+			uv2 = Join(parts, m => m.uv2, (v, t) => v);
+			colors = Join(parts, m => m.colors, (v, t) => v);
+			int count = 0, offset = 0;
+			foreach (CombineInstance c in parts) count += c.mesh.triangles.Length;
+			triangles = new int[count];
+			count = 0;
+			foreach (CombineInstance c in parts) {
+				foreach (int i in c.mesh.triangles) triangles[count++] = i + offset;
+				offset += c.mesh.vertices.Length;
+			}
+			RecalculateBounds();
+		}
+		/// <summary>One array of all parts' vertex data, default values where a part has none.</summary>
+		static T[] Join<T>(CombineInstance[] parts, Func<Mesh, T[]> get, Func<T, Matrix4x4, T> map) {
+			int total = 0;
+			bool any = false;
+			foreach (CombineInstance c in parts) { total += c.mesh.vertices.Length; any |= get(c.mesh).Length > 0; }
+			if (!any) return new T[0];
+			T[] all = new T[total];
+			int at = 0;
+			foreach (CombineInstance c in parts) {
+				T[] a = get(c.mesh);
+				for (int i = 0; i < c.mesh.vertices.Length; i++) all[at + i] = i < a.Length ? map(a[i], c.transform) : default(T);
+				at += c.mesh.vertices.Length;
+			}
+			return all;
+		}
+		internal Mesh Copy() {
+			Mesh m = new Mesh();
+			m.name = name;
+			m.vertices = (Vector3[])vertices.Clone(); m.normals = (Vector3[])normals.Clone();
+			m.uv = (Vector2[])uv.Clone(); m.uv2 = (Vector2[])uv2.Clone(); m.colors = (Color[])colors.Clone();
+			m.tangents = (Vector4[])tangents.Clone(); m.triangles = (int[])triangles.Clone(); m.bounds = bounds;
+			return m;
+		}
 	}
 
 	public class MeshFilter : Component {
 		public Mesh sharedMesh;
+		bool owned;
+		/// <summary>The filter's own copy of its mesh, made at the first use, as in Unity.</summary>
+		public Mesh mesh {
+			get {
+				if (!owned && sharedMesh != null) { sharedMesh = sharedMesh.Copy(); owned = true; }
+				return sharedMesh;
+			}
+			set { sharedMesh = value; owned = false; }
+		}
 	}
 
 	public class MeshRenderer : Renderer {

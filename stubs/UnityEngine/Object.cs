@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum HideFlags { None = 0, HideAndDontSave = 13 }
 
 	public class Object {
 		static int nextId;
@@ -15,6 +16,7 @@ namespace UnityEngine {
 		string m_Name = "";
 		internal bool destroyed;
 		internal bool dontDestroyOnLoad;
+		public HideFlags hideFlags;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public int GetInstanceID() { return id; }

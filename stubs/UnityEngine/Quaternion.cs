@@ -191,6 +191,10 @@ namespace UnityEngine {
 				return m;
 			}
 		}
+		public static bool operator ==(Matrix4x4 a, Matrix4x4 b) { for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false; return true; }
+		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !(a == b); }
+		public override bool Equals(object o) { return o is Matrix4x4 && this == (Matrix4x4)o; }
+		public override int GetHashCode() { return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2); }
 		public override string ToString() { return string.Format("{0}\n{1}\n{2}\n{3}", GetRow(0), GetRow(1), GetRow(2), GetRow(3)); }
 	}
 }

@@ -1,10 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.dll): renderers and materials as plain holders of the
-// values the scripts set; nothing is drawn.
+// Stand-in for the Unity engine (UnityEngine.dll): renderers, line renderers, projectors, shaders and
+// materials as plain holders of the values the scripts set; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Shader : Object {
 		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
+		public bool isSupported { get { return true; } }
 	}
 
 	public class Material : Object {
@@ -56,5 +57,17 @@ namespace UnityEngine {
 			set { sharedMaterial = value; instanced = true; }
 		}
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+
+	public class LineRenderer : Renderer {
+		Vector3[] positions = new Vector3[0];
+		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+	}
+
+	/// <summary>Projects its material onto what lies in its frustum (nothing is drawn).</summary>
+	public class Projector : Behaviour {
+		public Material material;
+		public float fieldOfView, orthoGraphicSize;
 	}
 }
