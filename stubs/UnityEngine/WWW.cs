@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine.dll): WWW's URL decoding.
+// Stand-in for the Unity engine (UnityEngine.dll): WWW's URL decoding (%XX escapes and '+' for a space).
 namespace UnityEngine {
 	public class WWW {
-		/// <summary>Decodes %XX escapes and '+' as a space.</summary>
 		public static string UnEscapeURL(string s) { return System.Uri.UnescapeDataString(s.Replace('+', ' ')); }
 	}
 }
