@@ -88,8 +88,10 @@ public static class Player {
 		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
 		if (go == null) { Console.WriteLine("where: no object " + nameOrTag); return; }
 		Rigidbody body = go.GetComponent<Rigidbody>();
+		RacePosition race = go.GetComponent<RacePosition>();
 		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
-			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : ""));
+			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : "")
+			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : ""));
 	}
 
 	static void Teleport(string nameOrTag, Vector3 position) {

@@ -4,6 +4,7 @@ using UnityEngine;
 public static partial class Scenes {
 	public static void Register() {
 		Application.RegisterScene("_LoadingScreen", LoadingScreen);
+		Application.RegisterScene("RaceLevel", DrivingLevel);
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>

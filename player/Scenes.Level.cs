@@ -1,0 +1,149 @@
+// The race level that driving and lap tracking run on, and the driving parts of a car.
+using System.Collections;
+using UnityEngine;
+
+public static partial class Scenes {
+	/// <summary>The track's half size: the road runs through the middles of a square's sides.</summary>
+	const float trackSize = 40f;
+
+	/// <summary>
+	/// "RaceLevel": the track with the player's car on a start position, and the race started a few frames
+	/// in. Once the menus choose the cars, CarSelection spawns them and this keeps only Track().
+	/// </summary>
+	static void DrivingLevel() {
+		Physics.gravity = GameSettings.gravity; // as Play does on the way from the menus
+		Track();
+		new GameObject("RaceStarter").AddComponent<RaceStarter>();
+		Car("Buggy", VehicleIdentity.Marty).GetComponent<VehicleSetup>().ConfigureAs(CarControlType.Player);
+	}
+
+	/// <summary>
+	/// The level's objects: flat ground and a square road on the Road layer, the waypoint loop along the road's
+	/// racing line (waypoint 0, the start line, at the middle of the near side, z = -trackSize; the line runs
+	/// anticlockwise seen from above), four start positions behind the start line, an out-of-bounds respawn
+	/// zone, the level information, the race phase and the main camera with its follow script, and the music.
+	/// </summary>
+	static void Track() {
+		GameObject ground = new GameObject("Ground");
+		ground.layer = LayerMask.NameToLayer("Road");
+		BoxCollider box = ground.AddComponent<BoxCollider>();
+		box.center = new Vector3(0, -0.5f, 0);
+		box.size = new Vector3(4 * trackSize, 1, 4 * trackSize);
+
+		Road road = SquareRoad(Vector3.zero, trackSize, 6);
+		Curve line = road.GetCurveExtremes(road.points[0].transform.position)[0];
+		Waypoint first = null, previous = null;
+		for (int i = 0; i < 4; i++) {
+			Waypoint wp = new GameObject("Waypoint").AddComponent<Waypoint>();
+			wp.tag = "Waypoint";
+			wp.transform.position = line.Evaluate(i / 4f);
+			wp.road = road;
+			wp.taggedForCircle = true;
+			BoxCollider trigger = wp.gameObject.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			trigger.size = new Vector3(wp.size, 6, 1);
+			if (previous != null) previous.next = wp; else first = wp;
+			previous = wp;
+		}
+		previous.next = first;
+		first.Renumber();
+		first.Orient();
+
+		for (int i = 0; i < 4; i++) {
+			GameObject start = new GameObject("StartPosition" + i);
+			start.tag = "StartLocation";
+			start.AddComponent<StartPosition>().rank = i;
+			start.transform.position = line.Evaluate(0) + new Vector3(-8 - 5 * (i / 2), 0.3f, i % 2 == 0 ? 2 : -2);
+			start.transform.forward = line.Derivative(0);
+		}
+
+		RespawnTrigger bounds = new GameObject("OutOfBounds").AddComponent<RespawnTrigger>();
+		box = bounds.gameObject.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4 * trackSize, 40, 4 * trackSize);
+
+		new GameObject("LevelInformation").AddComponent<LevelInformation>().environmentType = Environment.land;
+		new GameObject("GameMusic").AddComponent<GameMusic>();
+
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 20, -trackSize - 20);
+		camera.transform.LookAt(first.transform);
+		camera.AddComponent<CameraControl>().startScript = camera.AddComponent<CameraFixedSpot>();
+		CameraFollowPlayer follow = new GameObject("FollowCamera").AddComponent<CameraFollowPlayer>();
+		follow.transform.parent = camera.transform;
+
+		RacePhase race = new GameObject("Race").AddComponent<RacePhase>();
+		race.tag = "Race";
+		race.cameraScript = follow;
+	}
+
+	/// <summary>A car as the scripts find it: the driving parts and the menu's car interface.</summary>
+	public static GameObject Car(string name, VehicleIdentity id) {
+		GameObject car = new GameObject(name);
+		CarParts(car);
+		car.AddComponent<CarInterface>().vehicleID = id;
+		return car;
+	}
+
+	/// <summary>
+	/// Adds the driving parts to a car's root: the body (rigidbody, box collider on the Vehicle layer, the
+	/// body graphic, the centre of mass), four raycast wheels with their Graphic/Rotator children and an
+	/// anti-roll bar an axle, the set-up, engine, controls, gear box, race position, inventory, effects
+	/// and the player's input.
+	/// </summary>
+	public static void CarParts(GameObject car) {
+		car.layer = LayerMask.NameToLayer("Vehicle");
+		Rigidbody body = car.AddComponent<Rigidbody>();
+		body.mass = 10;
+		body.angularDrag = 2;
+		BoxCollider box = car.AddComponent<BoxCollider>();
+		box.center = new Vector3(0, 0.7f, 0);
+		box.size = new Vector3(1.6f, 0.7f, 2.6f);
+		Child(car, "Body", new Vector3(0, 0.7f, 0));
+		Child(car, "CenterOfMass", new Vector3(0, 0.1f, 0)).AddComponent<CenterOfMass>();
+
+		WheelControl[] wheels = new WheelControl[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject wheel = Child(car, "Wheel" + i, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.3f, i < 2 ? 1.1f : -1.1f));
+			GameObject graphic = Child(wheel, "Graphic", Vector3.zero);
+			graphic.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+			Child(graphic, "Rotator", Vector3.zero);
+			wheels[i] = wheel.AddComponent<WheelControl>();
+			wheels[i].wheelType = i < 2 ? WheelLocation.front : WheelLocation.rear;
+		}
+		for (int i = 0; i < 4; i += 2) {
+			AntiRollBar bar = car.AddComponent<AntiRollBar>();
+			bar.rigidbody = body;
+			bar.maxForceToTransfer = 50;
+			bar.leftWheel = wheels[i];
+			bar.rightWheel = wheels[i + 1];
+		}
+
+		car.AddComponent<VehicleSetup>();
+		car.AddComponent<Engine>();
+		car.AddComponent<VehicleControls>().bodyGraphic = car.transform.Find("Body").gameObject;
+		car.AddComponent<GearBox>();
+		car.AddComponent<RacePosition>();
+		car.AddComponent<Inventory>();
+		car.AddComponent<CarEffects>();
+		car.AddComponent<PlayerInput>();
+	}
+
+	static GameObject Child(GameObject parent, string name, Vector3 localPosition) {
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		child.transform.localPosition = localPosition;
+		return child;
+	}
+
+	/// <summary>Starts the race once the race phase has found its racers; stands in for the intro and countdown phases.</summary>
+	class RaceStarter : MonoBehaviour {
+		IEnumerator Start() {
+			yield return null;
+			yield return null;
+			GameObject.FindWithTag("Race").GetComponent<RacePhase>().running = true;
+		}
+	}
+}
