@@ -8,11 +8,11 @@ public static partial class Scenes {
 
 	/// <summary>
 	/// "RaceLevel": the track with the player's car on a start position, and the race started a few frames
-	/// in. Once the menus choose the cars, CarSelection spawns them and this keeps only Track().
+	/// in. Once the menus choose the cars, CarSelection spawns them and this keeps only RaceTrack().
 	/// </summary>
 	static void DrivingLevel() {
 		Physics.gravity = GameSettings.gravity; // as Play does on the way from the menus
-		Track();
+		RaceTrack();
 		new GameObject("RaceStarter").AddComponent<RaceStarter>();
 		Car("Buggy", VehicleIdentity.Marty).GetComponent<VehicleSetup>().ConfigureAs(CarControlType.Player);
 	}
@@ -23,7 +23,7 @@ public static partial class Scenes {
 	/// anticlockwise seen from above), four start positions behind the start line, an out-of-bounds respawn
 	/// zone, the level information, the race phase and the main camera with its follow script, and the music.
 	/// </summary>
-	static void Track() {
+	static void RaceTrack() {
 		GameObject ground = new GameObject("Ground");
 		ground.layer = LayerMask.NameToLayer("Road");
 		BoxCollider box = ground.AddComponent<BoxCollider>();
