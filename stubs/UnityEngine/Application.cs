@@ -17,7 +17,6 @@ namespace UnityEngine {
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		static List<KeyValuePair<int, AsyncOperation>> pending = new List<KeyValuePair<int, AsyncOperation>>();
-		static int loadingLevel = -1;
 		public static string loadedLevelName = "";
 		public static int loadedLevel = -1;
 		public static string absoluteURL = "";
