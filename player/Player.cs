@@ -19,6 +19,7 @@ public static class Player {
 	public static void Start() {
 		PlayerLoop.Reset();
 		Scenes.Register();
+		Application.externalCallHandler = new HighscoreService().Call;
 		Application.LoadLevel(0);
 		Application.LoadPending();
 	}

@@ -13,12 +13,12 @@ public class Unity3dProxy : MonoBehaviour
 	void onSubmitHighScore(string scoreData)
 	{
 		highscores = GameObject.FindGameObjectWithTag("Highscores").GetComponent<Highscores>();
-		highscores.OnHighscoreSubmitted("Retrieved: " + scoreData);
+		highscores.OnHighscoreSubmitted(scoreData);
 	}
 
 	void onLoadHighScores(string scoreData)
 	{
 		highscores = GameObject.FindGameObjectWithTag("Highscores").GetComponent<Highscores>();
-		highscores.OnHighscoresRetrieved("Retrieved: " + scoreData);
+		highscores.OnHighscoresRetrieved(scoreData);
 	}
 }
