@@ -1,21 +1,10 @@
-// The race level that driving and lap tracking run on, and the driving parts of a car.
+// The race track that driving and lap tracking run on, and the driving parts of a car.
 using System.Collections;
 using UnityEngine;
 
 public static partial class Scenes {
 	/// <summary>The track's half size: the road runs through the middles of a square's sides.</summary>
 	const float trackSize = 40f;
-
-	/// <summary>
-	/// "RaceLevel": the track with the player's car on a start position, and the race started a few frames
-	/// in. Once the menus choose the cars, CarSelection spawns them and this keeps only RaceTrack().
-	/// </summary>
-	static void DrivingLevel() {
-		Physics.gravity = GameSettings.gravity; // as Play does on the way from the menus
-		RaceTrack();
-		new GameObject("RaceStarter").AddComponent<RaceStarter>();
-		Car("Buggy", VehicleIdentity.Marty).GetComponent<VehicleSetup>().ConfigureAs(CarControlType.Player);
-	}
 
 	/// <summary>
 	/// The level's objects: flat ground and a square road on the Road layer, the waypoint loop along the road's
@@ -79,14 +68,6 @@ public static partial class Scenes {
 		race.cameraScript = follow;
 	}
 
-	/// <summary>A car as the scripts find it: the driving parts and the menu's car interface.</summary>
-	public static GameObject Car(string name, VehicleIdentity id) {
-		GameObject car = new GameObject(name);
-		CarParts(car);
-		car.AddComponent<CarInterface>().vehicleID = id;
-		return car;
-	}
-
 	/// <summary>
 	/// Adds the driving parts to a car's root: the body (rigidbody, box collider on the Vehicle layer, the
 	/// body graphic, the centre of mass), four raycast wheels with their Graphic/Rotator children and an
@@ -141,6 +122,7 @@ public static partial class Scenes {
 	/// <summary>Starts the race once the race phase has found its racers; stands in for the intro and countdown phases.</summary>
 	class RaceStarter : MonoBehaviour {
 		IEnumerator Start() {
+			yield return AdditiveSceneLoader.WaitForLoading();
 			yield return null;
 			yield return null;
 			GameObject.FindWithTag("Race").GetComponent<RacePhase>().running = true;

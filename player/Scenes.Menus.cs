@@ -1,18 +1,46 @@
-// The menu scenes after the first loading screen: track selection with the menu parts it loads, and the
-// level loading screen.
+// The menu scenes after the first loading screen: track selection with the menu parts it loads, car
+// selection with the cars scene it loads, and the level loading screen.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes {
 	static void RegisterMenus() {
 		Application.RegisterScene("_TrackSelectionScreen", TrackSelectionScreen);
+		Application.RegisterScene("_CarSelectionScreen", CarSelectionScreen);
 		Application.RegisterScene("_LevelLoadingScreen", LevelLoadingScreen);
 		foreach (Levels.LevelData level in Tracks()) Application.RegisterScene(level.levelName, RaceLevel);
 		Application.RegisterScene("_MenuParts", MenuParts);
 	}
 
 	static void TrackSelectionScreen() {
-		Loader("_MenuParts");
+		LevelSelect select = new GameObject("LevelSelect").AddComponent<LevelSelect>();
+		select.additiveSceenLoader = Menu(Play.ScreenType.levelSelect, "_MenuParts");
+		select.selectDot = Art("dot_selected", 20, 20);
+		select.unselectDot = Art("dot", 20, 20);
+		select.tournamentBG = Art("tournament_bg", 400, 250);
+		Element("TRACK_TITLE", 325, 10, 300, 50, Art("title_track", 300, 50));
+		Element("LEVEL_AREA", 275, 70, 400, 36, null);
+		Element("SINGLE_RACE", 280, 73, 150, 30, null);
+		Element("SINGLE_RACE_TEXT", 280, 73, 150, 30, null);
+		Element("TOURNAMENT", 440, 73, 150, 30, null);
+		Element("TOURNAMENT_TEXT", 440, 73, 150, 30, null);
+		Element("THUMB_AREA", 275, 115, 400, 250, null);
+		Element("TRACK_NAME", 375, 370, 200, 40, null);
+		Element("BUTTON_LEFT", 210, 215, 50, 50, Art("arrow_left", 50, 50));
+		Element("BUTTON_RIGHT", 690, 215, 50, 50, Art("arrow_right", 50, 50));
+		Element("DOT_AREA", 375, 415, 200, 20, null).columns = 10;
+		Element("CUP_LIST", 290, 125, 200, 180, null).rows = 3;
+		Element("CUP_FLASH", 480, 140, 180, 180, Art("cup_flash", 180, 180));
+		Element("CUP", 495, 155, 150, 150, null);
+	}
+
+	/// <summary>
+	/// What both menus hold: the loader of their additive scenes with its progress bar, the scrolling
+	/// background, the music, the buttons, the Play object (Next, and Back on car selection) and the
+	/// sound and fullscreen toggles.
+	/// </summary>
+	static AdditiveSceneLoader Menu(Play.ScreenType type, string scene) {
+		AdditiveSceneLoader loader = Loader(scene);
 		LoadingBar();
 		new GameObject("LoadingProgress").AddComponent<LoadingProgress>().barFG = Art("loading_bar_fg", 390, 20);
 		ScrollingBackground background = new GameObject("ScrollingBackground").AddComponent<ScrollingBackground>();
@@ -21,8 +49,49 @@ public static partial class Scenes {
 		Element("BACKGROUND", 0, 0, 950, 500, null);
 		new GameObject("MenuMusic").AddComponent<MenuMusic>();
 		Buttons();
+		Play play = new GameObject("Play").AddComponent<Play>();
+		play.tag = "Play";
+		play.type = type;
+		Element("PLAY", 725, 425, 200, 60, null);
+		Element("PLAY_TEXT", 725, 425, 200, 60, null);
+		Element("BACK", 25, 425, 200, 60, null);
+		Element("BACK_TEXT", 25, 425, 200, 60, null);
+		AudioVideoButtons toggles = new GameObject("AudioVideoButtons").AddComponent<AudioVideoButtons>();
+		toggles.drawSound = toggles.drawFullscreen = true;
+		toggles.soundName = "SOUND";
+		toggles.fullscreenName = "FULLSCREEN";
+		toggles.audioOn = toggles.audioOnHover = Art("sound_on", 30, 30);
+		toggles.audioOff = toggles.audioOffHover = Art("sound_off", 30, 30);
+		toggles.fullscreen = toggles.fullscreenHover = Art("fullscreen", 30, 30);
+		toggles.minimize = toggles.minimizeHover = Art("minimize", 30, 30);
+		Element("SOUND", 875, 10, 30, 30, null);
+		Element("FULLSCREEN", 910, 10, 30, 30, null);
+		return loader;
 	}
 
+	static void CarSelectionScreen() {
+		CarSelectionScreen screen = new GameObject("CarSelectionScreen").AddComponent<CarSelectionScreen>();
+		Menu(Play.ScreenType.carSelect, "_Cars");
+		screen.carParent = new GameObject("Turntable").transform;
+		screen.eMenu = new GameObject("ElasticMenu").AddComponent<ElasticMenu>();
+		screen.barBG = Art("stat_bar", 230, 20);
+		screen.barFG = Art("stat_bar_fg", 220, 12);
+		screen.lockedIcon = Art("locked", 80, 80);
+		screen.unlockImage = Art("unlock_by_winning", 300, 50);
+		screen.normalBG = Art("car_button", 100, 100);
+		screen.selectedBG = Art("car_button_selected", 100, 100);
+		Element("SELECTION_TITLE", 325, 10, 300, 50, Art("title_car", 300, 50));
+		Element("STATS", 40, 110, 260, 180, Art("stats", 260, 180));
+		string[] stats = { "ACCEL", "SPEED", "HANDLING" };
+		for (int i = 0; i < 3; i++) {
+			Element("STAT_" + stats[i] + "_TITLE", 55, 120 + 55 * i, 230, 20, Art("stat_" + stats[i].ToLowerInvariant(), 230, 20));
+			Element("STAT_" + stats[i] + "_BAR", 55, 145 + 55 * i, 230, 20, null);
+			Element("STAT_" + stats[i] + "_BAR_FG", 60, 149 + 55 * i, 220, 12, null);
+		}
+		Element("DRIVER_NAME", 325, 360, 300, 50, null);
+		Element2D grid = Element("ELASTIC_MENU", 690, 110, 200, 200, null);
+		grid.columns = grid.rows = 2;
+	}
 	/// <summary>The parts the menus share, loaded by their loaders: the levels and cups.</summary>
 	static void MenuParts() {
 		Levels levels = new GameObject("_MenuParts").AddComponent<Levels>();
@@ -72,10 +141,12 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The object tagged "Loader" that loads the scenes additively at start.</summary>
-	static void Loader(params string[] scenes) {
+	static AdditiveSceneLoader Loader(params string[] scenes) {
 		GameObject loader = new GameObject("Loader");
 		loader.tag = "Loader";
-		loader.AddComponent<AdditiveSceneLoader>().scenes.AddRange(scenes);
+		AdditiveSceneLoader additive = loader.AddComponent<AdditiveSceneLoader>();
+		additive.scenes.AddRange(scenes);
+		return additive;
 	}
 
 	/// <summary>The loading bar's elements, as every loading screen lays them out.</summary>

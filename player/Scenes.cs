@@ -5,7 +5,7 @@ public static partial class Scenes {
 	public static void Register() {
 		Application.RegisterScene("_LoadingScreen", LoadingScreen);
 		RegisterMenus();
-		Application.RegisterScene("RaceLevel", DrivingLevel);
+		Application.RegisterScene("_Cars", Cars);
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>

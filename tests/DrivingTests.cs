@@ -2,14 +2,14 @@ using UnityEngine;
 using Xunit;
 
 public class DrivingTests {
-	static GameObject LoadRace(bool withRival) {
+	/// <summary>Loads a track's level with no car chosen (its first car is the player's, the others AI) and the menus' gravity.</summary>
+	static GameObject LoadRace() {
 		Player.Start();
 		Input.SetAxis("Vertical", 0);
 		Input.SetAxis("Horizontal", 0);
-		Application.LoadLevel("RaceLevel");
-		Application.LoadPending();
-		if (withRival)
-			PlayerLoop.Build(() => Scenes.Car("Rival", VehicleIdentity.Melman).GetComponent<VehicleSetup>().ConfigureAs(CarControlType.AI));
+		CarSelection.Clear();
+		Physics.gravity = GameSettings.gravity;
+		Player.Execute("load Harbour");
 		Player.Frames(5);
 		return GameObject.FindWithTag("Player");
 	}
@@ -28,7 +28,7 @@ public class DrivingTests {
 
 	[Fact]
 	public void ThrottleMovesThePlayersCarForwardAndSteeringTurnsIt() {
-		GameObject car = LoadRace(false);
+		GameObject car = LoadRace();
 		Vector3 start = car.transform.position, forward = car.transform.forward;
 		Input.SetAxis("Vertical", 1);
 		Player.Frames(90);
@@ -44,7 +44,7 @@ public class DrivingTests {
 
 	[Fact]
 	public void PassingTheWaypointsInOrderCompletesALapAndInTheWrongOrderDoesNot() {
-		GameObject car = LoadRace(false);
+		GameObject car = LoadRace();
 		RacePosition position = car.GetComponent<RacePosition>();
 		RacePhase race = GameObject.FindWithTag("Race").GetComponent<RacePhase>();
 		Pass(car, Vector3.zero, 0);
@@ -66,7 +66,7 @@ public class DrivingTests {
 
 	[Fact]
 	public void TwoCarsRankByLapThenWaypointThenDistance() {
-		GameObject player = LoadRace(true), rival = GameObject.FindWithTag("Racer");
+		GameObject player = LoadRace(), rival = GameObject.FindWithTag("Racer");
 		RacePosition p = player.GetComponent<RacePosition>(), r = rival.GetComponent<RacePosition>();
 		Vector3 aside = Vector3.forward * 4;
 		Pass(player, Vector3.zero, 0, 1, 2, 3, 0);

@@ -7,6 +7,29 @@ public class MenuTests {
 		return GUIPasses.lastRepaint.Where(d => d.text != null).Select(d => d.text).ToArray();
 	}
 
+	/// <summary>Starts the game for a new user and clicks through the menus to track selection, or on to car selection.</summary>
+	static void GoTo(string screen) {
+		Player.Start();
+		PlayerPrefs.DeleteAll();
+		Player.Frames(70);
+		Player.Execute("click STARTBUTTON");
+		Player.Frames(60);
+		if (screen == "_CarSelectionScreen") {
+			Player.Execute("click PLAY");
+			Player.Frames(60);
+		}
+	}
+
+	static bool Drawn(string texture) {
+		return GUIPasses.lastRepaint.Any(d => d.texture != null && d.texture.name == texture);
+	}
+
+	/// <summary>Clicks a car's button in car selection's 2 x 2 menu; the screen follows a frame later.</summary>
+	static void ClickCar(int index) {
+		Player.Click(Master2D.Rectangle("ELASTIC_MENU", index % 2, index / 2).center);
+		Player.Frames(1);
+	}
+
 	[Fact]
 	public void BeginGameLeadsFromTheFilledBarToTrackSelection() {
 		Player.Start();
@@ -24,10 +47,7 @@ public class MenuTests {
 
 	[Fact]
 	public void LevelLoadingShowsTheLevelsTipsBeforeTheGeneralOnesThenLoadsTheLevel() {
-		Player.Start();
-		Player.Frames(70);
-		Player.Execute("click STARTBUTTON");
-		Player.Frames(40);
+		GoTo("_TrackSelectionScreen");
 		LevelLoadingScreen.level = Levels.all[0];
 		Player.Execute("load _LevelLoadingScreen");
 		Player.Frames(50);
@@ -38,5 +58,60 @@ public class MenuTests {
 		Assert.DoesNotContain(tips.tip, harbour);
 		Player.Frames(60);
 		Assert.Equal("Harbour", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheArrowChangesTheTrackAndNextStoresItForTheLevelLoading() {
+		GoTo("_TrackSelectionScreen");
+		string next = Levels.all[Utils.Cycle(LevelSelect.selection + 1, 3)].levelName;
+		Player.Execute("click BUTTON_RIGHT");
+		Player.Frames(20);
+		Assert.True(Drawn(next + "_thumb") && Drawn(next + "_name_small"));
+		Player.Execute("click PLAY");
+		Player.Frames(5);
+		Assert.Equal("_CarSelectionScreen", Application.loadedLevelName);
+		Assert.Equal(next, LevelLoadingScreen.level.levelName);
+	}
+
+	[Fact]
+	public void ALockedCarCannotBePlayedAndTheChoiceIsKeptUnderCslThroughBack() {
+		GoTo("_CarSelectionScreen");
+		ClickCar(3);
+		Assert.True(Drawn("unlock_by_winning"));
+		Player.Execute("click PLAY");
+		Player.Frames(40);
+		Assert.Equal("_CarSelectionScreen", Application.loadedLevelName);
+
+		ClickCar(2);
+		Assert.Equal("2", EncryptedPrefs.Get("_csl"));
+		Player.Execute("click BACK");
+		Player.Frames(40);
+		Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
+		Player.Execute("click PLAY");
+		Player.Frames(40);
+		Assert.True(Drawn("Wagon_name_big"));
+	}
+
+	[Fact]
+	public void TheMenuTogglesSaveTheSoundAndSwitchTheScreen() {
+		GoTo("_TrackSelectionScreen");
+		GameSettings.SetAudio(GameSettings.AudioMode.on);
+		Player.Execute("click SOUND");
+		Assert.Equal("0", EncryptedPrefs.Get("_audio"));
+		Player.Execute("click FULLSCREEN");
+		Assert.True(Screen.fullScreen && Screen.width == 1920);
+		Player.Execute("click FULLSCREEN");
+		Assert.Equal(950, Screen.width);
+	}
+
+	[Fact]
+	public void LevelLoadingEndsInTheChosenTrackWithTheChosenCarAsThePlayersAndAICars() {
+		GoTo("_CarSelectionScreen");
+		ClickCar(1);
+		Player.Execute("click PLAY");
+		Player.Frames(200);
+		Assert.Equal(LevelLoadingScreen.level.levelName, Application.loadedLevelName);
+		Assert.Equal(VehicleIdentity.Melman, GameObject.FindWithTag("Player").GetComponent<CarInterface>().vehicleID);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Racer").Length);
 	}
 }
