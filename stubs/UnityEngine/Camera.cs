@@ -5,7 +5,7 @@ namespace UnityEngine {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour {
-		public float fov = 60f, nearClipPlane = 0.3f;
+		public float fov = 60f, nearClipPlane = 0.3f, depth;
 		internal float farClipPlane = 1000f, orthographicSize = 5f;
 		public bool isOrthoGraphic;
 		public int cullingMask = -1;
@@ -56,6 +56,22 @@ namespace UnityEngine {
 			float h = HalfHeight(s.z), w = h * pixelWidth / pixelHeight;
 			Vector3 local = new Vector3((s.x / pixelWidth * 2f - 1f) * w, (s.y / pixelHeight * 2f - 1f) * h, s.z);
 			return transform.position + transform.TransformDirection(local);
+		}
+
+		/// <summary>Whether a world box is at least partly in the view frustum: not all its corners beyond one of its six planes.</summary>
+		internal bool Sees(Bounds b) {
+			int[] beyond = new int[6];
+			for (int i = 0; i < 8; i++) {
+				Vector3 p = transform.InverseTransformDirection(b.min + Vector3.Scale(b.size, new Vector3(i & 1, (i >> 1) & 1, (i >> 2) & 1)) - transform.position);
+				float h = HalfHeight(p.z), w = h * pixelWidth / pixelHeight;
+				if (p.z < nearClipPlane) beyond[0]++;
+				if (p.z > farClipPlane) beyond[1]++;
+				if (p.x < -w) beyond[2]++;
+				if (p.x > w) beyond[3]++;
+				if (p.y < -h) beyond[4]++;
+				if (p.y > h) beyond[5]++;
+			}
+			return System.Array.IndexOf(beyond, 8) < 0;
 		}
 
 		public void Render() { }

@@ -16,6 +16,8 @@ namespace UnityEngine {
 		static float fixedAccumulator;
 		/// <summary>Runs after the FixedUpdates of each fixed step (the physics step).</summary>
 		public static event Action physicsStep;
+		/// <summary>Runs after LateUpdate, before the GUI passes (the cameras' render step).</summary>
+		public static event Action renderStep;
 		/// <summary>Runs after LateUpdate (the GUI passes).</summary>
 		public static event Action guiPass;
 
@@ -73,6 +75,7 @@ namespace UnityEngine {
 			RunInvokes();
 			RunCoroutines(false);
 			Each("LateUpdate");
+			if (renderStep != null) renderStep();
 			if (guiPass != null) guiPass();
 			Input.EndFrame();
 			RunDestroys();

@@ -35,6 +35,8 @@ namespace UnityEngine {
 
 	public class Renderer : Component {
 		public bool enabled = true;
+		/// <summary>Whether a camera saw it in the last render step.</summary>
+		public bool isVisible { get; internal set; }
 		public Material[] sharedMaterials = new Material[1];
 		bool instanced;
 		public Material sharedMaterial {
