@@ -91,7 +91,8 @@ public static class Player {
 		RacePosition race = go.GetComponent<RacePosition>();
 		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
 			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : "")
-			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : ""));
+			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : "")
+			+ Scenes.Looks(go));
 	}
 
 	static void Teleport(string nameOrTag, Vector3 position) {

@@ -6,6 +6,7 @@ public static partial class Scenes {
 		Application.RegisterScene("_LoadingScreen", LoadingScreen);
 		RegisterMenus();
 		Application.RegisterScene("RaceLevel", DrivingLevel);
+		Application.RegisterScene("_Ambient", Ambient);
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>

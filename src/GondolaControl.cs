@@ -90,12 +90,12 @@ public class GondolaControl : MonoBehaviour
 		position = curve.curve.MoveOverCurve(t, ref distance, reparameterizeIterations, out t);
 		// Past either end, t is clamped and the direction flips, so the gondola shuttles back and
 		// forth.
-		if(t > 1f)
+		if(distance > 0f)
 		{
 			t = 1f;
 			dir *= -1;
 		}
-		else if(t < 0f)
+		else if(distance < 0f)
 		{
 			t = 0f;
 			dir *= -1;

@@ -65,7 +65,7 @@ public class Line : Curve {
 		
 		// Distance keeps only the part that did not fit, so a caller can carry it onto the next
 		// curve.
-		distance	-= timeOverrun * length;
+		distance	= timeOverrun * length;
 		time 		= clampedTime;
 		
 		return Evaluate(clampedTime);
