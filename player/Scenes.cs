@@ -7,6 +7,7 @@ public static partial class Scenes {
 		RegisterMenus();
 		Application.RegisterScene("_Cars", Cars);
 		Application.RegisterScene("_Highscores", HighscoresScreen);
+		Application.RegisterScene("_Ambient", Ambient);
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>
