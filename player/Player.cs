@@ -83,6 +83,14 @@ public static class Player {
 		Console.WriteLine("scene " + Application.loadedLevelName + " (" + Application.loadedLevel + "), time " + Time.time.ToString("F2")
 			+ ", screen " + Screen.width + "x" + Screen.height);
 		foreach (GUIDrawing d in GUIPasses.lastRepaint) Console.WriteLine("  " + d);
+		foreach (HUDIcon icon in UnityEngine.Object.FindObjectsOfType(typeof(HUDIcon)))
+			if (icon.visible) Console.WriteLine("  icon " + icon.texture.name + " frame " + Frame(icon) + " on " + icon.element2DName);
+	}
+
+	/// <summary>The frame of its texture sheet that a HUD icon shows, read from its quad's texture coordinates.</summary>
+	public static int Frame(HUDIcon icon) {
+		Vector2 corner = icon.GetComponent<MeshFilter>().sharedMesh.uv[2];
+		return Mathf.RoundToInt(corner.x * icon.horizontalCount) + icon.horizontalCount * (Mathf.RoundToInt((1 - corner.y) * icon.verticalCount) - 1);
 	}
 
 	static void Where(string nameOrTag) {

@@ -1,5 +1,4 @@
 // The race track that driving and lap tracking run on, and the driving parts of a car.
-using System.Collections;
 using UnityEngine;
 
 public static partial class Scenes {
@@ -7,10 +6,12 @@ public static partial class Scenes {
 	const float trackSize = 40f;
 
 	/// <summary>
-	/// The level's objects: flat ground and a square road on the Road layer, the waypoint loop along the road's
-	/// racing line (waypoint 0, the start line, at the middle of the near side, z = -trackSize; the line runs
-	/// anticlockwise seen from above), four start positions behind the start line, an out-of-bounds respawn
-	/// zone, the level information, the race phase and the main camera with its follow script, and the music.
+	/// The level's objects: flat ground and a square road on the Road layer, the loop of 16 waypoints along the
+	/// road's racing line, every fourth one to be passed for a lap (waypoint 0, the start line, at the middle of
+	/// the near side, z = -trackSize; the line runs anticlockwise seen from above; the AI respawns a car that
+	/// passes no waypoint for seconds), four start positions behind the start line, an out-of-bounds respawn
+	/// zone, the level information, the race phase and the main camera with its follow script, shaker and
+	/// targets, and the music.
 	/// </summary>
 	static void RaceTrack() {
 		GameObject ground = new GameObject("Ground");
@@ -22,12 +23,12 @@ public static partial class Scenes {
 		Road road = SquareRoad(Vector3.zero, trackSize, 6);
 		Curve line = road.GetCurveExtremes(road.points[0].transform.position)[0];
 		Waypoint first = null, previous = null;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < 16; i++) {
 			Waypoint wp = new GameObject("Waypoint").AddComponent<Waypoint>();
 			wp.tag = "Waypoint";
-			wp.transform.position = line.Evaluate(i / 4f);
+			wp.transform.position = line.Evaluate(i / 16f);
 			wp.road = road;
-			wp.taggedForCircle = true;
+			wp.taggedForCircle = i % 4 == 0;
 			BoxCollider trigger = wp.gameObject.AddComponent<BoxCollider>();
 			trigger.isTrigger = true;
 			trigger.size = new Vector3(wp.size, 6, 1);
@@ -60,6 +61,8 @@ public static partial class Scenes {
 		camera.transform.position = new Vector3(0, 20, -trackSize - 20);
 		camera.transform.LookAt(first.transform);
 		camera.AddComponent<CameraControl>().startScript = camera.AddComponent<CameraFixedSpot>();
+		camera.AddComponent<CameraShaker>();
+		camera.AddComponent<CameraTargets>().targetTags = new[] { "Player", "Racer" };
 		CameraFollowPlayer follow = new GameObject("FollowCamera").AddComponent<CameraFollowPlayer>();
 		follow.transform.parent = camera.transform;
 
@@ -72,7 +75,7 @@ public static partial class Scenes {
 	/// Adds the driving parts to a car's root: the body (rigidbody, box collider on the Vehicle layer, the
 	/// body graphic, the centre of mass), four raycast wheels with their Graphic/Rotator children and an
 	/// anti-roll bar an axle, the set-up, engine, controls, gear box, race position, inventory, effects
-	/// and the player's input.
+	/// and the player's and the AI's input (VehicleSetup.ConfigureAs makes one of them live).
 	/// </summary>
 	public static void CarParts(GameObject car) {
 		car.layer = LayerMask.NameToLayer("Vehicle");
@@ -110,6 +113,7 @@ public static partial class Scenes {
 		car.AddComponent<Inventory>();
 		car.AddComponent<CarEffects>();
 		car.AddComponent<PlayerInput>();
+		car.AddComponent<AIInput>();
 	}
 
 	static GameObject Child(GameObject parent, string name, Vector3 localPosition) {
@@ -117,15 +121,5 @@ public static partial class Scenes {
 		child.transform.parent = parent.transform;
 		child.transform.localPosition = localPosition;
 		return child;
-	}
-
-	/// <summary>Starts the race once the race phase has found its racers; stands in for the intro and countdown phases.</summary>
-	class RaceStarter : MonoBehaviour {
-		IEnumerator Start() {
-			yield return AdditiveSceneLoader.WaitForLoading();
-			yield return null;
-			yield return null;
-			GameObject.FindWithTag("Race").GetComponent<RacePhase>().running = true;
-		}
 	}
 }

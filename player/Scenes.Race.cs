@@ -1,15 +1,95 @@
-// The race levels: each track's level scene, and the cars scene that its loader and car selection's add.
+// The race levels: each track's level scene with its race flow, and the cars scene that its loader and car
+// selection's add.
 using UnityEngine;
 
 public static partial class Scenes {
 	/// <summary>
-	/// A track's level: the race track, and the loader adding the cars scene, from which CarSelection
-	/// spawns the chosen car as the player's and the AI cars on the start positions.
+	/// A track's level: the race track, the loader adding the cars scene, from which CarSelection
+	/// spawns the chosen car as the player's and the AI cars on the start positions, the race flow and the HUD.
 	/// </summary>
 	static void RaceLevel() {
 		RaceTrack();
 		Loader("_Cars");
-		new GameObject("RaceStarter").AddComponent<RaceStarter>();
+		RaceFlow();
+		Hud();
+	}
+
+	/// <summary>
+	/// The phases in their chain (intro shots, countdown with the start lights, race, finish, results), the
+	/// roadside cameras that cut to the race's end, the scores, the minimap art and a jump trigger for the AI.
+	/// </summary>
+	static void RaceFlow() {
+		CameraFollowPlayer follow = GameObject.Find("FollowCamera").GetComponent<CameraFollowPlayer>();
+		RacePhase race = GameObject.FindWithTag("Race").GetComponent<RacePhase>();
+		CameraIntroPhase intro = new GameObject("Intro").AddComponent<CameraIntroPhase>();
+		intro.tag = "Intro";
+		intro._running = true;
+		intro.scripts.Add(Shot(intro, new Vector3(-60, 40, -60), new Vector3(60, 40, -60), Vector3.zero, 2, 1));
+		intro.scripts.Add(Shot(intro, new Vector3(60, 8, 20), new Vector3(20, 8, 60), Vector3.zero, 2, 1));
+		intro.scripts.Add(Shot(intro, new Vector3(-30, 6, -40), new Vector3(-22, 4, -40), new Vector3(0, 0, -40), 1.5f, 0));
+		CountdownPhase countdown = new GameObject("Countdown").AddComponent<CountdownPhase>();
+		countdown.cameraScript = follow;
+		countdown.startLightSet = new GameObject("StartLights").AddComponent<StartLightSet>();
+		for (int i = 0; i < 3; i++) {
+			StartLight light = Child(countdown.startLightSet.gameObject, "StartLight" + i, new Vector3(2 * i - 2, 0, 0)).AddComponent<StartLight>();
+			light.flares = new Renderer[] { Lamp(light.gameObject, "Flare") };
+			light.lightBulbs = new Renderer[] { Lamp(light.gameObject, "Bulb") };
+			countdown.startLightSet.lights.Add(light);
+		}
+		FinishPhase finish = new GameObject("Finish").AddComponent<FinishPhase>();
+		ResultsPhase results = new GameObject("Results").AddComponent<ResultsPhase>();
+		intro.unlocks.Add(countdown);
+		countdown.unlocks.Add(race);
+		race.unlocks.Add(finish);
+		finish.unlocks.Add(results);
+
+		for (int n = 4; n < 16; n += 4) {
+			Vector3 at = GameObject.Find("Waypoint " + n).transform.position;
+			GameObject spot = new GameObject("RoadsideCamera" + n);
+			spot.transform.position = at * 1.4f + Vector3.up * 4;
+			CameraStationaryFollow look = spot.AddComponent<CameraStationaryFollow>();
+			RoadsideCamera roadside = spot.AddComponent<RoadsideCamera>();
+			roadside.controlType = CameraControlType.Random;
+			roadside.myScript = look;
+			RoadsideCameraTrigger trigger = new GameObject("RoadsideCameraTrigger" + n).AddComponent<RoadsideCameraTrigger>();
+			trigger.transform.position = at;
+			trigger.myCamera = look;
+			BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(14, 6, 14);
+		}
+
+		new GameObject("Scores").AddComponent<Scores>().tag = "Scores";
+		MinimapForLevel minimap = new GameObject("MinimapSources").AddComponent<MinimapForLevel>();
+		minimap.tag = "MinimapSources";
+		minimap.map = Art("minimap", 150, 150);
+		minimap.mapShadow = Art("minimap_shadow", 150, 150);
+		minimap.descriptor = new TextAsset();
+		minimap.descriptor.text = "0 0 0 " + (3 * trackSize) + " 20 " + (3 * trackSize);
+		GameObject jump = new GameObject("JumpTrigger");
+		jump.AddComponent<JumpTrigger>();
+		jump.transform.position = GameObject.Find("Waypoint 8").transform.position;
+		BoxCollider jumpBox = jump.AddComponent<BoxCollider>();
+		jumpBox.isTrigger = true;
+		jumpBox.size = new Vector3(14, 6, 1);
+	}
+
+	/// <summary>An intro shot: a pan from one spot to another, looking at a point.</summary>
+	static CameraPanToTarget Shot(CameraIntroPhase intro, Vector3 from, Vector3 to, Vector3 look, float tweenTime, float waitTime) {
+		CameraPanToTarget shot = Child(intro.gameObject, "Shot" + intro.scripts.Count, from).AddComponent<CameraPanToTarget>();
+		shot.transform.LookAt(look);
+		shot.destination = Child(shot.gameObject, "Destination", Vector3.zero).transform;
+		shot.destination.position = to;
+		shot.destination.LookAt(look);
+		shot.tweenTime = tweenTime;
+		shot.waitTime = waitTime;
+		return shot;
+	}
+
+	static Renderer Lamp(GameObject light, string name) {
+		Renderer lamp = Child(light, name, Vector3.zero).AddComponent<MeshRenderer>();
+		lamp.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		return lamp;
 	}
 
 	/// <summary>The cars scene: its root holds CarSelection with the car prefabs, in the menu's order.</summary>
@@ -29,6 +109,7 @@ public static partial class Scenes {
 		return PlayerLoop.BuildPrefab(() => {
 			GameObject car = new GameObject(name);
 			CarParts(car);
+			car.AddComponent<MinimapPointer>().icon = Art(name + "_pointer", 16, 16);
 			CarInterface info = car.AddComponent<CarInterface>();
 			info.vehicleID = id;
 			info.sortRank = (int)id;

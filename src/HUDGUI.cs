@@ -112,6 +112,7 @@ public class HUDGUI : MonoBehaviour
                 {
                     // CalculateScore returns zero or more, so the uint cast never wraps.
                     LevelLoadingScreen.score += (uint)CalculateScore();
+                    StartCoroutine("ShowHighscores");
                 }
                 _showResults = value;
                 this.enabled = value;
@@ -708,6 +709,7 @@ public class HUDGUI : MonoBehaviour
 
         yield return Utils.LoadSceneAdditive("_Highscores");
         var hf = GameObject.FindWithTag("Highscores").GetComponent<HighscoreInterface>();
+        SubmitScore();
         var hicam = hf.GetComponentInChildren<Camera>();
         showHighscores = true;
 
@@ -719,7 +721,9 @@ public class HUDGUI : MonoBehaviour
                 c.enabled = false;
             }
         }
-        yield return hf.WaitForComplete();
+        // The table's Back destroys it, and with it the coroutine that WaitForComplete starts on it, so
+        // its end is waited for here.
+        while (hf) yield return null;
         foreach(var c in cams)
         {
             c.enabled = true;

@@ -11,8 +11,9 @@ public class RoadsideCameraTrigger : MonoBehaviour
 	void OnTriggerEnter (Collider other)
 	{
 	
-		// Acts only after the race finishes or in forced spectator mode.
-		if(!(RacePhase.finished || ToggleSpectatorView.forcedSpectator))
+		// Acts only after the race finishes or in forced spectator mode, and while the main camera is on
+		// (the highscore table over the results turns it off).
+		if(!(RacePhase.finished || ToggleSpectatorView.forcedSpectator) || Camera.main == null)
 			return;
 		
 		GameObject car = other.gameObject;

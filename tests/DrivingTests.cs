@@ -2,26 +2,36 @@ using UnityEngine;
 using Xunit;
 
 public class DrivingTests {
-	/// <summary>Loads a track's level with no car chosen (its first car is the player's, the others AI) and the menus' gravity.</summary>
-	static GameObject LoadRace() {
+	/// <summary>
+	/// Loads a track's level for a new user with no car chosen (its first car is the player's, the others AI) and the
+	/// menus' gravity, skips the intro with a key and waits out the countdown.
+	/// </summary>
+	internal static GameObject LoadRace() {
 		Player.Start();
+		PlayerPrefs.DeleteAll();
 		Input.SetAxis("Vertical", 0);
 		Input.SetAxis("Horizontal", 0);
 		CarSelection.Clear();
 		Physics.gravity = GameSettings.gravity;
 		Player.Execute("load Harbour");
 		Player.Frames(5);
+		Player.Execute("button Skip down");
+		Player.Execute("button Skip up");
+		for (int i = 0; i < 600 && !RacePhase.inProgress; i++) Player.Frames(1);
 		return GameObject.FindWithTag("Player");
 	}
 
-	static Vector3 Waypoint(int number) {
+	internal static Vector3 Waypoint(int number) {
 		return GameObject.Find("Waypoint " + number).transform.position;
 	}
 
-	/// <summary>Moves the car onto each waypoint in turn, a few frames on each.</summary>
-	static void Pass(GameObject car, Vector3 offset, params int[] waypoints) {
+	/// <summary>
+	/// Moves the car onto each waypoint in turn, offset in the waypoint's own axes, a few frames on each (a lap needs 4, 8,
+	/// 12 and 0 of the 16).
+	/// </summary>
+	internal static void Pass(GameObject car, Vector3 offset, params int[] waypoints) {
 		foreach (int n in waypoints) {
-			car.transform.position = Waypoint(n) + offset + Vector3.up * 0.3f;
+			car.transform.position = GameObject.Find("Waypoint " + n).transform.TransformPoint(offset) + Vector3.up * 0.3f;
 			Player.Frames(3);
 		}
 	}
@@ -31,7 +41,7 @@ public class DrivingTests {
 		GameObject car = LoadRace();
 		Vector3 start = car.transform.position, forward = car.transform.forward;
 		Input.SetAxis("Vertical", 1);
-		Player.Frames(90);
+		Player.Frames(120);
 		Assert.True(Vector3.Dot(car.transform.position - start, forward) > 8);
 		Assert.InRange(car.transform.position.y, -0.5f, 0.5f);
 
@@ -50,11 +60,11 @@ public class DrivingTests {
 		Pass(car, Vector3.zero, 0);
 		Assert.Equal(1, position.currentLap);
 
-		Pass(car, Vector3.zero, 3, 2, 1, 0);
+		Pass(car, Vector3.zero, 12, 8, 4, 0);
 		Assert.Equal(1, position.currentLap);
 		Assert.Empty(race.results[0].lapTimes);
 
-		Pass(car, Vector3.zero, 1, 2, 3, 0);
+		Pass(car, Vector3.zero, 4, 8, 12, 0);
 		Assert.Equal(2, position.currentLap);
 		Assert.Single(race.results[0].lapTimes);
 		Assert.Equal(1, position.currentWaypoint.number);
@@ -67,17 +77,18 @@ public class DrivingTests {
 	[Fact]
 	public void TwoCarsRankByLapThenWaypointThenDistance() {
 		GameObject player = LoadRace(), rival = GameObject.FindWithTag("Racer");
+		rival.GetComponent<AIInput>().enabled = false;
 		RacePosition p = player.GetComponent<RacePosition>(), r = rival.GetComponent<RacePosition>();
-		Vector3 aside = Vector3.forward * 4;
-		Pass(player, Vector3.zero, 0, 1, 2, 3, 0);
-		Pass(rival, aside, 0, 1, 2);
+		Vector3 aside = Vector3.right * 4;
+		Pass(player, Vector3.zero, 0, 4, 8, 12, 0);
+		Pass(rival, aside, 0, 4, 8);
 		Assert.Equal(1, p.currentRank);
 
-		Pass(rival, aside, 3, 0, 1);
+		Pass(rival, aside, 12, 0, 4);
 		Assert.Equal(1, r.currentRank);
 
-		rival.transform.position = Waypoint(1) + new Vector3(-10, 0.3f, -30);
-		Pass(player, aside, 1);
+		rival.transform.position = Waypoint(4) + new Vector3(-25, 0.3f, 0);
+		Pass(player, aside, 4);
 		Assert.Equal(1, p.currentRank);
 	}
 }

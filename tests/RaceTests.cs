@@ -1,0 +1,99 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests {
+	static bool Running<T>(string name) where T : LevelPhase {
+		return GameObject.Find(name).GetComponent<T>().running;
+	}
+
+	static bool Drawn(string text) {
+		return GUIPasses.lastRepaint.Any(d => d.text == text || d.texture != null && d.texture.name == text);
+	}
+
+	[Fact]
+	public void TheIntroAndCountdownLeadToTheRaceWhoseLastLapEndsInTheResultsAndMenuGoesToTrackSelection() {
+		LevelInformation.lapsToWin = 1;
+		try {
+			Player.Start();
+			PlayerPrefs.DeleteAll();
+			CarSelection.Clear();
+			Physics.gravity = GameSettings.gravity;
+			Player.Execute("load Harbour");
+			Player.Frames(360);
+			Assert.True(Running<CameraIntroPhase>("Intro"));
+			Assert.Equal(GameObject.Find("Shot1").GetComponent<CameraScript>(), Camera.main.GetComponent<CameraControl>().currentScript);
+			Player.Frames(390);
+			Assert.True(Running<CountdownPhase>("Countdown") && !RacePhase.inProgress);
+			Player.Frames(240);
+			Assert.True(RacePhase.inProgress);
+
+			GameObject car = GameObject.FindWithTag("Player");
+			DrivingTests.Pass(car, Vector3.zero, 0, 4, 8, 12);
+			Assert.False(RacePhase.finished);
+			DrivingTests.Pass(car, Vector3.zero, 0);
+			Assert.True(RacePhase.finished && Running<FinishPhase>("Finish"));
+			Assert.Equal(CarControlType.AI, car.GetComponent<VehicleSetup>().controlType);
+			Player.Frames(450);
+			Assert.True(Running<ResultsPhase>("Results"));
+			Assert.Contains(Unity3dProxy.userNameToSend, Hierarchy.GetComponentWithTag<Highscores>("Highscores").results.Select(r => r.name));
+			Player.Execute("click BACK_BTN");
+			Player.Frames(2);
+			Assert.True(Drawn("result_1") && Drawn("Buggy_name") && Drawn("Menu"));
+			Assert.Contains(GUIPasses.lastRepaint, d => d.text != null && d.text.StartsWith("00:0"));
+			Player.Execute("click CENTER_BUTTON");
+			Player.Frames(40);
+			Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
+		}
+		finally { LevelInformation.lapsToWin = 3; }
+	}
+
+	[Fact]
+	public void AnAICarDrivesThroughItsNextWaypointsAndIsHeldBackWhileAheadOfThePlayer() {
+		DrivingTests.LoadRace();
+		RacePosition ai = GameObject.FindWithTag("Racer").GetComponent<RacePosition>();
+		Player.Frames(360);
+		Assert.True(ai.currentLap == 1 && ai.currentWaypoint.number >= 3);
+		Assert.True(ai.GetComponent<VehicleControls>().rubberBandFactor < 0);
+	}
+
+	[Fact]
+	public void PauseStopsTimeBackToGameResumesItAndQuitRaceAsksThenLeaves() {
+		GameObject car = DrivingTests.LoadRace();
+		Input.SetAxis("Vertical", 1);
+		Player.Frames(30);
+		Player.Execute("click HUD_HELP");
+		float time = Time.time;
+		Vector3 at = car.transform.position;
+		Player.Frames(30);
+		Assert.Equal(time, Time.time);
+		Assert.Equal(at, car.transform.position);
+		Assert.True(Drawn("Back to game"));
+
+		Player.Execute("click BACK_TO_GAME");
+		Player.Frames(30);
+		Assert.True(Time.time > time && car.transform.position != at);
+
+		Player.Execute("click HUD_HELP");
+		Player.Execute("click HUD_EXIT_GAME");
+		Assert.True(Drawn("quit_race_question"));
+		Player.Execute("click BUTTON_LEFT");
+		Player.Frames(40);
+		Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheHUDShowsTheRankLapAndRaceTimeDigits() {
+		GameObject car = DrivingTests.LoadRace();
+		HUD hud = GameObject.FindWithTag("HUD").GetComponent<HUD>();
+		Player.Frames(150);
+		Assert.Equal(car.GetComponent<RacePosition>().currentRank - 1, Player.Frame(hud.ranking));
+		DrivingTests.Pass(car, Vector3.zero, 0, 4, 8, 12, 0);
+		Player.Frames(20);
+		Assert.Equal(1, Player.Frame(hud.laps));
+		Assert.Equal(0, Player.Frame(hud.ranking));
+		float time = GameObject.FindWithTag("Race").GetComponent<RacePhase>().timer.time;
+		int[] shown = hud.secondDigits.Concat(hud.milliSecondsDigits).Select(Player.Frame).ToArray();
+		Assert.Equal(new[] { (int)time / 10, (int)time % 10, (int)(time % 1f * 10) }, shown);
+	}
+}
