@@ -47,6 +47,7 @@ public static partial class Scenes {
 			Vector3 at = GameObject.Find("Waypoint " + n).transform.position;
 			GameObject spot = new GameObject("RoadsideCamera" + n);
 			spot.transform.position = at * 1.4f + Vector3.up * 4;
+			// The trigger needs the camera's script now; RoadsideCamera adds one only at Awake, for StationaryFollow.
 			CameraStationaryFollow look = spot.AddComponent<CameraStationaryFollow>();
 			RoadsideCamera roadside = spot.AddComponent<RoadsideCamera>();
 			roadside.controlType = CameraControlType.Random;
