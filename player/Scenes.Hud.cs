@@ -41,6 +41,7 @@ public static partial class Scenes {
 		gui.resultNumbers = new Texture2D[4];
 		for (int i = 0; i < 4; i++) gui.resultNumbers[i] = Art("result_" + (i + 1), 40, 40);
 		gui.popupStyle.fontSize = gui.nameStyle.fontSize = gui.timeStyle.fontSize = 20;
+		gui.unlockPopups = new[] { new HUDGUI.LevelUnlockPopup { level = "Harbour", message = "UNLOCK_ROCKET" } };
 
 		GameObject camera = new GameObject("HUDCamera");
 		camera.AddComponent<Camera>();

@@ -111,6 +111,7 @@ public static partial class Scenes {
 			GameObject car = new GameObject(name);
 			CarParts(car);
 			car.AddComponent<MinimapPointer>().icon = Art(name + "_pointer", 16, 16);
+			Child(car, "Shadow", Vector3.up * 3).AddComponent<Projector>();
 			CarInterface info = car.AddComponent<CarInterface>();
 			info.vehicleID = id;
 			info.sortRank = (int)id;

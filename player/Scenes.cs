@@ -8,6 +8,7 @@ public static partial class Scenes {
 		Application.RegisterScene("_Cars", Cars);
 		Application.RegisterScene("_Highscores", HighscoresScreen);
 		Application.RegisterScene("_Ambient", Ambient);
+		Application.RegisterScene("_TournamentResult", TournamentResult);
 	}
 
 	/// <summary>Scene 0, the first loading screen.</summary>

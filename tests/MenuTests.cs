@@ -8,7 +8,7 @@ public class MenuTests {
 	}
 
 	/// <summary>Starts the game for a new user and clicks through the menus to track selection, or on to car selection.</summary>
-	static void GoTo(string screen) {
+	internal static void GoTo(string screen) {
 		Player.Start();
 		PlayerPrefs.DeleteAll();
 		Player.Frames(70);
@@ -25,7 +25,7 @@ public class MenuTests {
 	}
 
 	/// <summary>Clicks a car's button in car selection's 2 x 2 menu; the screen follows a frame later.</summary>
-	static void ClickCar(int index) {
+	internal static void ClickCar(int index) {
 		Player.Click(Master2D.Rectangle("ELASTIC_MENU", index % 2, index / 2).center);
 		Player.Frames(1);
 	}
