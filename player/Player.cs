@@ -101,7 +101,7 @@ public static class Player {
 		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
 			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : "")
 			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : "")
-			+ Scenes.Looks(go));
+			+ Scenes.Looks(go) + Scenes.Effects(go));
 	}
 
 	static void Teleport(string nameOrTag, Vector3 position) {

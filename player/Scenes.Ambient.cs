@@ -208,7 +208,7 @@ public static partial class Scenes {
 		if (r != null && r.isVisible) s += " in view";
 		if (m != null && m.mainTextureOffset != Vector2.zero) s += " texture offset " + m.mainTextureOffset;
 		if (m != null && m.color.a < 1) s += " alpha " + m.color.a.ToString("F2");
-		if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled) s += " playing " + a.name;
+		if (go.animation != null) foreach (AnimationState a in go.animation) if (a.enabled && a.weight > 0) s += " playing " + a.name;
 		return s;
 	}
 

@@ -19,6 +19,7 @@ public static partial class Scenes {
 		BoxCollider box = ground.AddComponent<BoxCollider>();
 		box.center = new Vector3(0, -0.5f, 0);
 		box.size = new Vector3(4 * trackSize, 1, 4 * trackSize);
+		SkidmarksAndTerrain();
 
 		Road road = SquareRoad(Vector3.zero, trackSize, 6);
 		Curve line = road.GetCurveExtremes(road.points[0].transform.position)[0];
@@ -112,6 +113,7 @@ public static partial class Scenes {
 		car.AddComponent<RacePosition>();
 		car.AddComponent<Inventory>();
 		car.AddComponent<CarEffects>();
+		DriverAndEffects(car);
 		car.AddComponent<PlayerInput>();
 		car.AddComponent<AIInput>();
 	}
