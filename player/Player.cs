@@ -55,7 +55,7 @@ public static class Player {
 				Input.SetButton(w[1], w[2] == "down");
 				break;
 			case "teleport":
-				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])));
+				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])), w.Length > 5 ? float.Parse(w[5]) : float.NaN);
 				break;
 			case "screen":
 				PrintScreen();
@@ -92,12 +92,28 @@ public static class Player {
 		RacePosition race = go.GetComponent<RacePosition>();
 		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
 			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : "")
-			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : ""));
+			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : "")
+			+ ItemAndSounds(go));
 	}
 
-	static void Teleport(string nameOrTag, Vector3 position) {
+	/// <summary>The object's layer, the item its inventory holds, and the clips its audio sources play.</summary>
+	static string ItemAndSounds(GameObject go) {
+		Inventory inventory = go.GetComponent<Inventory>();
+		string s = " layer " + LayerMask.LayerToName(go.layer)
+			+ (inventory != null ? " item " + (inventory.hasItem ? inventory.currentItem.spawnedObjectPrefab.name : "none") : "");
+		foreach (AudioSource source in go.GetComponents<AudioSource>())
+			if (source.isPlaying) s += " playing " + source.clip.name;
+		return s;
+	}
+
+	/// <summary>Moves an object and, given a heading, turns it to face that way, a rigidbody's velocity with it.</summary>
+	static void Teleport(string nameOrTag, Vector3 position, float heading) {
 		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
-		if (go == null) Console.WriteLine("teleport: no object " + nameOrTag);
-		else go.transform.position = position;
+		if (go == null) { Console.WriteLine("teleport: no object " + nameOrTag); return; }
+		go.transform.position = position;
+		if (float.IsNaN(heading)) return;
+		Quaternion turn = Quaternion.Euler(0, heading - go.transform.eulerAngles.y, 0);
+		go.transform.rotation = turn * go.transform.rotation;
+		if (go.rigidbody != null) go.rigidbody.velocity = turn * go.rigidbody.velocity;
 	}
 }

@@ -46,10 +46,13 @@ public static partial class Scenes {
 			start.transform.forward = line.Derivative(0);
 		}
 
+		// Under the ground: a zone holding the track would keep a ring master's hat's ghost on for good.
 		RespawnTrigger bounds = new GameObject("OutOfBounds").AddComponent<RespawnTrigger>();
+		bounds.mode = RespawnTrigger.RespawnTriggerMode.respawnOnEnter;
 		box = bounds.gameObject.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.size = new Vector3(4 * trackSize, 40, 4 * trackSize);
+		box.center = new Vector3(0, -15, 0);
+		box.size = new Vector3(8 * trackSize, 10, 8 * trackSize);
 
 		new GameObject("LevelInformation").AddComponent<LevelInformation>().environmentType = Environment.land;
 		new GameObject("GameMusic").AddComponent<GameMusic>();
@@ -66,6 +69,7 @@ public static partial class Scenes {
 		RacePhase race = new GameObject("Race").AddComponent<RacePhase>();
 		race.tag = "Race";
 		race.cameraScript = follow;
+		TrackItems(line);
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public static partial class Scenes {
 		return PlayerLoop.BuildPrefab(() => {
 			GameObject car = new GameObject(name);
 			CarParts(car);
+			ItemParts(car);
 			CarInterface info = car.AddComponent<CarInterface>();
 			info.vehicleID = id;
 			info.sortRank = (int)id;

@@ -135,7 +135,7 @@ public class CircusWings : ItemController
 			{
 				pt = hit.point;
 				// Hits on CarTrigger are only recorded, so height follows only real ground layers.
-				if(hit.collider.gameObject.layer != Utils.GetLayer("CarTrigger"))
+				if(hit.collider.gameObject.layer != LayerMask.NameToLayer("CarTrigger"))
 				{
 					p.y = hit.point.y + height;
 					// Only 30% of the height change applies each frame, which smooths bumps;

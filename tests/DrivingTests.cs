@@ -3,7 +3,7 @@ using Xunit;
 
 public class DrivingTests {
 	/// <summary>Loads a track's level with no car chosen (its first car is the player's, the others AI) and the menus' gravity.</summary>
-	static GameObject LoadRace() {
+	internal static GameObject LoadRace() {
 		Player.Start();
 		Input.SetAxis("Vertical", 0);
 		Input.SetAxis("Horizontal", 0);

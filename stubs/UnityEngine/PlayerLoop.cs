@@ -16,6 +16,8 @@ namespace UnityEngine {
 		static float fixedAccumulator;
 		/// <summary>Runs after the FixedUpdates of each fixed step (the physics step).</summary>
 		public static event Action physicsStep;
+		/// <summary>Runs after Update and the coroutines (the animations).</summary>
+		public static event Action animationPass;
 		/// <summary>Runs after LateUpdate (the GUI passes).</summary>
 		public static event Action guiPass;
 
@@ -72,6 +74,7 @@ namespace UnityEngine {
 			Each("Update");
 			RunInvokes();
 			RunCoroutines(false);
+			if (animationPass != null) animationPass();
 			Each("LateUpdate");
 			if (guiPass != null) guiPass();
 			Input.EndFrame();

@@ -1,0 +1,94 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ItemTests {
+	const int speed = 0, missile = 1, goo = 2;
+
+	/// <summary>Hands the car the listing's item at that index (Inventory's own debug override) and waits out the cycle.</summary>
+	static Inventory Give(GameObject car, int item) {
+		Inventory inventory = car.GetComponent<Inventory>();
+		inventory.force = item;
+		inventory.FoundGift();
+		inventory.force = -1;
+		Player.Frames(160);
+		return inventory;
+	}
+
+	/// <summary>Presses and releases the item button, as the player does.</summary>
+	static void Use() {
+		Input.SetButton("ActivateItem", true);
+		Player.Frames(1);
+		Input.SetButton("ActivateItem", false);
+		Player.Frames(1);
+	}
+
+	[Fact]
+	public void AGiftGivesAnItemAfterTheCycleAndNoneWhileTheCarHoldsOne() {
+		GameObject car = DrivingTests.LoadRace();
+		Inventory inventory = car.GetComponent<Inventory>();
+		GiftPickup[] gifts = Object.FindObjectsOfType(typeof(GiftPickup)).Cast<GiftPickup>()
+			.Where(g => g.GetComponentInChildren<Renderer>().sharedMaterial.name == "Gift").ToArray();
+		car.transform.position = gifts[0].transform.position + Vector3.up * 0.3f;
+		Player.Frames(3);
+		Assert.True(inventory.hasItem);
+		Use();
+		Assert.True(inventory.hasItem);
+
+		Player.Frames(160);
+		Item item = inventory.currentItem;
+		car.transform.position = gifts[gifts.Length - 1].transform.position + Vector3.up * 0.3f;
+		Player.Frames(160);
+		Assert.Same(item, inventory.currentItem);
+	}
+
+	[Fact]
+	public void TheBoostRaisesEngineBoostForItsDuration() {
+		GameObject car = DrivingTests.LoadRace();
+		Give(car, speed);
+		car.transform.position = new Vector3(-40, 0.3f, -65);
+		Player.Frames(10);
+		Use();
+		Engine engine = car.GetComponent<Engine>();
+		Player.Frames(60);
+		Assert.True(engine.boost);
+		Player.Frames(5 * 60);
+		Assert.True(engine.boost);
+		Player.Frames(90);
+		Assert.False(engine.boost);
+	}
+
+	[Fact]
+	public void AMissileHitSlowsTheCarAhead() {
+		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
+		Give(car, missile);
+		car.transform.position = new Vector3(-40, 0.3f, -65);
+		rival.transform.position = new Vector3(-25, 0.3f, -65);
+		rival.transform.forward = car.transform.forward = Vector3.right;
+		Player.Frames(10);
+		rival.rigidbody.velocity = Vector3.right * 10;
+		Use();
+		Player.Frames(180);
+		Assert.InRange(rival.rigidbody.velocity.magnitude, 0, 3);
+	}
+
+	[Fact]
+	public void GooMakesACarSlipOnceItIsGroundedAndOnlyOnce() {
+		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
+		Give(car, goo);
+		Use();
+		Player.Frames(30);
+		Vector3 puddle = GameObject.FindWithTag("Goo").transform.position;
+		VehicleControls controls = rival.GetComponent<VehicleControls>();
+		rival.transform.position = puddle + Vector3.up * 0.1f;
+		rival.rigidbody.velocity = Vector3.zero;
+		Player.Frames(2);
+		Assert.True(controls.tractionActive);
+		Player.Frames(10);
+		Assert.False(controls.tractionActive);
+
+		Player.Frames(150);
+		Assert.True(GameObject.FindWithTag("Goo").collider.bounds.Intersects(rival.collider.bounds));
+		Assert.True(controls.tractionActive);
+	}
+}
