@@ -106,14 +106,13 @@ public static class Player {
 		return s;
 	}
 
-	/// <summary>Moves an object and, given a heading, turns it to face that way, a rigidbody's velocity with it.</summary>
+	/// <summary>Moves an object and, given a heading, turns it upright to face that way, at rest.</summary>
 	static void Teleport(string nameOrTag, Vector3 position, float heading) {
 		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
 		if (go == null) { Console.WriteLine("teleport: no object " + nameOrTag); return; }
 		go.transform.position = position;
 		if (float.IsNaN(heading)) return;
-		Quaternion turn = Quaternion.Euler(0, heading - go.transform.eulerAngles.y, 0);
-		go.transform.rotation = turn * go.transform.rotation;
-		if (go.rigidbody != null) go.rigidbody.velocity = turn * go.rigidbody.velocity;
+		go.transform.eulerAngles = new Vector3(0, heading, 0);
+		if (go.rigidbody != null) go.rigidbody.velocity = go.rigidbody.angularVelocity = Vector3.zero;
 	}
 }

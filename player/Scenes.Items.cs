@@ -71,6 +71,7 @@ public static partial class Scenes {
 		ramp.AddComponent<Ramp>();
 		GameObject slope = Box(Part(ramp, "Slope", new Vector3(0, -0.1f, 0)), new Vector3(12, 1, 10), false);
 		slope.layer = LayerMask.NameToLayer("Road");
+		slope.tag = "IgnoreStuck";
 		slope.transform.localRotation = Quaternion.Euler(-10, 0, 0);
 		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>();
 
@@ -258,11 +259,11 @@ public static partial class Scenes {
 		});
 	}
 
-	/// <summary>Broken pieces that blast apart and sink.</summary>
+	/// <summary>Broken pieces that blast apart and sink; a car they touch is not stuck on them.</summary>
 	static GameObject Pieces(string name, int count) {
 		return Prefab(name, go => {
 			for (int i = 0; i < count; i++)
-				Body(Look(Box(Child(go, "Piece" + i, new Vector3(i - count / 2, 1, 0)), Vector3.zero, Vector3.one, false), Paint(name, Color.gray)), 5, true);
+				Body(Look(Box(Child(go, "Piece" + i, new Vector3(i - count / 2, 1, 0)), Vector3.zero, Vector3.one, false), Paint(name, Color.gray)), 5, true).tag = "IgnoreStuck";
 			go.AddComponent<ExplodeStuff>();
 		});
 	}
