@@ -36,11 +36,11 @@ public static partial class Scenes {
 		poison.soundEffect.enabled = false;
 
 		for (int i = -1; i <= 1; i++) {
-			Gift(line, 0.03f, 4 * i);
-			Gift(line, 0.53f, 4 * i).chanceAtEvil = i == 0 ? 1 : 0.1f;
+			Gift(line, 0.1f, 4 * i);
+			Gift(line, 0.56f, 4 * i).chanceAtEvil = i == 0 ? 1 : 0.1f;
 		}
 
-		GameObject pad = Box(OnLine("SpeedUpArrow", line, 0.07f, 0, 0), new Vector3(12, 2, 2), true);
+		GameObject pad = Box(OnLine("SpeedUpArrow", line, 0.14f, 0, 0), new Vector3(12, 2, 2), true);
 		pad.AddComponent<SpeedUpArrow>();
 		SpeedArrow arrows = pad.AddComponent<SpeedArrow>();
 		arrows.arrows = new GameObject[3];
@@ -51,23 +51,23 @@ public static partial class Scenes {
 		arrows.waitTime = 0.5f;
 		arrows.layers = Utils.GetLayer("Road");
 
-		Box(OnLine("SlowDownArrow", line, 0.11f, 0, 0), new Vector3(12, 2, 2), true).AddComponent<SlowDownArrow>();
+		Box(OnLine("SlowDownArrow", line, 0.18f, 0, 0), new Vector3(12, 2, 2), true).AddComponent<SlowDownArrow>();
 
-		GameObject doors = Box(Look(OnLine("Doors", line, 0.15f, 0, 0), Paint("Doors", Color.white)), new Vector3(12, 4, 0.5f), true);
+		GameObject doors = Box(Look(OnLine("Doors", line, 0.22f, 0, 0), Paint("Doors", Color.white)), new Vector3(12, 4, 0.5f), true);
 		doors.AddComponent<BreakThroughDoors>().doors = Pieces("BrokenDoors", 4);
 
-		Box(OnLine("Tires", line, 0.19f, 5, 0), new Vector3(2, 1, 2), false).AddComponent<TireObstacle>();
+		Box(OnLine("Tires", line, 0.26f, 5, 0), new Vector3(2, 1, 2), false).AddComponent<TireObstacle>();
 
-		JumpPad jump = Box(OnLine("JumpPad", line, 0.23f, 0, 0), new Vector3(12, 1, 2), true).AddComponent<JumpPad>();
+		JumpPad jump = Box(OnLine("JumpPad", line, 0.29f, 0, 0), new Vector3(12, 1, 2), true).AddComponent<JumpPad>();
 		jump.forwardSpeed = 15;
-		jump.landZone = line.Evaluate(0.29f);
+		jump.landZone = line.Evaluate(0.34f);
 		jump.gameObject.AddComponent<PlaySoundOnJump>().jumpPad = jump;
 		PlayAnimationOnJump spring = Part(jump.gameObject, "Spring", Vector3.zero).AddComponent<PlayAnimationOnJump>();
 		spring.jumpPad = jump;
 		spring.animation = Clips(spring.gameObject, "spring", 0.5f);
 		spring.anim = "spring";
 
-		GameObject ramp = OnLine("Ramp", line, 0.32f, 0, 0);
+		GameObject ramp = OnLine("Ramp", line, 0.37f, 0, 0);
 		ramp.AddComponent<Ramp>();
 		GameObject slope = Box(Part(ramp, "Slope", new Vector3(0, -0.1f, 0)), new Vector3(12, 1, 10), false);
 		slope.layer = LayerMask.NameToLayer("Road");
@@ -75,16 +75,16 @@ public static partial class Scenes {
 		slope.transform.localRotation = Quaternion.Euler(-10, 0, 0);
 		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>();
 
-		GameObject water = Box(OnLine("Water", line, 0.39f, 0, 0), new Vector3(12, 2, 16), true);
+		GameObject water = Box(OnLine("Water", line, 0.43f, 0, 0), new Vector3(12, 2, 16), true);
 		water.tag = "InteractiveWater";
 		water.AddComponent<WaterTrigger>();
 		water.AddComponent<WaterBob>().waterLevel = 1;
 
-		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.44f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
+		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.48f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
 		jelly.rotator = Part(jelly.gameObject, "Rotator", Vector3.zero).transform;
 		jelly.movementAxis = new Vector3(14, 0, 0);
 
-		CowMover cows = OnLine("CowPasture", line, 0.49f, 0, 0).AddComponent<CowMover>();
+		CowMover cows = OnLine("CowPasture", line, 0.52f, 0, 0).AddComponent<CowMover>();
 		cows.movPos = new[] { Part(cows.gameObject, "Left", new Vector3(-8, 0, 0)).transform, Part(cows.gameObject, "Right", new Vector3(8, 0, 0)).transform };
 		cows.movPos[0].localRotation = Quaternion.Euler(0, -90, 0);
 		cows.movPos[1].localRotation = Quaternion.Euler(0, 90, 0);
@@ -95,13 +95,13 @@ public static partial class Scenes {
 		cows.rotateSpeed = 180;
 		cows.layers = Utils.GetLayer("Road");
 
-		GiantPropeller propeller = OnLine("GiantPropeller", line, 0.58f, 0, 7.5f).AddComponent<GiantPropeller>();
+		GiantPropeller propeller = OnLine("GiantPropeller", line, 0.6f, 0, 7.5f).AddComponent<GiantPropeller>();
 		// The rotor keeps the world's pose: it turns about the propeller's right axis taken in its own space.
 		propeller.rotator = Child(propeller.gameObject, "Rotor", Vector3.zero).transform;
 		propeller.rotationSpeed = 90;
 		Box(Part(propeller.rotator.gameObject, "Blade", Vector3.zero), new Vector3(1, 14, 1), true).AddComponent<GiantPropellerCollider>();
 
-		GumballMachine gumballs = OnLine("GumballMachine", line, 0.62f, 9, 0).AddComponent<GumballMachine>();
+		GumballMachine gumballs = OnLine("GumballMachine", line, 0.64f, 9, 0).AddComponent<GumballMachine>();
 		gumballs.spawner = Part(gumballs.gameObject, "Spawner", new Vector3(0, 0.5f, 0)).transform;
 		gumballs.spawner.localRotation = Quaternion.Euler(0, -90, 0);
 		gumballs.spawnSound = "gumball_spawn";
@@ -110,12 +110,12 @@ public static partial class Scenes {
 			go.AddComponent<Gumball>();
 		});
 
-		RockSpawner rocks = OnLine("RockSpawner", line, 0.66f, 0, 6).AddComponent<RockSpawner>();
+		RockSpawner rocks = OnLine("RockSpawner", line, 0.68f, 0, 6).AddComponent<RockSpawner>();
 		rocks.spawner = rocks.transform;
 		rocks.rock = Ball("Rock", 1.5f, true, "Impact", "rock_hits_car", "rock_falling", Pieces("RockPieces", 3), null);
 
-		SnowBallSpawner snow = Box(OnLine("SnowBallSpawner", line, 0.7f, 0, 0), new Vector3(12, 3, 2), true).AddComponent<SnowBallSpawner>();
-		snow.spawnPos = OnLine("SnowBallStart", line, 0.74f, 19, 1).transform;
+		SnowBallSpawner snow = Box(OnLine("SnowBallSpawner", line, 0.72f, 0, 0), new Vector3(12, 3, 2), true).AddComponent<SnowBallSpawner>();
+		snow.spawnPos = OnLine("SnowBallStart", line, 0.76f, 19, 1).transform;
 		snow.spawnPos.parent = snow.transform;
 		snow.spawnPos.forward = -snow.spawnPos.right;
 		snow.snowBall = Ball("Snowball", 2, false, "Snow", "snowball_hits_car", "snowball-rolling", Pieces("SnowChunks", 3), Prefab("SnowPatch", go => {
@@ -123,7 +123,7 @@ public static partial class Scenes {
 			go.AddComponent<SnowPatch>();
 		}));
 
-		ThrowingMonkey monkey = Clips(OnLine("ThrowingMonkey", line, 0.79f, 9, 0), "throw", 1, "idle", 2).gameObject.AddComponent<ThrowingMonkey>();
+		ThrowingMonkey monkey = Clips(OnLine("ThrowingMonkey", line, 0.8f, 9, 0), "throw", 1, "idle", 2).gameObject.AddComponent<ThrowingMonkey>();
 		ClipEvent(monkey.animation["throw"].clip, "CreateProjectile", 0.5f);
 		monkey.animProp = monkey.gameObject.AddComponent<AnimationProperties>();
 		monkey.handPos = Part(monkey.gameObject, "Hand", new Vector3(0, 2, 0)).transform;

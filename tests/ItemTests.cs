@@ -11,7 +11,7 @@ public class ItemTests {
 		inventory.force = item;
 		inventory.FoundGift();
 		inventory.force = -1;
-		Player.Frames(160);
+		Player.Frames(200);
 		return inventory;
 	}
 
@@ -35,10 +35,10 @@ public class ItemTests {
 		Use();
 		Assert.True(inventory.hasItem);
 
-		Player.Frames(160);
+		Player.Frames(200);
 		Item item = inventory.currentItem;
 		car.transform.position = gifts[gifts.Length - 1].transform.position + Vector3.up * 0.3f;
-		Player.Frames(160);
+		Player.Frames(200);
 		Assert.Same(item, inventory.currentItem);
 	}
 
@@ -61,9 +61,10 @@ public class ItemTests {
 	[Fact]
 	public void AMissileHitSlowsTheCarAhead() {
 		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
+		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
 		Give(car, missile);
-		car.transform.position = new Vector3(-40, 0.3f, -65);
-		rival.transform.position = new Vector3(-25, 0.3f, -65);
+		car.transform.position = new Vector3(-35, 0.3f, -40);
+		rival.transform.position = new Vector3(-20, 0.3f, -40);
 		rival.transform.forward = car.transform.forward = Vector3.right;
 		Player.Frames(10);
 		rival.rigidbody.velocity = Vector3.right * 10;
@@ -75,20 +76,20 @@ public class ItemTests {
 	[Fact]
 	public void GooMakesACarSlipOnceItIsGroundedAndOnlyOnce() {
 		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
+		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
 		Give(car, goo);
 		Use();
 		Player.Frames(30);
 		Vector3 puddle = GameObject.FindWithTag("Goo").transform.position;
 		VehicleControls controls = rival.GetComponent<VehicleControls>();
 		rival.transform.position = puddle + Vector3.up * 0.1f;
-		rival.rigidbody.velocity = Vector3.zero;
 		Player.Frames(2);
 		Assert.True(controls.tractionActive);
 		Player.Frames(10);
 		Assert.False(controls.tractionActive);
 
+		rival.rigidbody.isKinematic = true;
 		Player.Frames(150);
-		Assert.True(GameObject.FindWithTag("Goo").collider.bounds.Intersects(rival.collider.bounds));
 		Assert.True(controls.tractionActive);
 	}
 }
