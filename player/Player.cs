@@ -100,7 +100,7 @@ public static class Player {
 	static string ItemAndSounds(GameObject go) {
 		Inventory inventory = go.GetComponent<Inventory>();
 		string s = " layer " + LayerMask.LayerToName(go.layer)
-			+ (inventory != null ? " item " + (inventory.hasItem ? inventory.currentItem.spawnedObjectPrefab.name : "none") : "");
+			+ (inventory != null ? " item " + (inventory.hasItem ? inventory.myItem.spawnedObjectPrefab.name : "none") : "");
 		foreach (AudioSource source in go.GetComponents<AudioSource>())
 			if (source.isPlaying) s += " playing " + source.clip.name;
 		return s;

@@ -67,24 +67,24 @@ public static partial class Scenes {
 		spring.animation = Clips(spring.gameObject, "spring", 0.5f);
 		spring.anim = "spring";
 
-		GameObject ramp = OnLine("Ramp", line, 0.37f, 0, 0);
+		GameObject ramp = OnLine("Ramp", line, 0.395f, 0, 0);
 		ramp.AddComponent<Ramp>();
 		GameObject slope = Box(Part(ramp, "Slope", new Vector3(0, -0.1f, 0)), new Vector3(12, 1, 10), false);
 		slope.layer = LayerMask.NameToLayer("Road");
 		slope.tag = "IgnoreStuck";
 		slope.transform.localRotation = Quaternion.Euler(-10, 0, 0);
-		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>();
+		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>().landingBoostPower = 1.5f;
 
-		GameObject water = Box(OnLine("Water", line, 0.43f, 0, 0), new Vector3(12, 2, 16), true);
+		GameObject water = Box(OnLine("Water", line, 0.45f, 0, 0), new Vector3(12, 2, 16), true);
 		water.tag = "InteractiveWater";
 		water.AddComponent<WaterTrigger>();
 		water.AddComponent<WaterBob>().waterLevel = 1;
 
-		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.48f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
+		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.49f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
 		jelly.rotator = Part(jelly.gameObject, "Rotator", Vector3.zero).transform;
 		jelly.movementAxis = new Vector3(14, 0, 0);
 
-		CowMover cows = OnLine("CowPasture", line, 0.52f, 0, 0).AddComponent<CowMover>();
+		CowMover cows = OnLine("CowPasture", line, 0.53f, 0, 0).AddComponent<CowMover>();
 		cows.movPos = new[] { Part(cows.gameObject, "Left", new Vector3(-8, 0, 0)).transform, Part(cows.gameObject, "Right", new Vector3(8, 0, 0)).transform };
 		cows.movPos[0].localRotation = Quaternion.Euler(0, -90, 0);
 		cows.movPos[1].localRotation = Quaternion.Euler(0, 90, 0);
@@ -110,7 +110,7 @@ public static partial class Scenes {
 			go.AddComponent<Gumball>();
 		});
 
-		RockSpawner rocks = OnLine("RockSpawner", line, 0.68f, 0, 6).AddComponent<RockSpawner>();
+		RockSpawner rocks = OnLine("RockSpawner", line, 0.665f, 0, 6).AddComponent<RockSpawner>();
 		rocks.spawner = rocks.transform;
 		rocks.rock = Ball("Rock", 1.5f, true, "Impact", "rock_hits_car", "rock_falling", Pieces("RockPieces", 3), null);
 
