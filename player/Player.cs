@@ -55,7 +55,7 @@ public static class Player {
 				Input.SetButton(w[1], w[2] == "down");
 				break;
 			case "teleport":
-				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])));
+				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])), w.Length > 5 ? float.Parse(w[5]) : float.NaN);
 				break;
 			case "screen":
 				PrintScreen();
@@ -100,13 +100,24 @@ public static class Player {
 		RacePosition race = go.GetComponent<RacePosition>();
 		Console.WriteLine(go.name + " at " + go.transform.position.ToString("F2") + " rotation " + go.transform.eulerAngles.ToString("F0")
 			+ (body != null ? " speed " + body.velocity.magnitude.ToString("F1") : "")
-			+ (race != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : "")
-			+ Scenes.Looks(go) + Scenes.Effects(go));
+			+ (race != null && race.currentWaypoint != null ? " lap " + race.currentLap + " rank " + race.currentRank + " next waypoint " + race.currentWaypoint.number : "")
+			+ Scenes.Looks(go) + Scenes.Effects(go) + Item(go));
 	}
 
-	static void Teleport(string nameOrTag, Vector3 position) {
+	/// <summary>The object's layer and the item its inventory holds.</summary>
+	static string Item(GameObject go) {
+		Inventory inventory = go.GetComponent<Inventory>();
+		return " layer " + LayerMask.LayerToName(go.layer)
+			+ (inventory != null ? " item " + (inventory.hasItem ? inventory.myItem.spawnedObjectPrefab.name : "none") : "");
+	}
+
+	/// <summary>Moves an object and, given a heading, turns it upright to face that way, at rest.</summary>
+	static void Teleport(string nameOrTag, Vector3 position, float heading) {
 		GameObject go = GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag);
-		if (go == null) Console.WriteLine("teleport: no object " + nameOrTag);
-		else go.transform.position = position;
+		if (go == null) { Console.WriteLine("teleport: no object " + nameOrTag); return; }
+		go.transform.position = position;
+		if (float.IsNaN(heading)) return;
+		go.transform.eulerAngles = new Vector3(0, heading, 0);
+		if (go.rigidbody != null) go.rigidbody.velocity = go.rigidbody.angularVelocity = Vector3.zero;
 	}
 }

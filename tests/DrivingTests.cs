@@ -17,7 +17,8 @@ public class DrivingTests {
 		Player.Frames(5);
 		Player.Execute("button Skip down");
 		Player.Execute("button Skip up");
-		for (int i = 0; i < 600 && !RacePhase.inProgress; i++) Player.Frames(1);
+		RacePhase race = GameObject.FindWithTag("Race").GetComponent<RacePhase>();
+		for (int i = 0; i < 600 && !race.running; i++) Player.Frames(1);
 		return GameObject.FindWithTag("Player");
 	}
 

@@ -16,6 +16,8 @@ namespace UnityEngine {
 		static float fixedAccumulator;
 		/// <summary>Runs after the FixedUpdates of each fixed step (the physics step).</summary>
 		public static event Action physicsStep;
+		/// <summary>Runs after Update and the coroutines (the animations).</summary>
+		public static event Action animationPass;
 		/// <summary>Runs after LateUpdate, before the GUI passes (the cameras' render step).</summary>
 		public static event Action renderStep;
 		/// <summary>Runs after LateUpdate (the GUI passes).</summary>
@@ -74,10 +76,10 @@ namespace UnityEngine {
 			Each("Update");
 			RunInvokes();
 			RunCoroutines(false);
+			if (animationPass != null) animationPass();
 			Each("LateUpdate");
 			if (renderStep != null) renderStep();
 			if (guiPass != null) guiPass();
-			Input.EndFrame();
 			RunDestroys();
 			Application.LoadPending();
 		}
@@ -144,6 +146,8 @@ namespace UnityEngine {
 			Time.time = Time.unscaledTime = fixedAccumulator = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Random.seed = 1;
+			Input.Reset();
 		}
 		/// <summary>Destroys every scene object not kept by DontDestroyOnLoad, as a level load does.</summary>
 		internal static void ClearScene() {

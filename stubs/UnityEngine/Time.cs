@@ -19,7 +19,7 @@ namespace UnityEngine {
 	public static class Input {
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Dictionary<string, int[]> buttons = new Dictionary<string, int[]>();
-		static int[] mouse = new int[3], mouseUp = new int[3];
+		static int[] mouseUp = new int[3];
 		static int anyDownFrame = -1;
 		public static Vector3 mousePosition;
 
@@ -38,11 +38,10 @@ namespace UnityEngine {
 			if (down) anyDownFrame = Time.frameCount + 1;
 			else mouseUp[button] = Time.frameCount + 1;
 		}
-		internal static void EndFrame() { }
+		internal static void Reset() { axes.Clear(); buttons.Clear(); mouseUp = new int[3]; anyDownFrame = -1; }
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static bool GetButton(string name) { int[] s; return buttons.TryGetValue(name, out s) && s[0] == 1; }
 		public static bool GetButtonDown(string name) { int[] s; return buttons.TryGetValue(name, out s) && s[1] == Time.frameCount; }
 		public static bool GetButtonUp(string name) { int[] s; return buttons.TryGetValue(name, out s) && s[2] == Time.frameCount; }
 		public static bool GetMouseButtonUp(int button) { return mouseUp[button] == Time.frameCount; }
