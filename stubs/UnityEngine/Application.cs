@@ -36,7 +36,6 @@ namespace UnityEngine {
 		public static void LoadLevel(string name) { Queue(IndexOf(name), name, false); }
 		public static void LoadLevel(int index) { Queue(index, "" + index, false); }
 		public static void LoadLevelAdditive(string name) { Queue(IndexOf(name), name, true); }
-		public static void LoadLevelAdditive(int index) { Queue(index, "" + index, true); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Queue(IndexOf(name), name, true); }
 		static AsyncOperation Queue(int index, string name, bool additive) {
 			AsyncOperation op = new AsyncOperation();

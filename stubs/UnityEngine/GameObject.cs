@@ -26,9 +26,7 @@ namespace UnityEngine {
 			foreach (Type t in types) AddComponent(t);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy {
@@ -75,9 +73,7 @@ namespace UnityEngine {
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t) { return AddComponentInternal(t, true); }
@@ -106,10 +102,6 @@ namespace UnityEngine {
 		}
 		public Component GetComponent(Type t) {
 			foreach (Component c in components) if (t.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string typeName) {
-			foreach (Component c in components) if (c.GetType().Name == typeName) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() {
@@ -177,15 +169,6 @@ namespace UnityEngine {
 			bool any = false;
 			for (Transform t = m_Transform; t != null; t = t.parent) any |= t.gameObject.Deliver(m, v);
 			if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
-		}
-		public void BroadcastMessage(string m) { BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string m, object v) { BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) {
-			List<GameObject> tree = new List<GameObject>();
-			Collect(tree);
-			bool any = false;
-			foreach (GameObject g in tree) any |= g.Deliver(m, v);
-			if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + m + " has no receiver!");
 		}
 		bool Deliver(string m, object v) {
 			if (!activeInHierarchy) return false;

@@ -68,13 +68,9 @@ namespace UnityEngine {
 		}
 		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
-		public void Invoke(string methodName, float time) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation(this, methodName, Time.time + time, -1f)); }
 		public void InvokeRepeating(string methodName, float time, float rate) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation(this, methodName, Time.time + time, rate)); }
 		public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string methodName) { PlayerLoop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return PlayerLoop.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 
 		internal void TryAwake() {
 			if (awoken || destroyed || go.isPrefab || !go.activeInHierarchy) return;

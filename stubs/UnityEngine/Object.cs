@@ -58,16 +58,6 @@ namespace UnityEngine {
 			return found.ToArray();
 		}
 
-		public static Object Instantiate(Object original) {
-			GameObject go = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
-			if (go == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				copy.id = ++nextId;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
-			return Instantiate(original, go.transform.position, go.transform.rotation);
-		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>();
@@ -159,34 +149,20 @@ namespace UnityEngine {
 		public Collider collider { get { return go.collider; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Animation animation { get { return go.animation; } }
-		public AudioSource audio { get { return go.audio; } }
 		public Camera camera { get { return go.camera; } }
-		public Light light { get { return go.light; } }
 		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public ParticleRenderer particleRenderer { get { return go.GetComponent<ParticleRenderer>(); } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public Component GetComponent(string t) { return go.GetComponent(t); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
 
-		public void SendMessage(string m) { go.SendMessage(m); }
 		public void SendMessage(string m, object v) { go.SendMessage(m, v); }
 		public void SendMessage(string m, SendMessageOptions o) { go.SendMessage(m, o); }
 		public void SendMessage(string m, object v, SendMessageOptions o) { go.SendMessage(m, v, o); }
-		public void SendMessageUpwards(string m) { go.SendMessageUpwards(m); }
 		public void SendMessageUpwards(string m, object v) { go.SendMessageUpwards(m, v); }
-		public void SendMessageUpwards(string m, object v, SendMessageOptions o) { go.SendMessageUpwards(m, v, o); }
-		public void BroadcastMessage(string m) { go.BroadcastMessage(m); }
-		public void BroadcastMessage(string m, object v) { go.BroadcastMessage(m, v); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) { go.BroadcastMessage(m, v, o); }
 
 		internal override void DestroyNow() {
 			if (destroyed) return;

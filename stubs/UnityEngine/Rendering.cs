@@ -22,7 +22,6 @@ namespace UnityEngine {
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 		public Color GetColor(string prop) { return Get(prop, Color.white); }
 		public void SetColor(string prop, Color c) { properties[prop] = c; }
-		public float GetFloat(string prop) { return Get(prop, 0f); }
 		public void SetFloat(string prop, float f) { properties[prop] = f; }
 		public void SetVector(string prop, Vector4 v) { properties[prop] = v; }
 		public Texture GetTexture(string prop) { return Get<Texture>(prop, null); }
