@@ -49,16 +49,10 @@ public static partial class Scenes {
 
 		new GameObject("Controls").AddComponent<Controls>().tag = "Controls";
 		Buttons();
-		AudioVideoButtons toggles = new GameObject("AudioVideoButtons").AddComponent<AudioVideoButtons>();
-		toggles.drawSound = toggles.drawFullscreen = toggles.drawExit = toggles.drawHelp = true;
-		toggles.soundName = "HUD_SOUND";
-		toggles.fullscreenName = "HUD_FULLSCREEN";
+		AudioVideoButtons toggles = Toggles("HUD_");
+		toggles.drawExit = toggles.drawHelp = true;
 		toggles.exitName = "HUD_EXIT";
 		toggles.helpName = "HUD_HELP";
-		toggles.audioOn = toggles.audioOnHover = Art("sound_on", 30, 30);
-		toggles.audioOff = toggles.audioOffHover = Art("sound_off", 30, 30);
-		toggles.fullscreen = toggles.fullscreenHover = Art("fullscreen", 30, 30);
-		toggles.minimize = toggles.minimizeHover = Art("minimize", 30, 30);
 		toggles.exit = toggles.exitHover = Art("exit", 30, 30);
 		toggles.help = toggles.helpHover = Art("help", 30, 30);
 
@@ -72,8 +66,6 @@ public static partial class Scenes {
 		Element("HUD_MINIMAP", 790, 340, 150, 150, null);
 		Element("HUD_HELP", 805, 10, 30, 30, null);
 		Element("HUD_EXIT", 840, 10, 30, 30, null);
-		Element("HUD_SOUND", 875, 10, 30, 30, null);
-		Element("HUD_FULLSCREEN", 910, 10, 30, 30, null);
 		Element("LAP_POPUP", 275, 150, 400, 60, null);
 		Element("SMIRK_POPUP", 275, 220, 400, 60, null);
 		Element("WRONGWAY", 375, 100, 200, 80, Art("wrong_way", 200, 80));
@@ -86,23 +78,18 @@ public static partial class Scenes {
 		}
 		foreach (string button in new[] { "UNHIDE_BUTTON", "CENTER_BUTTON", "MENU_BUTTON" }) {
 			float x = button == "UNHIDE_BUTTON" ? 25 : button == "CENTER_BUTTON" ? 375 : 725;
-			Element(button, x, 425, 200, 60, null);
-			Element(button + "_TEXT", x, 425, 200, 60, null);
+			ButtonElements(button, x, 425, 200, 60);
 		}
 		Element("POPUP_AREA", 275, 150, 400, 200, Art("popup_area", 400, 200));
 		Element("POPUP_AREA_TEXT", 295, 170, 360, 80, Art("quit_race_question", 360, 80));
-		Element("BUTTON_LEFT", 300, 270, 150, 60, null);
-		Element("BUTTON_LEFT_TEXT", 300, 270, 150, 60, null);
-		Element("BUTTON_RIGHT", 500, 270, 150, 60, null);
-		Element("BUTTON_RIGHT_TEXT", 500, 270, 150, 60, null);
+		ButtonElements("BUTTON_LEFT", 300, 270, 150, 60);
+		ButtonElements("BUTTON_RIGHT", 500, 270, 150, 60);
 		Element("CONTROLS_BG", 0, 0, 950, 500, Art("controls_bg", 950, 500));
 		Element("CONTROLS_IMAGE", 225, 70, 500, 270, Art("controls", 500, 270));
 		Element("CONTROLS_IMAGE_NOHINT", 225, 70, 500, 270, Art("controls_nohint", 500, 270));
 		Element("CONTROLS_PAUSE_HEADER", 325, 10, 300, 50, Art("pause_header", 300, 50));
-		Element("BACK_TO_GAME", 265, 360, 200, 60, null);
-		Element("BACK_TO_GAME_TEXT", 265, 360, 200, 60, null);
-		Element("HUD_EXIT_GAME", 485, 360, 200, 60, null);
-		Element("HUD_EXIT_GAME_TEXT", 485, 360, 200, 60, null);
+		ButtonElements("BACK_TO_GAME", 265, 360, 200, 60);
+		ButtonElements("HUD_EXIT_GAME", 485, 360, 200, 60);
 	}
 
 	/// <summary>A HUD icon on an element, showing a frame of a texture sheet of columns x rows.</summary>

@@ -20,10 +20,8 @@ public static partial class Scenes {
 		select.tournamentBG = Art("tournament_bg", 400, 250);
 		Element("TRACK_TITLE", 325, 10, 300, 50, Art("title_track", 300, 50));
 		Element("LEVEL_AREA", 275, 70, 400, 36, null);
-		Element("SINGLE_RACE", 280, 73, 150, 30, null);
-		Element("SINGLE_RACE_TEXT", 280, 73, 150, 30, null);
-		Element("TOURNAMENT", 440, 73, 150, 30, null);
-		Element("TOURNAMENT_TEXT", 440, 73, 150, 30, null);
+		ButtonElements("SINGLE_RACE", 280, 73, 150, 30);
+		ButtonElements("TOURNAMENT", 440, 73, 150, 30);
 		Element("THUMB_AREA", 275, 115, 400, 250, null);
 		Element("TRACK_NAME", 375, 370, 200, 40, null);
 		Element("BUTTON_LEFT", 210, 215, 50, 50, Art("arrow_left", 50, 50));
@@ -52,21 +50,25 @@ public static partial class Scenes {
 		Play play = new GameObject("Play").AddComponent<Play>();
 		play.tag = "Play";
 		play.type = type;
-		Element("PLAY", 725, 425, 200, 60, null);
-		Element("PLAY_TEXT", 725, 425, 200, 60, null);
-		Element("BACK", 25, 425, 200, 60, null);
-		Element("BACK_TEXT", 25, 425, 200, 60, null);
+		ButtonElements("PLAY", 725, 425, 200, 60);
+		ButtonElements("BACK", 25, 425, 200, 60);
+		Toggles("");
+		return loader;
+	}
+
+	/// <summary>The sound and fullscreen toggles, on the elements PREFIX + "SOUND" and "FULLSCREEN" at the top right.</summary>
+	static AudioVideoButtons Toggles(string prefix) {
 		AudioVideoButtons toggles = new GameObject("AudioVideoButtons").AddComponent<AudioVideoButtons>();
 		toggles.drawSound = toggles.drawFullscreen = true;
-		toggles.soundName = "SOUND";
-		toggles.fullscreenName = "FULLSCREEN";
+		toggles.soundName = prefix + "SOUND";
+		toggles.fullscreenName = prefix + "FULLSCREEN";
 		toggles.audioOn = toggles.audioOnHover = Art("sound_on", 30, 30);
 		toggles.audioOff = toggles.audioOffHover = Art("sound_off", 30, 30);
 		toggles.fullscreen = toggles.fullscreenHover = Art("fullscreen", 30, 30);
 		toggles.minimize = toggles.minimizeHover = Art("minimize", 30, 30);
-		Element("SOUND", 875, 10, 30, 30, null);
-		Element("FULLSCREEN", 910, 10, 30, 30, null);
-		return loader;
+		Element(prefix + "SOUND", 875, 10, 30, 30, null);
+		Element(prefix + "FULLSCREEN", 910, 10, 30, 30, null);
+		return toggles;
 	}
 
 	static void CarSelectionScreen() {

@@ -41,7 +41,6 @@ public static partial class Scenes {
 
 		new GameObject("MenuMusic").AddComponent<MenuMusic>();
 		Buttons();
-		Element("PLAY", 375, 425, 200, 60, null);
-		Element("PLAY_TEXT", 375, 425, 200, 60, null);
+		ButtonElements("PLAY", 375, 425, 200, 60);
 	}
 }

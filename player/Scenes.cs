@@ -17,8 +17,7 @@ public static partial class Scenes {
 		Buttons();
 		Element("BACKGROUND", 0, 0, 950, 500, Art("loading_background", 950, 500));
 		LoadingBar();
-		Element("STARTBUTTON", 375, 350, 200, 60, null);
-		Element("STARTBUTTON_TEXT", 375, 350, 200, 60, null);
+		ButtonElements("STARTBUTTON", 375, 350, 200, 60);
 	}
 
 	/// <summary>The ButtonManager that every menu scene holds; its button styles have placeholder backgrounds.</summary>
@@ -43,5 +42,11 @@ public static partial class Scenes {
 		e.referenceRect = new Rect(x, y, width, height);
 		e.content.image = image;
 		return e;
+	}
+
+	/// <summary>A button's element and its text's element on the same rect.</summary>
+	static void ButtonElements(string name, float x, float y, float width, float height) {
+		Element(name, x, y, width, height, null);
+		Element(name + "_TEXT", x, y, width, height, null);
 	}
 }
