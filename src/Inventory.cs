@@ -192,8 +192,9 @@ public class Inventory : MonoBehaviour
             return false;
         }
 
-        // AI uses the item once the random wait has expired, whatever its own condition.
-        if (itemTimer.expired)
+        // AI uses the item once the random wait has expired, whatever its own condition; before the
+        // cycle ends there is no wait yet, and Activate ignores the call while cycling.
+        if (!itemTimer)
         {
             return true;
         }
