@@ -24,6 +24,25 @@ public class ItemTests {
 	}
 
 	[Fact]
+	public void AnAICarUsesItsItemAfterItsWaitWithNoErrorDuringTheCycle() {
+		DrivingTests.LoadRace();
+		Inventory inventory = GameObject.FindWithTag("Racer").GetComponent<Inventory>();
+		int errors = 0;
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors++; });
+		inventory.force = goo;
+		inventory.FoundGift();
+		inventory.force = -1;
+		bool used = false;
+		for (int i = 0; i < 900 && !used; i++) {
+			Player.Frames(1);
+			used = !inventory.hasItem;
+		}
+		Application.RegisterLogCallback(null);
+		Assert.Equal(0, errors);
+		Assert.True(used);
+	}
+
+	[Fact]
 	public void AGiftGivesAnItemAfterTheCycleAndNoneWhileTheCarHoldsOne() {
 		GameObject car = DrivingTests.LoadRace();
 		Inventory inventory = car.GetComponent<Inventory>();

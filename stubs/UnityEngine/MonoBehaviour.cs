@@ -38,6 +38,10 @@ namespace UnityEngine {
 				return;
 			}
 			done = stack.Count == 0;
+			// A coroutine that waits on this one goes on at once, in the same frame.
+			if (done)
+				foreach (Coroutine c in PlayerLoop.coroutines.ToArray())
+					if (c.wait == this && !c.done && !c.stopped) c.Step();
 		}
 		internal bool Ready(bool fixedPhase) {
 			if (wait is WaitForFixedUpdate) return fixedPhase && PlayerLoop.fixedSteps > waitFixedStep;
