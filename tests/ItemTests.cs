@@ -24,6 +24,18 @@ public class ItemTests {
 	}
 
 	[Fact]
+	public void TheListingPicksByTheOddsOfTheCarsRankAndNeverOneWithoutOdds() {
+		DrivingTests.LoadRace();
+		ItemListing listing = GameObject.FindWithTag("ItemListing").GetComponent<ItemListing>();
+		RacePosition leader = Object.FindObjectsOfType(typeof(RacePosition)).Cast<RacePosition>().First(p => p.currentRank == 1);
+		VehicleIdentity id = leader.GetComponent<CarInterface>().vehicleID;
+		string[] picks = Enumerable.Range(0, 400).Select(i => listing.PickRandom(id, leader).spawnedObjectPrefab.name).ToArray();
+		Assert.DoesNotContain("Missile", picks);
+		Assert.DoesNotContain("CircusWings", picks);
+		Assert.True(picks.Count(p => p == "GooProjectile") > 2 * picks.Count(p => p == "Speed"));
+	}
+
+	[Fact]
 	public void AnAICarUsesItsItemAfterItsWaitWithNoErrorDuringTheCycle() {
 		DrivingTests.LoadRace();
 		Inventory inventory = GameObject.FindWithTag("Racer").GetComponent<Inventory>();

@@ -61,10 +61,11 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void TheArrowChangesTheTrackAndNextStoresItForTheLevelLoading() {
+	public void TheArrowChangesTheTrackWrappingAtTheEndsAndNextStoresItForTheLevelLoading() {
+		LevelSelect.selection = 0;
 		GoTo("_TrackSelectionScreen");
-		string next = Levels.all[Utils.Cycle(LevelSelect.selection + 1, 3)].levelName;
-		Player.Execute("click BUTTON_RIGHT");
+		string next = Levels.all[Levels.all.Count - 1].levelName;
+		Player.Execute("click BUTTON_LEFT");
 		Player.Frames(20);
 		Assert.True(Drawn(next + "_thumb") && Drawn(next + "_name_small"));
 		Player.Execute("click PLAY");
