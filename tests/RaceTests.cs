@@ -93,6 +93,7 @@ public class RaceTests {
 		Assert.Equal(1, Player.Frame(hud.laps));
 		Assert.Equal(0, Player.Frame(hud.ranking));
 		float time = GameObject.FindWithTag("Race").GetComponent<RacePhase>().timer.time;
+		Assert.True(time > 2f);
 		int[] shown = hud.secondDigits.Concat(hud.milliSecondsDigits).Select(Player.Frame).ToArray();
 		Assert.Equal(new[] { (int)time / 10, (int)time % 10, (int)(time % 1f * 10) }, shown);
 	}
