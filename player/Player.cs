@@ -54,6 +54,9 @@ public static class Player {
 			case "button":
 				Input.SetButton(w[1], w[2] == "down");
 				break;
+			case "key":
+				Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w[2] == "down");
+				break;
 			case "teleport":
 				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])), w.Length > 5 ? float.Parse(w[5]) : float.NaN);
 				break;

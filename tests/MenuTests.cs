@@ -46,6 +46,21 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void TheKeyboardSelectsAButtonWithTheArrowsAndPressesItWithReturn() {
+		Player.Start();
+		Player.Frames(70);
+		Player.Execute("key Return up");
+		Player.Frames(40);
+		Assert.Equal("_LoadingScreen", Application.loadedLevelName);
+		Player.Execute("axis Vertical 1");
+		Player.Frames(2);
+		Player.Execute("axis Vertical 0");
+		Player.Execute("key Return up");
+		Player.Frames(40);
+		Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void LevelLoadingShowsTheLevelsTipsBeforeTheGeneralOnesThenLoadsTheLevel() {
 		GoTo("_TrackSelectionScreen");
 		LevelLoadingScreen.level = Levels.all[0];

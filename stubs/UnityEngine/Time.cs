@@ -33,6 +33,13 @@ namespace UnityEngine {
 			s[down ? 1 : 2] = Time.frameCount + 1;
 			if (down) anyDownFrame = Time.frameCount + 1;
 		}
+		/// <summary>Presses or releases a key: a KeyDown or KeyUp event for the next frame's GUI passes.</summary>
+		public static void SetKey(KeyCode key, bool down) {
+			Event e = new Event(down ? EventType.KeyDown : EventType.KeyUp);
+			e.keyCode = key;
+			Event.queued.Add(e);
+			if (down) anyDownFrame = Time.frameCount + 1;
+		}
 		public static void SetMouseButton(int button, bool down) {
 			Event.queued.Add(new Event(down ? EventType.MouseDown : EventType.MouseUp));
 			if (down) anyDownFrame = Time.frameCount + 1;
