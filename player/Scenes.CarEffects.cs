@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes {
 	/// <summary>
-	/// The SkidmarkGenerator object, and a terrain under the ground whose two painted layers (dirt along the
+	/// The SkidmarkGenerator object, and a terrain under the ground and past its edges whose two painted layers (dirt along the
 	/// road, grass elsewhere, in 20 m cells) the TerrainInformation object tells the wheels' dust effects.
 	/// </summary>
 	static void SkidmarksAndTerrain() {
@@ -12,14 +12,14 @@ public static partial class Scenes {
 		skids.tag = "SkidmarkGenerator";
 		skids.defaultMaterial = new Material(Shader.Find("Particles/Alpha Blended"));
 
-		Terrain terrain = Place(null, "Terrain", new Vector3(-2 * trackSize, 0, -2 * trackSize)).AddComponent<Terrain>();
+		Terrain terrain = Place(null, "Terrain", new Vector3(-3 * trackSize, 0, -3 * trackSize)).AddComponent<Terrain>();
 		terrain.tag = "TerrainInformation";
 		terrain.terrainData = new TerrainData();
-		terrain.terrainData.size = new Vector3(4 * trackSize, 10, 4 * trackSize);
-		terrain.terrainData.alphamaps = new float[8, 8, 2];
-		for (int y = 0; y < 8; y++)
-			for (int x = 0; x < 8; x++) {
-				float cx = Mathf.Abs(20 * x - 70), cz = Mathf.Abs(20 * y - 70);
+		terrain.terrainData.size = new Vector3(6 * trackSize, 10, 6 * trackSize);
+		terrain.terrainData.alphamaps = new float[12, 12, 2];
+		for (int y = 0; y < 12; y++)
+			for (int x = 0; x < 12; x++) {
+				float cx = Mathf.Abs(20 * x - 110), cz = Mathf.Abs(20 * y - 110);
 				bool road = Mathf.Max(cx, cz) <= trackSize + 10 && (Mathf.Abs(cx - trackSize) <= 10 || Mathf.Abs(cz - trackSize) <= 10);
 				terrain.terrainData.alphamaps[y, x, road ? 0 : 1] = 1;
 			}
@@ -41,6 +41,7 @@ public static partial class Scenes {
 		effects.speedEmitter = Emitter(car, "SpeedStripes", new Vector3(0, 1, 3));
 		effects.speedEmitter.gameObject.AddComponent<ParticleRenderer>().material = new Material(Shader.Find("Particles/Additive"));
 		effects.poisonEmitter = Emitter(car, "PoisonBubbles", new Vector3(0, 1.5f, 0));
+		effects.poisonEmitter.emit = false;
 		effects.toastEffect = Decal(car, "Toast");
 		effects.snowEffect = Decal(car, "SnowSplat");
 		for (int i = 0; i < 2; i++) Emitter(car, "BoostFlame" + i, new Vector3(i == 0 ? -0.4f : 0.4f, 0.6f, -1.4f)).gameObject.AddComponent<BoostFlame>();

@@ -26,6 +26,7 @@ public static partial class Scenes {
 			hat.transparentMat = Paint("Transparent", new Color(1, 1, 1, 0.5f));
 			hat.activateEffect = Part(go, "Poof", Vector3.zero).AddComponent<ParticleSystem>();
 		}), Item.ItemType.used, 2, 1, 1));
+		listing.items[5].requireLevelsForUnlock.Add("Harbour");
 
 		GameObject camera = GameObject.FindWithTag("MainCamera");
 		PoisonCamEffect poison = camera.AddComponent<PoisonCamEffect>();
@@ -75,10 +76,10 @@ public static partial class Scenes {
 		slope.transform.localRotation = Quaternion.Euler(-10, 0, 0);
 		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>().landingBoostPower = 1.5f;
 
-		GameObject water = Box(OnLine("Water", line, 0.45f, 0, 0), new Vector3(12, 2, 16), true);
+		GameObject water = Box(OnLine("Water", line, 0.45f, 0, -0.5f), new Vector3(12, 0.4f, 16), true);
 		water.tag = "InteractiveWater";
 		water.AddComponent<WaterTrigger>();
-		water.AddComponent<WaterBob>();
+		water.AddComponent<WaterBob>().waterLevel = -0.1f;
 
 		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.49f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
 		jelly.rotator = Part(jelly.gameObject, "Rotator", Vector3.zero).transform;
@@ -156,8 +157,7 @@ public static partial class Scenes {
 		Box(OnLine("Pit", line, 0.92f, -14, 0), new Vector3(8, 4, 8), true).AddComponent<RespawnTrigger>().mode = RespawnTrigger.RespawnTriggerMode.respawnOnEnter;
 	}
 
-	/// <summary>A car's item parts: its inventory's race position, a body to see through, the circus wings, the
-	/// poison particles and the splat and snow decals.</summary>
+	/// <summary>A car's item parts: its inventory's race position, a body to see through and the circus wings.</summary>
 	static void ItemParts(GameObject car) {
 		car.GetComponent<Inventory>().racePosition = car.GetComponent<RacePosition>();
 		// Water multiplies the body's drag.
@@ -166,11 +166,6 @@ public static partial class Scenes {
 		GameObject wings = Look(Child(car, "Wings", new Vector3(0, 1, 0)), Paint("Wings", Color.white));
 		Clips(wings, "foldout", 0.5f, "fly", 1);
 		wings.AddComponent<CircusWingsGraphics>();
-		CarEffects effects = car.GetComponent<CarEffects>();
-		effects.poisonEmitter = Child(car, "PoisonParticles", Vector3.up).AddComponent<ParticleEmitter>();
-		effects.poisonEmitter.emit = false;
-		effects.toastEffect = Toast(car, "Toast");
-		effects.snowEffect = Toast(car, "SnowToast");
 	}
 
 	static Item ItemEntry(GameObject prefab, Item.ItemType type, params float[] oddsPerRank) {
@@ -274,12 +269,6 @@ public static partial class Scenes {
 			go.AddComponent<ParticleEmitter>();
 			go.AddComponent<WaitAndDestroy>().lifeTime = 2;
 		});
-	}
-
-	static ToastEffect Toast(GameObject car, string name) {
-		GameObject toast = Child(car, name, Vector3.up * 3);
-		Child(toast, "Projector", Vector3.zero).AddComponent<Projector>().material = Paint(name, Color.white);
-		return toast.AddComponent<ToastEffect>();
 	}
 
 	/// <summary>A child in its parent's pose.</summary>

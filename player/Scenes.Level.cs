@@ -6,7 +6,7 @@ public static partial class Scenes {
 	const float trackSize = 40f;
 
 	/// <summary>
-	/// The level's objects: flat ground and a square road on the Road layer, the loop of 16 waypoints along the
+	/// The level's objects: flat ground with a basin for the water and a square road on the Road layer, the loop of 16 waypoints along the
 	/// road's racing line, every fourth one to be passed for a lap (waypoint 0, the start line, at the middle of
 	/// the near side, z = -trackSize; the line runs anticlockwise seen from above; the AI respawns a car that
 	/// passes no waypoint for seconds), four start positions behind the start line, an out-of-bounds respawn
@@ -14,15 +14,18 @@ public static partial class Scenes {
 	/// targets, and the music.
 	/// </summary>
 	static void RaceTrack() {
-		GameObject ground = new GameObject("Ground");
-		ground.layer = LayerMask.NameToLayer("Road");
-		BoxCollider box = ground.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, -0.5f, 0);
-		box.size = new Vector3(4 * trackSize, 1, 4 * trackSize);
-		SkidmarksAndTerrain();
-
 		Road road = SquareRoad(Vector3.zero, trackSize, 6);
 		Curve line = road.GetCurveExtremes(road.points[0].transform.position)[0];
+		// The ground carries the cars, the road's colliders would cover the water's basin.
+		foreach (MeshCollider c in road.GetComponentsInChildren<MeshCollider>()) c.enabled = false;
+		float s = 2 * trackSize;
+		Vector3 basin = line.Evaluate(0.45f);
+		Ground(-s, s, -s, basin.z - 6, 0);
+		Ground(-s, s, basin.z + 6, s, 0);
+		Ground(-s, basin.x - 8, basin.z - 6, basin.z + 6, 0);
+		Ground(basin.x + 8, s, basin.z - 6, basin.z + 6, 0);
+		Ground(basin.x - 8, basin.x + 8, basin.z - 6, basin.z + 6, -0.5f);
+		SkidmarksAndTerrain();
 		Waypoint first = null, previous = null;
 		for (int i = 0; i < 16; i++) {
 			Waypoint wp = new GameObject("Waypoint").AddComponent<Waypoint>();
@@ -51,12 +54,12 @@ public static partial class Scenes {
 		// Under the ground: a zone holding the track would keep a ring master's hat's ghost on for good.
 		RespawnTrigger bounds = new GameObject("OutOfBounds").AddComponent<RespawnTrigger>();
 		bounds.mode = RespawnTrigger.RespawnTriggerMode.respawnOnEnter;
-		box = bounds.gameObject.AddComponent<BoxCollider>();
+		BoxCollider box = bounds.gameObject.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.center = new Vector3(0, -15, 0);
-		box.size = new Vector3(8 * trackSize, 10, 8 * trackSize);
+		box.center = new Vector3(0, -60, 0);
+		box.size = new Vector3(100 * trackSize, 100, 100 * trackSize);
 
-		new GameObject("LevelInformation").AddComponent<LevelInformation>().environmentType = Environment.land;
+		new GameObject("LevelInformation").AddComponent<LevelInformation>().environmentType = Application.loadedLevelName == "Harbour" ? Environment.water : Environment.land;
 		new GameObject("GameMusic").AddComponent<GameMusic>();
 
 		GameObject camera = new GameObject("Main Camera");
@@ -110,7 +113,11 @@ public static partial class Scenes {
 			bar.rightWheel = wheels[i + 1];
 		}
 
-		car.AddComponent<VehicleSetup>();
+		VehicleSetup setup = car.AddComponent<VehicleSetup>();
+		foreach (VehicleSettings settings in new[] { setup.playerSettings, setup.AISettings }) {
+			settings.boostSettings.maxMotorSpeed = settings.boostSettings.maxAcceleration = 90;
+			settings.slowSettings.maxMotorSpeed = settings.slowSettings.maxAcceleration = 30;
+		}
 		car.AddComponent<Engine>();
 		car.AddComponent<VehicleControls>().bodyGraphic = car.transform.Find("Body").gameObject;
 		car.AddComponent<GearBox>();
@@ -120,6 +127,13 @@ public static partial class Scenes {
 		DriverAndEffects(car);
 		car.AddComponent<PlayerInput>();
 		car.AddComponent<AIInput>();
+	}
+
+	/// <summary>A slab of ground on the Road layer from x0 to x1 and z0 to z1, its top at y top.</summary>
+	static void Ground(float x0, float x1, float z0, float z1, float top) {
+		GameObject ground = new GameObject("Ground");
+		ground.layer = LayerMask.NameToLayer("Road");
+		Box(ground, new Vector3((x0 + x1) / 2, top - 0.5f, (z0 + z1) / 2), new Vector3(x1 - x0, 1, z1 - z0), false);
 	}
 
 	static GameObject Child(GameObject parent, string name, Vector3 localPosition) {

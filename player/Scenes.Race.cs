@@ -29,6 +29,7 @@ public static partial class Scenes {
 		intro.scripts.Add(Shot(intro, new Vector3(-30, 6, -40), new Vector3(-22, 4, -40), new Vector3(0, 0, -40), 1.5f, 0));
 		CountdownPhase countdown = new GameObject("Countdown").AddComponent<CountdownPhase>();
 		countdown.cameraScript = follow;
+		countdown.easingType = EasingType.easeInOut;
 		countdown.startLightSet = new GameObject("StartLights").AddComponent<StartLightSet>();
 		for (int i = 0; i < 3; i++) {
 			StartLight light = Child(countdown.startLightSet.gameObject, "StartLight" + i, new Vector3(2 * i - 2, 0, 0)).AddComponent<StartLight>();

@@ -32,6 +32,7 @@ public class ItemTests {
 		string[] picks = Enumerable.Range(0, 400).Select(i => listing.PickRandom(id, leader).spawnedObjectPrefab.name).ToArray();
 		Assert.DoesNotContain("Missile", picks);
 		Assert.DoesNotContain("CircusWings", picks);
+		Assert.DoesNotContain("RingMastersHat", picks);
 		Assert.True(picks.Count(p => p == "GooProjectile") > 2 * picks.Count(p => p == "Speed"));
 	}
 

@@ -30,6 +30,8 @@ public class ProgressTests {
 			Finish(car);
 			Player.Frames(20);
 			Assert.Contains(GUIPasses.lastRepaint, d => d.text == "You unlocked the Rocket!");
+			ItemListing listing = GameObject.FindWithTag("ItemListing").GetComponent<ItemListing>();
+			Assert.Contains(Enumerable.Range(0, 100), i => listing.PickRandom(VehicleIdentity.Marty, car.GetComponent<RacePosition>()).spawnedObjectPrefab.name == "RingMastersHat");
 			Assert.True(RocketPlayable());
 		}
 		finally { LevelInformation.lapsToWin = 3; }
@@ -72,6 +74,8 @@ public class ProgressTests {
 			Assert.Equal("_TournamentResult", Application.loadedLevelName);
 			TournamentResultScreen screen = Object.FindObjectOfType(typeof(TournamentResultScreen)) as TournamentResultScreen;
 			Assert.Equal(new[] { van, buggy, wagon }, screen.rankIcons.Select(r => r.car.vehicleID));
+			Player.Frames(10);
+			Assert.All(screen.rankIcons, r => Assert.Equal(r.attachpoint.position.x, r.car.transform.position.x, 1));
 			Player.Execute("click PLAY");
 			Player.Frames(60);
 			Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
