@@ -24,49 +24,58 @@ public static class Player {
 		Application.LoadPending();
 	}
 
+	/// <summary>What each command takes, printed when words are missing.</summary>
+	static readonly string[] usages = { "frames N", "load SCENE", "where NAME|TAG", "click ELEMENT", "clickat X Y", "axis NAME VALUE",
+		"button NAME down|up", "key KEYCODE down|up", "teleport NAME|TAG X Y Z [HEADING]" };
+
 	/// <summary>Runs one command; false once the player should stop.</summary>
 	public static bool Execute(string line) {
-		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] w = (line = line.Trim()).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return true;
-		switch (w[0]) {
-			case "quit":
-				return false;
-			case "frames":
-				Frames(int.Parse(w[1]));
-				break;
-			case "load":
-				Application.LoadLevel(w[1]);
-				Frames(1);
-				break;
-			case "where":
-				Where(w[1]);
-				break;
-			case "click":
-				if (Master2D.HasElement2D(w[1])) Click(Master2D.Rectangle(w[1]).center);
-				else Console.WriteLine("click: no element " + w[1]);
-				break;
-			case "clickat":
-				Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
-				break;
-			case "axis":
-				Input.SetAxis(w[1], float.Parse(w[2]));
-				break;
-			case "button":
-				Input.SetButton(w[1], w[2] == "down");
-				break;
-			case "key":
-				Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w[2] == "down");
-				break;
-			case "teleport":
-				Teleport(w[1], new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])), w.Length > 5 ? float.Parse(w[5]) : float.NaN);
-				break;
-			case "screen":
-				PrintScreen();
-				break;
-			default:
-				Console.WriteLine("unknown command: " + w[0]);
-				break;
+		try {
+			switch (w[0]) {
+				case "quit":
+					return false;
+				case "frames":
+					Frames(int.Parse(w[1]));
+					break;
+				case "load":
+					Application.LoadLevel(w[1]);
+					Frames(1);
+					break;
+				case "where":
+					Where(line.Substring(line.IndexOf(w[1], w[0].Length)));
+					break;
+				case "click":
+					if (Master2D.HasElement2D(w[1])) Click(Master2D.Rectangle(w[1]).center);
+					else Console.WriteLine("click: no element " + w[1]);
+					break;
+				case "clickat":
+					Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
+					break;
+				case "axis":
+					Input.SetAxis(w[1], float.Parse(w[2]));
+					break;
+				case "button":
+					Input.SetButton(w[1], w[2] == "down");
+					break;
+				case "key":
+					Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w[2] == "down");
+					break;
+				case "teleport":
+					int i = w.Length; // the name is the words before the last three or four numbers
+					while (i > 2 && w.Length - i < 4 && float.TryParse(w[i - 1], out float _)) i--;
+					Teleport(string.Join(" ", w, 1, i - 1), new Vector3(float.Parse(w[i]), float.Parse(w[i + 1]), float.Parse(w[i + 2])), w.Length > i + 3 ? float.Parse(w[i + 3]) : float.NaN);
+					break;
+				case "screen":
+					PrintScreen();
+					break;
+				default:
+					Console.WriteLine("unknown command: " + w[0]);
+					break;
+			}
 		}
+		catch (IndexOutOfRangeException) { Console.WriteLine("usage: " + Array.Find(usages, u => u.StartsWith(w[0] + " "))); }
 		return true;
 	}
 
