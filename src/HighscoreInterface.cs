@@ -10,7 +10,7 @@ public class HighscoreInterface : MonoBehaviour
 {
 
     /// <summary>
-    /// When null, Back closes this additive scene and releases WaitForComplete; otherwise it loads
+    /// When null, Back closes this additive scene, whose end HUDGUI waits for; otherwise it loads
     /// the named scene instead.
     /// </summary>
     public static string loadBack = null;

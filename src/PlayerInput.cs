@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keyboard input for the car whose control type is Keyboard.
+/// Keyboard input for the car whose control type is Player.
 /// </summary>
 public class PlayerInput : DriverInput
 {
