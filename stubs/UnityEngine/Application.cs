@@ -6,7 +6,7 @@ using System.IO;
 using System.Text.Json;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, OSXWebPlayer, OSXDashboardPlayer, LinuxPlayer }
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }

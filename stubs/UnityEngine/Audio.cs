@@ -8,7 +8,7 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
+		public float volume = 1f, pitch = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }

@@ -2,7 +2,7 @@
 // worked out from the camera's transform, field of view, clip planes and pixel size (the screen, or the
 // target texture). Nothing is rendered: Render and RenderWithShader draw nothing.
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Nothing = 4 }
 
 	public class Camera : Behaviour {
 		public float fov = 60f, nearClipPlane = 0.3f, depth;

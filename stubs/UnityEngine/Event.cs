@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, Used, mouseDown = MouseDown, mouseUp = MouseUp, mouseDrag = MouseDrag }
-	public enum KeyCode { None = 0, Return = 13, Space = 32 }
+	public enum KeyCode { Return = 13, Space = 32 }
 
 	public class Event {
 		public static Event current;

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			m_Transform = (Transform)AddComponentInternal(typeof(Transform), false);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): lights as plain holders; nothing is lit.
 namespace UnityEngine {
-	public enum LightRenderMode { Auto, ForcePixel, ForceVertex }
+	public enum LightRenderMode { ForcePixel }
 
 	public class Light : Behaviour {
 		public LightRenderMode renderMode;

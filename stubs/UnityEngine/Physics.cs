@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	public struct RaycastHit {
 		public Vector3 point, normal;
@@ -15,8 +15,7 @@ namespace UnityEngine {
 	}
 
 	public struct ContactPoint {
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public Vector3 point;
 	}
 
 	/// <summary>What a collider's object is told of the other side of a contact.</summary>
@@ -221,7 +220,7 @@ namespace UnityEngine {
 				Rigidbody r = self.attachedRigidbody, o = other.attachedRigidbody;
 				Bounds a = self.bounds, b = other.bounds;
 				Collision c = new Collision { collider = other, relativeVelocity = (r != null ? r.velocity : Vector3.zero) - (o != null ? o.velocity : Vector3.zero) };
-				c.contacts = new[] { new ContactPoint { point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f, normal = (a.center - b.center).normalized, thisCollider = self, otherCollider = other } };
+				c.contacts = new[] { new ContactPoint { point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f } };
 				arg = c;
 			}
 			to.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);

@@ -55,7 +55,7 @@ namespace UnityEngine {
 		public static bool anyKeyDown { get { return anyDownFrame == Time.frameCount; } }
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Debug {
 		internal static Application.LogCallback callback;
