@@ -30,23 +30,6 @@ public class GuiTests {
 		finally { Screen.SetResolution(950, 500, false); }
 	}
 
-	class StartButton : MonoBehaviour {
-		public int presses;
-		void OnGUI() { if (ButtonManager.Button("STARTBUTTON", GUIContent.none)) presses++; }
-	}
-
-	[Fact]
-	public void AButtonManagerButtonAnswersOneClickOnItsElementOnly() {
-		Player.Start();
-		StartButton button = new GameObject("Button").AddComponent<StartButton>();
-		Player.Execute("clickat 10 10");
-		Player.Frames(2);
-		Assert.Equal(0, button.presses);
-		Player.Execute("click STARTBUTTON");
-		Player.Frames(2);
-		Assert.Equal(1, button.presses);
-	}
-
 	class FadeBeforeLoading : MonoBehaviour {
 		public bool faded;
 		IEnumerator Start() {

@@ -74,6 +74,25 @@ public class ItemTests {
 		Assert.Same(item, inventory.currentItem);
 	}
 
+	/// <summary>The player's speed after driving three seconds from ten metres before the speed-up arrow, with only the given arrow in place.</summary>
+	static float SpeedPastTheArrows(string arrow) {
+		GameObject car = DrivingTests.LoadRace();
+		Transform speedUp = GameObject.Find("SpeedUpArrow").transform;
+		car.transform.position = speedUp.position - speedUp.forward * 10 + Vector3.up * 0.3f;
+		car.transform.rotation = speedUp.rotation;
+		foreach (string name in new[] { "SpeedUpArrow", "SlowDownArrow" }) GameObject.Find(name).SetActive(name == arrow);
+		Input.SetAxis("Vertical", 1);
+		Player.Frames(180);
+		return car.rigidbody.velocity.magnitude;
+	}
+
+	[Fact]
+	public void TheSpeedUpArrowLeavesTheCarFasterThanTheSameDriveWithoutItAndTheSlowDownArrowSlower() {
+		float without = SpeedPastTheArrows(null);
+		Assert.True(SpeedPastTheArrows("SpeedUpArrow") > without + 3);
+		Assert.True(SpeedPastTheArrows("SlowDownArrow") < without - 3);
+	}
+
 	[Fact]
 	public void TheBoostRaisesEngineBoostForItsDuration() {
 		GameObject car = DrivingTests.LoadRace();

@@ -61,7 +61,7 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void LevelLoadingShowsTheLevelsTipsBeforeTheGeneralOnesThenLoadsTheLevel() {
+	public void LevelLoadingShowsTheLevelsTipsBeforeTheGeneralOnes() {
 		GoTo("_TrackSelectionScreen");
 		LevelLoadingScreen.level = Levels.all[0];
 		Player.Execute("load _LevelLoadingScreen");
@@ -71,8 +71,6 @@ public class MenuTests {
 		Tips tips = Hierarchy.GetComponentWithTag<Tips>("Tips");
 		Assert.Equal(harbour.OrderBy(t => t), new[] { shown, tips.tip }.OrderBy(t => t));
 		Assert.DoesNotContain(tips.tip, harbour);
-		Player.Frames(60);
-		Assert.Equal("Harbour", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -97,4 +97,22 @@ public class RaceTests {
 		int[] shown = hud.secondDigits.Concat(hud.milliSecondsDigits).Select(Player.Frame).ToArray();
 		Assert.Equal(new[] { (int)time / 10, (int)time % 10, (int)(time % 1f * 10) }, shown);
 	}
+
+	[Fact]
+	public void AfterTheFinishARoadsideTriggerCutsTheMainCameraToItsRoadsideCameraOnTheCar() {
+		LevelInformation.lapsToWin = 1;
+		try {
+			GameObject car = DrivingTests.LoadRace();
+			RoadsideCameraTrigger trigger = GameObject.Find("RoadsideCameraTrigger4").GetComponent<RoadsideCameraTrigger>();
+			CameraControl control = Camera.main.GetComponent<CameraControl>();
+			DrivingTests.Pass(car, Vector3.zero, 0, 4);
+			Assert.NotEqual(trigger.myCamera, control.currentScript);
+			DrivingTests.Pass(car, Vector3.zero, 8, 12, 0);
+			Assert.True(RacePhase.finished);
+			DrivingTests.Pass(car, Vector3.zero, 4);
+			Assert.Contains(control.currentScript, new CameraScript[] { trigger.myCamera, trigger.alternative });
+			Assert.Equal(car.transform, ((TargetedCameraScript)control.currentScript).target);
+		}
+		finally { LevelInformation.lapsToWin = 3; }
+	}
 }
