@@ -39,7 +39,7 @@ public static class Player {
 				Frames(1);
 				break;
 			case "where":
-				Where(w[1]);
+				Where(string.Join(" ", w, 1, w.Length - 1));
 				break;
 			case "click":
 				if (Master2D.HasElement2D(w[1])) Click(Master2D.Rectangle(w[1]).center);
@@ -49,7 +49,7 @@ public static class Player {
 				Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
 				break;
 			case "axis":
-				Input.SetAxis(w[1], float.Parse(w[2]));
+				Input.SetAxis(string.Join(" ", w, 1, w.Length - 2), float.Parse(w[w.Length - 1]));
 				break;
 			case "button":
 				Input.SetButton(w[1], w[2] == "down");

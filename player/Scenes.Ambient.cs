@@ -36,6 +36,7 @@ public static partial class Scenes {
 		Rotate windmill = Prop(null, "Windmill", new Vector3(-10, 6, 15)).AddComponent<Rotate>();
 		windmill.axis = Vector3.forward;
 		windmill.speed = 90;
+		windmill.gameObject.AddComponent<PlayLoopingInterval>().soundIDs = new[] { "rampsqueek" };
 
 		BalloonGenerator balloons = Place(null, "Balloons", new Vector3(-15, 3, 0)).AddComponent<BalloonGenerator>();
 		balloons.balloonPrefabs = new[] { PlayerLoop.BuildPrefab(() => {
@@ -49,6 +50,10 @@ public static partial class Scenes {
 			GameObject cow = Prop(null, "Cow" + i, new Vector3(25 + 4 * i, 0, 20));
 			cow.AddComponent<BackgroundCows>().animation = Clips(cow, "idle");
 		}
+		PlaySoundWithRandomInterval moo = GameObject.Find("Cow0").AddComponent<PlaySoundWithRandomInterval>();
+		moo.soundID = "cow-hits-car";
+		moo.minTime = 3;
+		moo.maxTime = 8;
 		GameObject monkey = Prop(null, "Monkey", new Vector3(-25, 0, 5));
 		Clips(monkey, "idle");
 		monkey.AddComponent<AnimatedMonkey>().animProp = Entries(monkey, "idle");
@@ -90,6 +95,14 @@ public static partial class Scenes {
 		FollowObjectAlongSpline follower = Prop(null, "Follower", Vector3.zero).AddComponent<FollowObjectAlongSpline>();
 		follower.curve = Curve("Path", new Vector3(-30, 0, 10), new Vector3(0, 0, 5), new Vector3(30, 0, 10));
 		follower.transformToFollow = gondola.transform;
+		Box(Place(null, "Hill", new Vector3(0, 0, 5)), new Vector3(10, 2, 6), false).layer = LayerMask.NameToLayer("Road");
+		follower.gameObject.AddComponent<SnapToFloor>();
+		// The main camera is the dolly's path camera, swaying with the gondola; the mouse turns it.
+		CameraMove pathCamera = Place(dolly.gameObject, "PathCamera", new Vector3(0, 0, 5)).AddComponent<CameraMove>();
+		pathCamera.path = dolly.transform;
+		pathCamera.player = gondola.transform;
+		camera.AddComponent<CameraControl>().startScript = pathCamera;
+		camera.AddComponent<CameraLook>();
 
 		GameObject ray = Place(null, "LightRay", new Vector3(-5, 0, 10));
 		ray.transform.forward = Vector3.up;
@@ -125,6 +138,7 @@ public static partial class Scenes {
 
 		ToggleWaterQuality pond = Place(null, "Pond", new Vector3(0, 0, -5)).AddComponent<ToggleWaterQuality>();
 		pond.water = pond.gameObject.AddComponent<Water>();
+		Emitter(pond.gameObject, "Fountain", Vector3.up).gameObject.AddComponent<ParticleRotateTowardsVelocity>();
 		GameObject lamps = Place(null, "Lamps", new Vector3(0, 8, 0));
 		Place(lamps, "Lamp", Vector3.zero).AddComponent<Light>();
 		OverrideLightSettings lights = Place(null, "LightRig", Vector3.zero).AddComponent<OverrideLightSettings>();

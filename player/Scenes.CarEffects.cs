@@ -97,7 +97,7 @@ public static partial class Scenes {
 		return decal.AddComponent<ToastEffect>();
 	}
 
-	/// <summary>What `where` tells of an object's effects: the sounds playing on it (pitch, volume), its particles emitting (most a second) and its mesh's vertices.</summary>
+	/// <summary>What `where` tells of an object's effects: the sounds playing on it (pitch, volume), its particles emitting (most a second) and held, and its mesh's vertices.</summary>
 	public static string Effects(GameObject go) {
 		string s = "";
 		foreach (AudioSource a in go.GetComponents<AudioSource>()) if (a.isPlaying) s += " sound " + a.clip.name + " pitch " + a.pitch.ToString("F2") + " volume " + a.volume.ToString("F2");
@@ -105,6 +105,7 @@ public static partial class Scenes {
 		ParticleSystem p = go.GetComponent<ParticleSystem>();
 		if (e != null && e.enabled && e.emit) s += " emitting " + e.maxEmission.ToString("F1");
 		if (p != null && p.isPlaying) s += " emitting " + p.emissionRate.ToString("F1");
+		if (e != null && e.particles.Length > 0) s += " particles " + e.particles.Length;
 		MeshFilter m = go.GetComponent<MeshFilter>();
 		if (m != null && m.sharedMesh != null && m.sharedMesh.vertices.Length > 0) s += " mesh " + m.sharedMesh.vertices.Length + " vertices";
 		return s;

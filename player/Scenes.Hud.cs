@@ -61,6 +61,10 @@ public static partial class Scenes {
 		Element("HUD_LAP", 20, 90, 150, 40, null);
 		string[] time = { "HUD_MIN0", "HUD_MIN1", "HUD_SEC0", "HUD_SEC1", "HUD_TENTHS" };
 		for (int i = 0; i < time.Length; i++) Element(time[i], 400 + 30 * i, 15, 25, 40, null);
+		GuiTexture timeFrame = root.AddComponent<GuiTexture>();
+		timeFrame.element2DName = "HUD_TIME_BG";
+		timeFrame.texture = Art("hud_time_bg", 160, 50);
+		Element("HUD_TIME_BG", 390, 10, 155, 50, null);
 		Element("HUD_ITEM_BG", 845, 60, 90, 90, null);
 		Element("HUD_ITEM", 855, 70, 70, 70, null);
 		Element("HUD_MINIMAP", 790, 340, 150, 150, null);

@@ -79,10 +79,16 @@ public static partial class Scenes {
 		water.tag = "InteractiveWater";
 		water.AddComponent<WaterTrigger>();
 		water.AddComponent<WaterBob>();
+		water.AddComponent<TimeRespawnTrigger>().respawnWaypoint = GameObject.Find("Waypoint 6").GetComponent<Waypoint>();
 
 		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.49f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
 		jelly.rotator = Part(jelly.gameObject, "Rotator", Vector3.zero).transform;
 		jelly.movementAxis = new Vector3(14, 0, 0);
+		// A shock on the car it stings: Electricity sits on the car's box, on the side facing the camera.
+		jelly.electricityPrefab = Prefab("Electricity", go => {
+			go.AddComponent<ParticleEmitter>().maxEmission = 30;
+			go.AddComponent<Electricity>();
+		});
 
 		CowMover cows = OnLine("CowPasture", line, 0.53f, 0, 0).AddComponent<CowMover>();
 		cows.movPos = new[] { Part(cows.gameObject, "Left", new Vector3(-8, 0, 0)).transform, Part(cows.gameObject, "Right", new Vector3(8, 0, 0)).transform };

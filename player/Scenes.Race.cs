@@ -58,6 +58,17 @@ public static partial class Scenes {
 			BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(14, 6, 14);
+			// Half the time a car passing these two is seen from a camera mounted on it instead.
+			if (n == 4) {
+				CameraMountedFacing facing = spot.AddComponent<CameraMountedFacing>();
+				facing.offset = new Vector3(0, 2, 6);
+				trigger.alternative = facing;
+			}
+			if (n == 8) {
+				CameraMountedForward bonnet = spot.AddComponent<CameraMountedForward>();
+				bonnet.offset = new Vector3(0, 1.5f, 1);
+				trigger.alternative = bonnet;
+			}
 		}
 
 		new GameObject("Scores").AddComponent<Scores>().tag = "Scores";
@@ -73,6 +84,22 @@ public static partial class Scenes {
 		BoxCollider jumpBox = jump.AddComponent<BoxCollider>();
 		jumpBox.isTrigger = true;
 		jumpBox.size = new Vector3(14, 6, 1);
+
+		if (Application.loadedLevelName == "Canyon") {
+			// On the second lap a rockslide closes the south-west corner and its waypoints move out onto a detour.
+			RouteSwitcher route = new GameObject("RouteSwitcher").AddComponent<RouteSwitcher>();
+			route.originalRoute = new Transform[3];
+			route.alternativeRoute = new Transform[3];
+			for (int i = 0; i < 3; i++) {
+				route.originalRoute[i] = GameObject.Find("Waypoint " + (13 + i)).transform;
+				route.alternativeRoute[i] = Child(route.gameObject, "Detour" + i, route.originalRoute[i].position * 1.3f).transform;
+				route.alternativeRoute[i].rotation = route.originalRoute[i].rotation;
+			}
+			route.originalObjects = new GameObject("CanyonRoute");
+			Child(route.originalObjects, "DetourBarrier", route.alternativeRoute[1].position);
+			route.alternativeObjects = new GameObject("CanyonDetour");
+			Child(route.alternativeObjects, "Rockslide", route.originalRoute[1].position).SetActive(false);
+		}
 	}
 
 	/// <summary>An intro shot: a pan from one spot to another, looking at a point.</summary>

@@ -21,6 +21,10 @@ public static partial class Scenes {
 		camera.AddComponent<Camera>();
 		camera.transform.position = new Vector3(125, 12, -110);
 		camera.transform.LookAt(new Vector3(125, 1, 0));
+		CameraEndScene end = camera.AddComponent<CameraEndScene>();
+		end.cameraNode = Child(ground, "CameraNode", new Vector3(125, 10, -90)).transform;
+		end.targetNode = Child(ground, "Podium", new Vector3(125, 2, 0)).transform;
+		camera.AddComponent<CameraControl>().startScript = end;
 		GameObject icons = new GameObject("HUDCamera");
 		icons.AddComponent<Camera>();
 		icons.AddComponent<HUDIconLayer>();
