@@ -54,7 +54,7 @@ public static class Player {
 					Click(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
 					break;
 				case "axis":
-					Input.SetAxis(w[1], float.Parse(w[2]));
+					Input.SetAxis(string.Join(" ", w, 1, w.Length - 2), float.Parse(w[w.Length - 1]));
 					break;
 				case "button":
 					Input.SetButton(w[1], w[2] == "down");
@@ -75,7 +75,7 @@ public static class Player {
 					break;
 			}
 		}
-		catch (IndexOutOfRangeException) { Console.WriteLine("usage: " + Array.Find(usages, u => u.StartsWith(w[0] + " "))); }
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("usage: " + Array.Find(usages, u => u.StartsWith(w[0] + " "))); }
 		return true;
 	}
 

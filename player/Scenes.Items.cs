@@ -76,14 +76,20 @@ public static partial class Scenes {
 		slope.transform.localRotation = Quaternion.Euler(-10, 0, 0);
 		Box(Part(ramp, "RampExit", new Vector3(0, 2, 4.5f)), new Vector3(12, 3, 1), true).AddComponent<RampExitTrigger>().landingBoostPower = 1.5f;
 
-		GameObject water = Box(OnLine("Water", line, 0.45f, 0, -0.5f), new Vector3(12, 0.4f, 16), true);
+		GameObject water = Box(OnLine("Water", line, 0.45f, 0, -0.8f), new Vector3(12, 0.6f, 16), true);
 		water.tag = "InteractiveWater";
 		water.AddComponent<WaterTrigger>();
-		water.AddComponent<WaterBob>().waterLevel = -0.1f;
+		water.AddComponent<WaterBob>().waterLevel = -0.2f;
+		water.AddComponent<TimeRespawnTrigger>().respawnWaypoint = GameObject.Find("Waypoint 6").GetComponent<Waypoint>();
 
 		BigJellyFishMover jelly = Box(OnLine("BigJellyFish", line, 0.49f, 0, 1), new Vector3(2, 2, 2), true).AddComponent<BigJellyFishMover>();
 		jelly.rotator = Part(jelly.gameObject, "Rotator", Vector3.zero).transform;
 		jelly.movementAxis = new Vector3(14, 0, 0);
+		// A shock on the car it stings: Electricity sits on the car's box, on the side facing the camera.
+		jelly.electricityPrefab = Prefab("Electricity", go => {
+			go.AddComponent<ParticleEmitter>().maxEmission = 30;
+			go.AddComponent<Electricity>();
+		});
 
 		CowMover cows = OnLine("CowPasture", line, 0.53f, 0, 0).AddComponent<CowMover>();
 		cows.movPos = new[] { Part(cows.gameObject, "Left", new Vector3(-8, 0, 0)).transform, Part(cows.gameObject, "Right", new Vector3(8, 0, 0)).transform };

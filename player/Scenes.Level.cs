@@ -24,7 +24,7 @@ public static partial class Scenes {
 		Ground(-s, s, basin.z + 6, s, 0);
 		Ground(-s, basin.x - 8, basin.z - 6, basin.z + 6, 0);
 		Ground(basin.x + 8, s, basin.z - 6, basin.z + 6, 0);
-		Ground(basin.x - 8, basin.x + 8, basin.z - 6, basin.z + 6, -0.5f);
+		Ground(basin.x - 8, basin.x + 8, basin.z - 6, basin.z + 6, -0.8f);
 		SkidmarksAndTerrain();
 		Waypoint first = null, previous = null;
 		for (int i = 0; i < 16; i++) {
