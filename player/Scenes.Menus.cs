@@ -91,8 +91,9 @@ public static partial class Scenes {
 			Element("STAT_" + stats[i] + "_BAR_FG", 60, 149 + 55 * i, 220, 12, null);
 		}
 		Element("DRIVER_NAME", 325, 360, 300, 50, null);
-		Element2D grid = Element("ELASTIC_MENU", 690, 110, 200, 200, null);
-		grid.columns = grid.rows = 2;
+		Element2D grid = Element("ELASTIC_MENU", 690, 110, 200, 300, null);
+		grid.columns = 2;
+		grid.rows = 3;
 	}
 	/// <summary>The parts the menus share, loaded by their loaders: the levels and cups.</summary>
 	static void MenuParts() {

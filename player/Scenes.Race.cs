@@ -29,6 +29,7 @@ public static partial class Scenes {
 		intro.scripts.Add(Shot(intro, new Vector3(-30, 6, -40), new Vector3(-22, 4, -40), new Vector3(0, 0, -40), 1.5f, 0));
 		CountdownPhase countdown = new GameObject("Countdown").AddComponent<CountdownPhase>();
 		countdown.cameraScript = follow;
+		countdown.cut = CameraSwitchType.crossfade;
 		countdown.easingType = EasingType.easeInOut;
 		countdown.startLightSet = new GameObject("StartLights").AddComponent<StartLightSet>();
 		for (int i = 0; i < 3; i++) {
@@ -128,6 +129,7 @@ public static partial class Scenes {
 		selection.carPrefabs.Add(CarPrefab("Van", VehicleIdentity.Melman, 0.4f, 0.7f, 0.5f));
 		selection.carPrefabs.Add(CarPrefab("Wagon", VehicleIdentity.Gloria, 0.8f, 0.4f, 0.6f));
 		selection.carPrefabs.Add(CarPrefab("Rocket", VehicleIdentity.Alex, 0.9f, 0.9f, 0.7f, "Harbour"));
+		selection.carPrefabs.Add(CarPrefab("Tractor", VehicleIdentity.DuBois, 0.5f, 0.6f, 0.9f));
 	}
 
 	/// <summary>

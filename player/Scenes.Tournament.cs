@@ -1,6 +1,7 @@
 // The end of a cup, _TournamentResult: its loader adds the cars scene (where CarSelection spawns every car as AI, 50
-// apart along x), the ground and start locations they drop onto (the first three podiums by rank), the screen ranking them by the standings (a rank mark
-// over each of the three places, the player's cup with its flash, confetti), its camera and its Menu button.
+// apart along x), the ground and start locations they drop onto (podiums by rank; the fifth, rank -1, for the car with
+// no standing), the screen ranking them by the standings (a rank mark over each of the first three places, the
+// player's cup with its flash, confetti), its camera and its Menu button.
 using UnityEngine;
 
 public static partial class Scenes {
@@ -10,13 +11,13 @@ public static partial class Scenes {
 		GameObject ground = new GameObject("Ground");
 		ground.layer = LayerMask.NameToLayer("Road");
 		BoxCollider box = ground.AddComponent<BoxCollider>();
-		box.center = new Vector3(125, -0.5f, 0);
-		box.size = new Vector3(250, 1, 40);
-		for (int i = 0; i < 4; i++) {
+		box.center = new Vector3(150, -0.5f, 0);
+		box.size = new Vector3(300, 1, 40);
+		for (int i = 0; i < 5; i++) {
 			StartPosition start = Child(ground, "StartLocation" + i, new Vector3(50 + 50 * i, 0, 0)).AddComponent<StartPosition>();
 			start.tag = "StartLocation";
-			start.rank = i;
-			if (i < 3) start.type = StartPositionType.podium;
+			start.rank = i < 4 ? i : -1;
+			start.type = StartPositionType.podium;
 		}
 		screen.confetti = Child(screen.gameObject, "Confetti", new Vector3(125, 15, 0));
 		Child(screen.confetti, "Emitter", Vector3.zero).AddComponent<ParticleEmitter>();

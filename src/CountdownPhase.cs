@@ -24,12 +24,10 @@ public class CountdownPhase : LevelPhase {
 	public override void OnActivate () {
 		cameraControl = Camera.main.GetComponent<CameraControl>(); //get camera controller
 
-		// The branches look swapped against their names: the crossfade setting takes a hard switch
-		// and the other setting takes the crossfade. Test before changing either one.
 		if(cut == CameraSwitchType.crossfade) {
-			cameraControl.HardSwitchTo(cameraScript);
-		} else {
 			cameraControl.CrossFadeTo(cameraScript, cutDuration, easingType);
+		} else {
+			cameraControl.HardSwitchTo(cameraScript);
 		}
 		StartCoroutine("StartProcedure");
 

@@ -6,14 +6,14 @@ public class DrivingTests {
 	/// Loads a track's level for a new user with no car chosen (its first car is the player's, the others AI) and the
 	/// menus' gravity, skips the intro with a key and waits out the countdown.
 	/// </summary>
-	internal static GameObject LoadRace() {
+	internal static GameObject LoadRace(string level = "Harbour") {
 		Player.Start();
 		PlayerPrefs.DeleteAll();
 		Input.SetAxis("Vertical", 0);
 		Input.SetAxis("Horizontal", 0);
 		CarSelection.Clear();
 		Physics.gravity = GameSettings.gravity;
-		Player.Execute("load Harbour");
+		Player.Execute("load " + level);
 		Player.Frames(5);
 		Player.Execute("button Skip down");
 		Player.Execute("button Skip up");
@@ -51,6 +51,21 @@ public class DrivingTests {
 		Player.Frames(30);
 		Assert.InRange(Mathf.DeltaAngle(heading, car.transform.eulerAngles.y), 20, 90);
 		Assert.True(car.GetComponent<Engine>().grounded);
+	}
+
+	[Fact]
+	public void ANewPlayersCanyonRaceOfFourMovesItsWaypointsOntoTheDetourOnLapTwoAndBackOnLapThree() {
+		GameObject car = LoadRace("Canyon");
+		int errors = 0;
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors++; });
+		Pass(car, Vector3.zero, 0, 4, 8, 12, 0);
+		Assert.Equal(-32.5f, Waypoint(14).x, 1);
+		Assert.NotNull(GameObject.Find("Rockslide"));
+		Pass(car, Vector3.zero, 0, 4, 8, 12, 0);
+		Application.RegisterLogCallback(null);
+		Assert.Equal(-25f, Waypoint(14).x, 1);
+		Assert.NotNull(GameObject.Find("DetourBarrier"));
+		Assert.Equal(0, errors);
 	}
 
 	[Fact]

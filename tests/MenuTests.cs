@@ -126,6 +126,6 @@ public class MenuTests {
 		Player.Frames(200);
 		Assert.Equal(LevelLoadingScreen.level.levelName, Application.loadedLevelName);
 		Assert.Equal(VehicleIdentity.Melman, GameObject.FindWithTag("Player").GetComponent<CarInterface>().vehicleID);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Racer").Length);
+		Assert.Equal(3, GameObject.FindGameObjectsWithTag("Racer").Length);
 	}
 }

@@ -65,17 +65,19 @@ public class ProgressTests {
 			Player.Execute("click PLAY");
 			Player.Frames(60);
 			Player.Execute("click PLAY");
-			VehicleIdentity buggy = VehicleIdentity.Marty, van = VehicleIdentity.Melman, wagon = VehicleIdentity.Gloria;
-			Round("Harbour", buggy, van, wagon);
-			Round("Forest", van, wagon, buggy);
-			Assert.Equal(new[] { van + " 8", buggy + " 6", wagon + " 4" }, Levels.standings.standings.Select(s => s.id + " " + s.totalScore));
+			VehicleIdentity buggy = VehicleIdentity.Marty, van = VehicleIdentity.Melman, wagon = VehicleIdentity.Gloria, tractor = VehicleIdentity.DuBois;
+			Round("Harbour", buggy, van, tractor, wagon);
+			Round("Forest", van, tractor, buggy, wagon);
+			Assert.Equal(new[] { van + " 8", buggy + " 6", tractor + " 4", wagon + " 0" }, Levels.standings.standings.Select(s => s.id + " " + s.totalScore));
 
 			Player.Frames(60);
 			Assert.Equal("_TournamentResult", Application.loadedLevelName);
 			TournamentResultScreen screen = Object.FindObjectOfType(typeof(TournamentResultScreen)) as TournamentResultScreen;
-			Assert.Equal(new[] { van, buggy, wagon }, screen.rankIcons.Select(r => r.car.vehicleID));
+			Assert.Equal(new[] { van, buggy, tractor }, screen.rankIcons.Select(r => r.car.vehicleID));
 			Player.Frames(10);
 			Assert.All(screen.rankIcons, r => Assert.Equal(r.attachpoint.position.x, r.car.transform.position.x, 1));
+			// The fourth (set up before the third) on the fourth location, the Rocket, which sat the cup out, on the fifth.
+			Assert.All(GameObject.FindGameObjectsWithTag("Racer"), c => Assert.Equal(50 + 50 * ((Levels.standings.GetRank(c.GetComponent<CarInterface>().vehicleID) + 5) % 5), c.transform.position.x, 1));
 			Player.Execute("click PLAY");
 			Player.Frames(60);
 			Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);

@@ -23,7 +23,10 @@ public class RaceTests {
 			Player.Frames(360);
 			Assert.True(Running<CameraIntroPhase>("Intro"));
 			Assert.Equal(GameObject.Find("Shot1").GetComponent<CameraScript>(), Camera.main.GetComponent<CameraControl>().currentScript);
-			Player.Frames(390);
+			int n = 0;
+			for (; n < 390 && !Running<CountdownPhase>("Countdown"); n++) Player.Frames(1);
+			Assert.True(Camera.main.GetComponent<CameraControl>().crossfading);
+			Player.Frames(390 - n);
 			Assert.True(Running<CountdownPhase>("Countdown") && !RacePhase.inProgress);
 			Player.Frames(240);
 			Assert.True(RacePhase.inProgress);
