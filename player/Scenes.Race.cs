@@ -82,7 +82,10 @@ public static partial class Scenes {
 		minimap.descriptor.text = "0 0 0 " + (3 * trackSize) + " 20 " + (3 * trackSize);
 		GameObject jump = new GameObject("JumpTrigger");
 		jump.AddComponent<JumpTrigger>();
-		jump.transform.position = GameObject.Find("Waypoint 8").transform.position;
+		// On the dry stretch past the start, turned with its waypoint so that its box spans the road.
+		Transform dry = GameObject.Find("Waypoint 2").transform;
+		jump.transform.position = dry.position;
+		jump.transform.rotation = dry.rotation;
 		BoxCollider jumpBox = jump.AddComponent<BoxCollider>();
 		jumpBox.isTrigger = true;
 		jumpBox.size = new Vector3(14, 6, 1);

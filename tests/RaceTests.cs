@@ -61,6 +61,20 @@ public class RaceTests {
 	}
 
 	[Fact]
+	public void AnAICarDrivingThroughTheJumpTriggerJumpsOffTheRoad() {
+		DrivingTests.LoadRace();
+		GameObject jumper = null;
+		for (int i = 0; i < 240 && jumper == null; i++) {
+			Player.Frames(1);
+			jumper = GameObject.FindGameObjectsWithTag("Racer").FirstOrDefault(c => c.GetComponents<AudioSource>().Any(a => a.isPlaying && a.clip.name == "jump"));
+		}
+		Assert.NotNull(jumper);
+		Assert.InRange(Vector3.Distance(jumper.transform.position, GameObject.Find("JumpTrigger").transform.position), 0, 12);
+		Player.Frames(20);
+		Assert.True(jumper.transform.position.y > 1);
+	}
+
+	[Fact]
 	public void PauseStopsTimeBackToGameResumesItAndQuitRaceAsksThenLeaves() {
 		GameObject car = DrivingTests.LoadRace();
 		Input.SetAxis("Vertical", 1);
