@@ -37,13 +37,12 @@ public class CameraControl : MonoBehaviour {
 		shaker = GetComponent<CameraShaker>();
 		
 		if (startScript == null) {
-			// With no start script set, the first enabled child is used, but yield break skips the
-			// OnSelected message for that choice.
+			// With no start script set, the first enabled child is used.
 			CameraScript[] cams = (CameraScript[]) GetComponentsInChildren<CameraScript>();
 			foreach (CameraScript c in cams) {
 				if (c.enabled) {
 					cam = c;
-					yield break;
+					break;
 				}
 			}
 		}

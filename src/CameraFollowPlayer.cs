@@ -66,9 +66,9 @@ public class CameraFollowPlayer : TargetedCameraScript
 	
 	public override void GetPositionAndLookVector(ref Vector3 pos, ref Vector3 forward)
 	{
-		// Rebuilds the tracker when the target changes, so velocity is never taken from the old
-		// car.
-		if(target != velocityTracker.target)
+		// Builds the tracker if Start has not yet, and rebuilds it when the target changes, so
+		// velocity is never taken from the old car.
+		if(target && (velocityTracker == null || target != velocityTracker.target))
 		{
 			velocityTracker = new VelocityTracker(target);
 		}

@@ -38,6 +38,8 @@ public class WaterTrigger : MonoBehaviour {
 		Bounds gizBounds = col.bounds;
 		
 		foreach (KeyValuePair<GameObject, DragParts> kvp in bodyDrag) {
+			// A body destroyed in the water gets no exit event, so it is passed over.
+			if (kvp.Key == null) continue;
 			// This is the submerged fraction: 0 when the body's bottom touches the top of the
 			// water, and 1 at full depth. Lerp clamps it, so deeper bodies get maxDragFactor.
 			float raceDistSpeed = (gizBounds.max.y - kvp.Value.collider.bounds.min.y) / (gizBounds.max.y - gizBounds.min.y);
