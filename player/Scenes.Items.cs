@@ -103,8 +103,7 @@ public static partial class Scenes {
 		cows.layers = Utils.GetLayer("Road");
 
 		GiantPropeller propeller = OnLine("GiantPropeller", line, 0.6f, 0, 7.5f).AddComponent<GiantPropeller>();
-		// The rotor keeps the world's pose: it turns about the propeller's right axis taken in its own space.
-		propeller.rotator = Child(propeller.gameObject, "Rotor", Vector3.zero).transform;
+		propeller.rotator = Part(propeller.gameObject, "Rotor", Vector3.zero).transform;
 		propeller.rotationSpeed = 90;
 		Box(Part(propeller.rotator.gameObject, "Blade", Vector3.zero), new Vector3(1, 14, 1), true).AddComponent<GiantPropellerCollider>();
 

@@ -93,7 +93,8 @@ public class CowMover : MonoBehaviour {
 	}
 	
 	private void OnImpact () {
-		StartCoroutine(Bump());
+		StopCoroutine("Bump");
+		StartCoroutine("Bump");
 	}
 	
 	private IEnumerator Bump () {

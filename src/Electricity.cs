@@ -45,6 +45,7 @@ public class Electricity : MonoBehaviour {
 		// Detaching lets the remaining particles stay put while emission stops.
 		trans.parent = null;
 		GetComponent<ParticleEmitter>().emit = false;
+		enabled = false;
 	}
 	
 	void Update () {

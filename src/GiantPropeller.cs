@@ -12,7 +12,8 @@ public class GiantPropeller : MonoBehaviour {
 	}
 	
 	void Update () {
-		// Rotates about this object's right axis, in degrees per second.
-		rotator.Rotate(trans.right, rotationSpeed * Time.deltaTime);
+		// Rotates about this object's right axis, in degrees per second. Rotate takes the axis in
+		// the rotator's own space, so the world axis is turned into it.
+		rotator.Rotate(rotator.InverseTransformDirection(trans.right), rotationSpeed * Time.deltaTime);
 	}
 }

@@ -24,10 +24,9 @@ public class GumballMachine: MonoBehaviour {
 	}
 	
 	IEnumerator Spawn() {
-		// The spawn sound plays on every cycle, even when spawn is false.
-		spawnClip.PlayOnce(spawner.position);
-		
 		if (spawn) {
+			spawnClip.PlayOnce(spawner.position);
+			
 			var ballOb = (GameObject) GameObject.Instantiate(gumBall, spawner.position, spawner.rotation);
 			var ball = ballOb.GetComponent<Gumball>();
 
@@ -35,12 +34,11 @@ public class GumballMachine: MonoBehaviour {
 			// The launch direction is the spawner's forward with a random unit vector added, so
 			// balls spread around the forward direction, at a force of 4000 to 5000.
 			ball.Initialise(UnityEngine.Random.Range(ballLifeMin, ballLifeMax), (spawner.forward + force).normalized * UnityEngine.Random.Range(4000f, 5000f));
-			
-			spawnInterval = UnityEngine.Random.Range(spawnIntervalMin, spawnIntervalMax);
 		}
 		
-		// When spawn is false, the last chosen interval is reused; if none was ever chosen it is
-		// 0, so the loop restarts on every frame.
+		// An interval is chosen on every cycle, so a machine with spawn false still waits between
+		// checks.
+		spawnInterval = UnityEngine.Random.Range(spawnIntervalMin, spawnIntervalMax);
 		yield return new WaitForSeconds(spawnInterval);
 		
 		// The coroutine restarts itself by name instead of looping, so StopCoroutine("Spawn") can

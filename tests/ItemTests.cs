@@ -94,6 +94,52 @@ public class ItemTests {
 	}
 
 	[Fact]
+	public void TheGiantPropellerSpinsAboutItsOwnRightAxis() {
+		DrivingTests.LoadRace();
+		Transform propeller = GameObject.Find("GiantPropeller").transform, rotor = propeller.Find("Rotor");
+		Assert.InRange(Vector3.Angle(rotor.right, propeller.right), 0, 1);
+		Assert.InRange(Vector3.Angle(rotor.up, propeller.up), 10, 180);
+	}
+
+	[Fact]
+	public void AJellyfishShockStaysWhereItWasWhenItsEffectEnds() {
+		GameObject car = DrivingTests.LoadRace();
+		Vector3 jelly = GameObject.Find("BigJellyFish").transform.position;
+		car.transform.position = new Vector3(jelly.x, 0.3f, jelly.z);
+		Player.Frames(3);
+		Transform shock = GameObject.Find("Electricity(Clone)").transform;
+		Player.Frames(240);
+		Assert.Null(shock.parent);
+		Assert.InRange(Vector3.Distance(shock.position, jelly), 0, 10);
+	}
+
+	[Fact]
+	public void ACowHitAgainWithinASecondStandsAFullSecondAfterTheSecondHit() {
+		GameObject car = DrivingTests.LoadRace();
+		Transform cow = GameObject.Find("CowPasture").transform.Find("Cow");
+		Vector3 away = car.transform.position;
+		for (int hit = 0; hit < 2; hit++) {
+			car.transform.position = cow.position + Vector3.up * 0.3f;
+			Player.Frames(2);
+			car.transform.position = away;
+			Player.Frames(28);
+		}
+		Vector3 at = cow.position;
+		Player.Frames(25);
+		Assert.InRange(Vector3.Distance(cow.position, at), 0, 0.01f);
+	}
+
+	[Fact]
+	public void AGumballMachineWithSpawningOffPlaysNoSpawnSound() {
+		Player.Start();
+		Application.LoadLevel("Harbour");
+		Application.LoadPending();
+		GameObject.Find("GumballMachine").GetComponent<GumballMachine>().spawn = false;
+		Player.Frames(60);
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.clip != null && a.clip.name == "gumball_spawn");
+	}
+
+	[Fact]
 	public void TheBoostRaisesEngineBoostForItsDuration() {
 		GameObject car = DrivingTests.LoadRace();
 		Give(car, speed);
