@@ -59,7 +59,7 @@ public class CameraFollowPlayer : TargetedCameraScript
 			lookatDamping = lookAtDampFactor * 2f;
 		}
 		
-		prevOffset = Vector3.Lerp(prevOffset, lookOffset, Time.deltaTime * lookatDamping);
+		prevOffset = Vector3.Lerp(prevOffset, lookOffset + offset, Time.deltaTime * lookatDamping);
 		
 		return prevOffset;
 	}

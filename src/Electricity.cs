@@ -51,7 +51,7 @@ public class Electricity : MonoBehaviour {
 	void Update () {
 		// Places the effect on the side of the parent's box facing the camera.
 		Vector3 dir = parent.InverseTransformDirection(cam.position - parent.position);
-		dir = BoxClamp(dir, col.bounds);
+		dir = BoxClamp(dir, new Bounds(col.center, col.size));
 		trans.localPosition = dir * distanceFactor;
 	}
 }

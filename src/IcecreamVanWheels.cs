@@ -32,10 +32,10 @@ public class IcecreamVanWheels: MonoBehaviour {
 			// Going forward spins the wheels one way and reversing spins them the other, with a
 			// dot product of about +1 or -1.
 			float dir = Vector3.Dot(normVelocity, trans.forward);
-			// Degrees per step come from revolutions per second: speed divided by circumference,
-			// times 360, times the step time. At 2 m/s with radius 0.4, that is about 0.8
+			// Degrees per frame come from revolutions per second: speed divided by circumference,
+			// times 360, times the frame time. At 2 m/s with radius 0.4, that is about 0.8
 			// revolutions per second.
-			float amount = 360 * (absoluteVelocity / wheelCircumference) * Time.fixedDeltaTime * dir * rotDir;
+			float amount = 360 * (absoluteVelocity / wheelCircumference) * Time.deltaTime * dir * rotDir;
 			
 			wheel.Rotate(amount, 0, 0);
 		}

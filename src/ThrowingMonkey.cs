@@ -39,7 +39,7 @@ public class ThrowingMonkey : MonoBehaviour {
 					animProp.animation.CrossFade("throw");
 					// Waits for the whole throw clip before picking again. CreateProjectile is
 					// presumably fired from the animation itself.
-					yield return new WaitForSeconds(animProp.animation.clip.length);
+					yield return new WaitForSeconds(animProp.animation["throw"].length);
 		 		}
 			}
 			yield return new WaitForSeconds(Random.Range(minTimeBetweenThrows, maxTimeBetweenThrows));
