@@ -150,6 +150,9 @@ public class Road : MonoBehaviour {
 	/// </summary>
 	bool FindCircuit(MeshSegment ms, ConnectionPoint start, List<ConnectionPoint> visited, List<Curve> curves, bool left, bool first)
 	{
+		if (ms == null)
+			return false;
+		
 		// The walk always continues from the last visited point.
 		ConnectionPoint p = visited[visited.Count-1];
 		int idx = ms.connections.IndexOf(p);
@@ -339,7 +342,8 @@ public class Road : MonoBehaviour {
 			}
 			else if (skipped.Count > 0)
 			{
-				orderedPoints.Add(skipped[skipped.Count - 1]);
+				if (!orderedPoints.Contains(skipped[skipped.Count - 1]))
+					orderedPoints.Add(skipped[skipped.Count - 1]);
 				points.Remove(skipped[skipped.Count - 1]);
 				skipped.RemoveAt(skipped.Count - 1);
 			}

@@ -35,6 +35,24 @@ public class RoadTests {
 	}
 
 	[Fact]
+	public void AnOpenRoadGivesNoCircuitAndASecondLoopLeavesEachPointOnce() {
+		Player.Start();
+		Road road = Scenes.SquareRoad(Vector3.zero, 40, 5);
+		MeshSegment cut = road.segments[1];
+		cut.connections[0].segmentA = cut.connections[1].segmentB = null;
+		road.segments.Remove(cut);
+		Assert.Empty(road.GetSingleCurve(new Vector3(1, 0, -40), false));
+
+		road = Scenes.SquareRoad(Vector3.zero, 40, 5);
+		Road pit = Scenes.SquareRoad(new Vector3(100, 0, 0), 10, 5);
+		foreach (MeshSegment s in pit.segments) s.road = road;
+		road.points.AddRange(pit.points);
+		road.segments.AddRange(pit.segments);
+		road.Regenerate();
+		Assert.Equal(8, road.points.Count);
+	}
+
+	[Fact]
 	public void ABeziersClosestPointAndMoveOverCurveAgreeWithEvaluate() {
 		Bezier b = new Bezier(Vector3.zero, new Vector3(0, 0, 10), new Vector3(10, 0, 10), new Vector3(10, 0, 0));
 		float t;
