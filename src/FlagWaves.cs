@@ -96,6 +96,7 @@ public class FlagWaves : MonoBehaviour {
  
 		//cleanup
 		mesh.Optimize();
+		this.vertices = mesh.vertices;
 		mesh.RecalculateBounds();
  
 		//assign to mesh
