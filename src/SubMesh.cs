@@ -369,6 +369,7 @@ public class SubMesh
 			p[i] = new Vector2(inners[i].x, inners[i].z);
 			Vector2 t = new Vector2(inners[i].x - r.xMin, inners[i].z - r.yMin) * texturePerMeter;
 			uv1.Add(t);
+			tangents.Add(new Vector4(1, 0, 0, 1));
 			
 			if (uv2Type == UV2Type.classicUV2)
 			{
@@ -394,7 +395,6 @@ public class SubMesh
 			tris[i] += startVertex;
 		}
 	
-		// These vertices get no tangents, leaving the tangent list shorter than the vertex list.
 		triangles.AddRange(tris);
 	}
 }
