@@ -15,6 +15,6 @@ public class ConfigurableJointAxisSetter : MonoBehaviour {
     /// </summary>
     void FixedUpdate()
     {
-        joint.axis = trans.right;
+        joint.axis = trans.InverseTransformDirection(trans.right);
     }
 }

@@ -56,4 +56,12 @@ public class AmbientTests {
 		Assert.Equal(Screen.width / 4, GameObject.Find("RefractionCamera").camera.targetTexture.width);
 		Assert.Contains(GUIPasses.lastRepaint, d => d.texture != null && d.texture.width == 77 && d.texture.height == 22);
 	}
+
+	[Fact]
+	public void TheGondolaCabinsJointAxisStaysAlongTheCabinsRight() {
+		LoadAmbient();
+		Player.Frames(30);
+		Transform cabin = GameObject.Find("Cabin").transform;
+		Assert.True(Utils.ApproximatelyEqual(cabin.right, cabin.TransformDirection(cabin.GetComponent<ConfigurableJoint>().axis)));
+	}
 }
