@@ -36,7 +36,7 @@ public class BalloonGenerator : MonoBehaviour
 		Vector3 randomness = new Vector3((Random.value - Random.value) * 2f, 
 											Random.value,
 											(Random.value - Random.value) * 2f);
-		randomness = transform.TransformDirection(transform.up) + randomness;
+		randomness = transform.up + randomness;
 		
 		bScript.moveDirection = randomness;
 		// Speed is uniform in minSpeed..maxSpeed, e.g. 2 + 0.5 * 1 = 2.5.

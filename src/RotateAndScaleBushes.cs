@@ -16,8 +16,7 @@ public class RotateAndScaleBushes : MonoBehaviour {
 			if (childTransform != transform) {
 				Vector3 euler = childTransform.rotation.eulerAngles;
 				euler.y = Random.Range(0, 180);
-				// Rotate adds the full current euler angles plus a random yaw, not just the yaw.
-				childTransform.Rotate(euler);
+				childTransform.eulerAngles = euler;
 				
 				float scale = minimumScale + Random.value*(maximumScale - minimumScale);
 				childTransform.localScale = new Vector3(scale, scale, scale);

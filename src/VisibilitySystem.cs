@@ -30,12 +30,14 @@ public class VisibilitySystem : MonoBehaviour {
 		instance = this;
 	}
 	
-	void Start() {
+	void OnEnable() {
+		instance = this;
 		StartCoroutine( UpdateVisibility() );	
 	}
 	
 	void OnDisable() {
 		instance = null;	
+		StopAllCoroutines();
 	}
 	
 	public void SubscribeWatcher(Eyes e) {
