@@ -96,7 +96,7 @@ public class RacePhase : LevelPhase {
 			data[p].finished = p.currentLap > LevelInformation.lapsToWin;
 		}
 		//if it is the player, we want the HUD to pop up with the lap time
-		if(p == player) { //it is the player
+		if(p == player && !finished) { //it is the player, and the race is not over yet
 			HUD.LapPopup("Lap Time: ", lap); //popup showing "lap time" for <amount>
 			// Only the checked racer ends the race, and other racers may still be unfinished.
 			if(data[p].finished) {

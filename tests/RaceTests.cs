@@ -32,10 +32,15 @@ public class RaceTests {
 			Assert.True(RacePhase.inProgress);
 
 			GameObject car = GameObject.FindWithTag("Player");
+			int completions = 0;
+			GameObject.FindWithTag("Race").GetComponent<RacePhase>().onRaceComplete.Subscribe(() => completions++);
 			DrivingTests.Pass(car, Vector3.zero, 0, 4, 8, 12);
 			Assert.False(RacePhase.finished);
 			DrivingTests.Pass(car, Vector3.zero, 0);
 			Assert.True(RacePhase.finished && Running<FinishPhase>("Finish"));
+			// A lap after the finish finishes nothing again.
+			DrivingTests.Pass(car, Vector3.zero, 4, 8, 12, 0);
+			Assert.Equal(1, completions);
 			Assert.Equal(CarControlType.AI, car.GetComponent<VehicleSetup>().controlType);
 			Player.Frames(450);
 			Assert.True(Running<ResultsPhase>("Results"));
