@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public abstract class LevelPhase : MonoBehaviour {
 	private bool _completed = false;
 	private bool _failed = false;
+	private bool _hooked = false; //a setter ran the hooks before Start, so Start does not run them again
 	/// <summary>
 	/// Setting the public field in the inspector starts the phase in Start and skips the setter.
 	/// </summary>
@@ -25,6 +26,7 @@ public abstract class LevelPhase : MonoBehaviour {
 			// nothing.
 			if(_completed != value) {
 				_completed = value;
+				_hooked = true;
 				if(_completed) {
 					Complete();
 				}
@@ -53,6 +55,7 @@ public abstract class LevelPhase : MonoBehaviour {
 		set {
 			if(_running != value) {
 				_running = value;
+				_hooked = true;
 				UpdateRunning();
 			}
 		}
@@ -92,12 +95,12 @@ public abstract class LevelPhase : MonoBehaviour {
 	void Start() {
 		// Start repeats the activation for phases that were marked running before play, because
 		// their setter never ran.
-		if(_running) {
+		if(_running && !_hooked) {
 			completed = false;
 			failed = false;
 			OnActivate();
 		}
-		if(_completed) {
+		if(_completed && !_hooked) {
 			Complete();
 		}
 		Initialize(); //passed back up to subclasses

@@ -21,13 +21,14 @@ public class CoreTests {
 		PlayerLoop.Build(() => {
 			intro = NewPhase("Intro"); race = NewPhase("Race"); music = NewPhase("Music"); retry = NewPhase("Retry");
 			intro._running = true;
-			music._running = true;
+			music.running = true;
 			intro.unlocks.Add(race);
 			intro.deactivates.Add(music);
 			race.unlockOnFailure.Add(retry);
 		});
 		Player.Frames(1);
 		Assert.Equal(1, intro.activations);
+		Assert.Equal(1, music.activations);
 		Assert.True(music.running);
 
 		intro.completed = true;
