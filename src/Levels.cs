@@ -94,6 +94,7 @@ public class Levels : MonoBehaviour
       {
         this.id = id;
         totalScore = score;
+        lastScore = score;
         icon = ic;
         name = nm;
         player = isPlayer;
@@ -129,8 +130,6 @@ public class Levels : MonoBehaviour
 
       if (!added)
       {
-        // A new entry's lastScore is left at 0, so it loses ties on total to cars that have scored
-        // this round.
         standings.Add(new Standing(id, amount, icon, name, isPlayer));
       }
       standings.Sort(CompareStandingsByScore);
