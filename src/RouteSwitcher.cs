@@ -8,9 +8,9 @@ public class RouteSwitcher : MonoBehaviour {
 	public GameObject originalObjects, alternativeObjects;
 	
 	/// <summary>
-	/// Holds at most three racers; more objects tagged Racer would overrun the array.
+	/// Holds the racers, one for each object tagged Racer when Start looks them up.
 	/// </summary>
-	RacePosition[] racers = new RacePosition[3];
+	RacePosition[] racers;
 	Vector3[] originalPositions, alternativePositions;
 	Quaternion[] originalRotations, alternativeRotations;
 	RacePosition player;
@@ -29,6 +29,7 @@ public class RouteSwitcher : MonoBehaviour {
 		if (player) {
 			player.SubscribeForLapUpdates(this);
 		}
+		racers = new RacePosition[GameObject.FindGameObjectsWithTag("Racer").Length];
 		int i = 0;
 		foreach(GameObject go in GameObject.FindGameObjectsWithTag("Racer"))
 		{

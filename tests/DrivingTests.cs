@@ -54,7 +54,7 @@ public class DrivingTests {
 	}
 
 	[Fact]
-	public void ANewPlayersCanyonRaceOfFourMovesItsWaypointsOntoTheDetourOnLapTwoAndBackOnLapThree() {
+	public void ANewPlayersCanyonRaceOfFourOrOfThreeMovesItsWaypointsOntoTheDetourOnLapTwoAndBackOnLapThree() {
 		GameObject car = LoadRace("Canyon");
 		int errors = 0;
 		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors++; });
@@ -66,6 +66,15 @@ public class DrivingTests {
 		Assert.Equal(-25f, Waypoint(14).x, 1);
 		Assert.NotNull(GameObject.Find("DetourBarrier"));
 		Assert.Equal(0, errors);
+
+		// A field of three: two racers.
+		CarSelection.maxNumberOfRacers = 3;
+		try {
+			car = LoadRace("Canyon");
+			Pass(car, Vector3.zero, 0, 4, 8, 12, 0);
+			Assert.NotNull(GameObject.Find("Rockslide"));
+		}
+		finally { CarSelection.maxNumberOfRacers = 4; }
 	}
 
 	[Fact]
