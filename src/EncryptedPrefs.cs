@@ -16,12 +16,12 @@ public class EncryptedPrefs
 
 	public static void Set (string key, string value)
 	{
+		Load ();
 		if (!content.ContainsKey (key)) {
 			content.Add (key, value);
 		} else {
 			content [key] = value;
 		}
-		// Writes back content as it stands, without reloading it first.
 		Save ();
 	}
 

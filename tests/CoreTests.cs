@@ -55,6 +55,20 @@ public class CoreTests {
 		Assert.Throws<KeyNotFoundException>(() => EncryptedPrefs.Get("level1"));
 	}
 
+	[Fact]
+	public void EncryptedPrefsKeepTheStoredPairsWhenASessionSetsBeforeItGets() {
+		PlayerPrefs.DeleteAll();
+		EncryptedPrefs.Set("_csl", "2");
+		string pairs = PlayerPrefs.GetString("_ep"), sum = PlayerPrefs.GetString("_sp");
+		PlayerPrefs.DeleteAll();
+		EncryptedPrefs.Get("_audio", "1");
+		// The next session reads the store from its file; memory holds none of it yet.
+		PlayerPrefs.SetString("_ep", pairs);
+		PlayerPrefs.SetString("_sp", sum);
+		EncryptedPrefs.Set("_audio", "0");
+		Assert.Equal("2", EncryptedPrefs.Get("_csl"));
+	}
+
 	[System.Serializable]
 	class Standings { public Dictionary<string, int> points = new Dictionary<string, int>(); }
 
