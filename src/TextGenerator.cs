@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Renders text with drop shadows into a new Texture2D using a private orthographic camera, and
-/// caches the result per string.
+/// caches the result per string and settings.
 /// </summary>
 public class TextGenerator : MonoBehaviour 
 {
@@ -98,13 +98,14 @@ public class TextGenerator : MonoBehaviour
 
     public Texture2D GetText(string text, Font font, int fontSize, Color foregroundColor, Color backgroundColor, Color gradientBottom, Color gradientTop, params Vector2[] offsets)
     {
-        // The cache is keyed by text only. A later call with the same string gets the first
-        // texture regardless of font, size, colours or offsets.
-        if (textures.ContainsKey(text) == false)
+        // The cache is keyed by the text with the font, size, colours and offsets it is drawn with.
+        string key = text + "|" + font + "|" + fontSize + foregroundColor + backgroundColor + gradientBottom + gradientTop;
+        foreach (Vector2 offset in offsets) key += offset;
+        if (textures.ContainsKey(key) == false)
         {
-            textures.Add(text, CreateText(text, font, fontSize, foregroundColor, backgroundColor, gradientBottom, gradientTop, offsets));
+            textures.Add(key, CreateText(text, font, fontSize, foregroundColor, backgroundColor, gradientBottom, gradientTop, offsets));
         }
-        return textures[text];
+        return textures[key];
     }
 
     private Texture2D CreateText(string text, Font font, int fontSize, Color foregroundColor, Color backgroundColor, Color gradientBottom, Color gradientTop, params Vector2[] offsets)
@@ -164,13 +165,13 @@ public class TextGenerator : MonoBehaviour
         if (Application.platform == RuntimePlatform.OSXDashboardPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXWebPlayer)
         {
             rect.y = RenderTexture.active.height - rect.height;
+            rect.width++;
         }
         else
         {
             rect = new Rect(0, 0, RenderTexture.active.width, RenderTexture.active.height);
         }
 
-        rect.width++;
         tex.ReadPixels(rect, 0, 0, false);
         tex.Apply(false);
 

@@ -56,4 +56,13 @@ public class AmbientTests {
 		Assert.Equal(Screen.width / 4, GameObject.Find("RefractionCamera").camera.targetTexture.width);
 		Assert.Contains(GUIPasses.lastRepaint, d => d.texture != null && d.texture.width == 77 && d.texture.height == 22);
 	}
+
+	[Fact]
+	public void TheTextGeneratorMakesANewTextureForTheSameTextAtAnotherSize() {
+		LoadAmbient();
+		Player.Frames(2);
+		Texture2D big = GameObject.Find("TextGenerator").GetComponent<TextGenerator>().GetText("Ambient", 44);
+		Assert.Equal(154, big.width);
+		Assert.Equal(44, big.height);
+	}
 }
