@@ -61,7 +61,7 @@ public class MessageCenter : MonoBehaviour
         // Each GameObject gets a message once even when several of its components subscribed,
         // because SendMessage reaches all its components anyway.
         _temp.Clear();
-        foreach (Component c in GetList(message))
+        foreach (Component c in GetList(message).ToArray())
         {
             // Destroyed components test false and are skipped, but stay in the list until
             // unsubscribed.
@@ -98,7 +98,7 @@ public class MessageCenter : MonoBehaviour
     /// </param>
     public static void Unsubscribe(string type, Component c)
     {
-        (( ArrayList )instance.hash[type]).Remove(c);
+        GetList(type).Remove(c);
     }
 
     /// <summary>

@@ -25,6 +25,21 @@ public class LibraryTests {
 		Assert.Single(a.heard);
 	}
 
+	class Leaver : MonoBehaviour {
+		void Hit(object value) { MessageCenter.Unsubscribe("Hit", this); }
+	}
+
+	[Fact]
+	public void MessageCenterLetsAHandlerUnsubscribeAndTakesAnUnknownMessage() {
+		Player.Start();
+		Listener a = new GameObject("A").AddComponent<Listener>();
+		MessageCenter.Subscribe("Hit", new GameObject("L").AddComponent<Leaver>());
+		MessageCenter.Subscribe("Hit", a);
+		MessageCenter.Emit("Hit", 1);
+		Assert.Equal(new object[] { 1 }, a.heard);
+		MessageCenter.Unsubscribe("Jump", a);
+	}
+
 	class Guard : EyesBase {
 		public List<string> events = new List<string>();
 		public override void OnEnterView(Eyes other) { events.Add("enter " + other.objectRoot.name); }
