@@ -30,8 +30,6 @@ public class Tips : MonoBehaviour
     }
 
     List<string> generalTips = this.generalTips.tipIDs;
-    // Shuffle takes items out of the list it is given, so this call empties the inspector's
-    // general tip list; a second call would find no general tips.
     generalTips = Shuffle(generalTips);
 
     if (levelTips.Count > 0)
@@ -55,10 +53,11 @@ public class Tips : MonoBehaviour
 
   List<string> Shuffle(List<string> list)
   {
-    // Fills a new list by drawing random items, so the input is left empty afterwards.
+    // Fills a new list by drawing random items from a copy, so the input is left as it is.
     if (list.Count == 0)
       return list;
 
+    list = new List<string>(list);
     List<string> tipIDs = new List<string>();
     int count = list.Count;
     for (int i = 0; i < count; i++)

@@ -71,6 +71,8 @@ public class MenuTests {
 		Tips tips = Hierarchy.GetComponentWithTag<Tips>("Tips");
 		Assert.Equal(harbour.OrderBy(t => t), new[] { shown, tips.tip }.OrderBy(t => t));
 		Assert.DoesNotContain(tips.tip, harbour);
+		tips.GetTipsForLevel("Harbour");
+		Assert.Equal(5, Enumerable.Range(0, 5).Select(i => tips.tip).Distinct().Count());
 	}
 
 	[Fact]
