@@ -24,6 +24,7 @@ public class GradientMultiplier : MonoBehaviour
             // and -1 start values force a build on first use.
             if(top != _gt || bottom != _gb || _grad == null || _gs != gradientSize)
             {
+                if (_grad) DestroyImmediate(_grad);
                 _grad = new Texture2D(1, gradientSize, TextureFormat.ARGB32, false);
 
                 Color[] colors = new Color[gradientSize];
