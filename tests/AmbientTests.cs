@@ -58,6 +58,15 @@ public class AmbientTests {
 	}
 
 	[Fact]
+	public void TheTextGeneratorMakesANewTextureForTheSameTextAtAnotherSize() {
+		LoadAmbient();
+		Player.Frames(2);
+		Texture2D big = GameObject.Find("TextGenerator").GetComponent<TextGenerator>().GetText("Ambient", 44);
+		Assert.Equal(154, big.width);
+		Assert.Equal(44, big.height);
+	}
+
+	[Fact]
 	public void TheGondolaCabinsJointAxisStaysAlongTheCabinsRight() {
 		LoadAmbient();
 		Player.Frames(30);
