@@ -82,8 +82,9 @@ public static partial class Scenes {
 	/// <summary>
 	/// Adds the driving parts to a car's root: the body (rigidbody, box collider on the Vehicle layer, the
 	/// body graphic, the centre of mass), four raycast wheels with their Graphic/Rotator children and an
-	/// anti-roll bar an axle, the set-up, engine, controls, gear box, race position, inventory, effects
-	/// and the player's and the AI's input (VehicleSetup.ConfigureAs makes one of them live).
+	/// anti-roll bar an axle, the set-up, engine, controls (the body's lean and squash clips; the Tractor
+	/// has no jump sound), gear box, race position, inventory, effects and the player's and the AI's input
+	/// (VehicleSetup.ConfigureAs makes one of them live).
 	/// </summary>
 	public static void CarParts(GameObject car) {
 		car.layer = LayerMask.NameToLayer("Vehicle");
@@ -119,7 +120,12 @@ public static partial class Scenes {
 			settings.slowSettings.maxMotorSpeed = settings.slowSettings.maxAcceleration = 30;
 		}
 		car.AddComponent<Engine>();
-		car.AddComponent<VehicleControls>().bodyGraphic = car.transform.Find("Body").gameObject;
+		VehicleControls controls = car.AddComponent<VehicleControls>();
+		controls.bodyGraphic = car.transform.Find("Body").gameObject;
+		string[] squash = { "idle", "leanLeft", "leanRight", "stretchOut", "stretchIn", "compress" };
+		controls.carAnimation = Clips(controls.bodyGraphic, squash);
+		controls.props = Entries(controls.bodyGraphic, squash);
+		if (car.name == "Tractor") controls.jumpSoundID = "";
 		car.AddComponent<GearBox>();
 		car.AddComponent<RacePosition>();
 		car.AddComponent<Inventory>();

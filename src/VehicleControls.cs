@@ -26,7 +26,7 @@ public class VehicleControls : MonoBehaviour {
 	ManagedClip landSound;
 	RacePosition position;
 	bool recovering;
-	bool prevGrounded;
+	bool prevGrounded = true;
 	bool respawning;
 	Vector3 bodyGraphicPosition;
 
@@ -179,8 +179,8 @@ public class VehicleControls : MonoBehaviour {
 			
 			if(!position.mostlyGrounded) {
 				if(prevGrounded) {
-					// The timer is only created on the grounded-to-airborne edge. The car must be
-					// grounded in at least one frame first, or airborneTimer is still null here.
+					// The timer is only created on the grounded-to-airborne edge. prevGrounded starts
+					// true, so a car airborne from its first frame gets the timer too.
 					airborneTimer = new Timer(0.1f);
 				}
 				
@@ -313,7 +313,9 @@ public class VehicleControls : MonoBehaviour {
 			bodyGraphic.transform.localPosition = Vector3.Lerp(bodyGraphic.transform.localPosition, targetPos, timer.progress);
 			yield return null;
 		}
-		jumpSound.PlayOnce(gameObject);
+		if(jumpSound != null) {
+			jumpSound.PlayOnce(gameObject);
+		}
 		targetPos = bodyGraphicPosition - bodyGraphic.transform.localPosition*jumpSag*0.5f;
 		// Traction and suspension are switched off before the impulse so the springs do not cancel
 		// the launch. Each false must be matched by a true, because tractionActive is a counter.

@@ -107,4 +107,20 @@ public class DrivingTests {
 		Pass(player, aside, 4);
 		Assert.Equal(1, p.currentRank);
 	}
+
+	[Fact]
+	public void TheBodyLeansAfterTheDropAtTheStartAndACarWithoutAJumpSoundJumpsAgain() {
+		GameObject car = LoadRace();
+		Input.SetAxis("Horizontal", 1);
+		Player.Frames(30);
+		Assert.True(car.transform.Find("Body").animation["leanLeft"].weight > 0);
+
+		VehicleControls tractor = GameObject.Find("Tractor(Clone)").GetComponent<VehicleControls>();
+		for (int i = 0; i < 2; i++) {
+			tractor.Jump();
+			Player.Frames(20);
+			Assert.True(tractor.transform.position.y > 1);
+			Player.Frames(150);
+		}
+	}
 }
