@@ -316,7 +316,7 @@ public class VehicleControls : MonoBehaviour {
 		if(jumpSound != null) {
 			jumpSound.PlayOnce(gameObject);
 		}
-		targetPos = bodyGraphicPosition - bodyGraphic.transform.localPosition*jumpSag*0.5f;
+		targetPos = bodyGraphicPosition - bodyGraphic.transform.up*jumpSag*0.5f;
 		// Traction and suspension are switched off before the impulse so the springs do not cancel
 		// the launch. Each false must be matched by a true, because tractionActive is a counter.
 		tractionActive = suspensionActive = false;
