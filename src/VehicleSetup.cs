@@ -114,7 +114,7 @@ public class VehicleSetup : MonoBehaviour {
 		if(pickLoc != null) {
 			// The tag is cleared before the deferred Destroy so that cars placed later in the same
 			// frame cannot find this spot again.
-			pickLoc.tag = string.Empty;
+			pickLoc.tag = "Untagged";
 			transform.position = pickLoc.transform.position;
 			transform.rotation = pickLoc.transform.rotation;
 			Destroy(pickLoc);
