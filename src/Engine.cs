@@ -358,11 +358,11 @@ public class EngineSettings
     {
     }
 
-    /// <summary>
-    /// The drive flags and maxReversingTorque are not copied and keep their defaults.
-    /// </summary>
     public EngineSettings(EngineSettings other)
     {
+        frontWheelDrive = other.frontWheelDrive;
+        rearWheelDrive = other.rearWheelDrive;
+        maxReversingTorque = other.maxReversingTorque;
         motorDrag = other.motorDrag;
         maxAcceleration = other.maxAcceleration;
         maxMotorSpeed = other.maxMotorSpeed;
@@ -379,6 +379,9 @@ public class EngineSettings
     /// </summary>
     public EngineSettings(EngineSettings other, float AIMagnificationFactor)
     {
+        frontWheelDrive = other.frontWheelDrive;
+        rearWheelDrive = other.rearWheelDrive;
+        maxReversingTorque = other.maxReversingTorque;
         motorDrag = other.motorDrag;
         maxAcceleration = other.maxAcceleration;
         maxMotorSpeed = other.maxMotorSpeed;
