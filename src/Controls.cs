@@ -43,8 +43,6 @@ public class Controls : MonoBehaviour
         if (Pause.paused)
         {
             Master2D.Image("CONTROLS_BG");
-
-            Master2D.Image("CONTROLS_IMAGE_NOHINT");
         }
 
         if (tips != null)

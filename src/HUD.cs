@@ -160,6 +160,7 @@ public class HUD : MonoBehaviour {
 	}
 
 	void SetVisible (bool up) {
+		StopCoroutine("FadeTo");
 		StartCoroutine("FadeTo", up ? 1f : 0f);
 	}
 

@@ -82,14 +82,16 @@ public class RaceTests {
 		Player.Execute("click HUD_HELP");
 		float time = Time.time;
 		Vector3 at = car.transform.position;
-		Player.Frames(30);
+		Player.Frames(10);
 		Assert.Equal(time, Time.time);
 		Assert.Equal(at, car.transform.position);
 		Assert.True(Drawn("Back to game"));
+		Assert.Single(GUIPasses.lastRepaint, d => d.texture != null && d.texture.name == "controls_nohint");
 
 		Player.Execute("click BACK_TO_GAME");
-		Player.Frames(30);
+		Player.Frames(60);
 		Assert.True(Time.time > time && car.transform.position != at);
+		Assert.Equal(1f, GameObject.FindWithTag("HUD").GetComponent<HUD>().laps.alpha);
 
 		Player.Execute("click HUD_HELP");
 		Player.Execute("click HUD_EXIT_GAME");
