@@ -107,6 +107,7 @@ public class MinimapDisplay : MonoBehaviour
     {
         for(int i = 0; i < pointers.Count; i++) {
             if(pointers[i].pointer == p) {
+                Destroy(pointers[i].icon.gameObject);
                 pointers.RemoveAt(i);
                 // The index steps back after a removal so the following pointer is not skipped and
                 // its depth is renumbered to its new slot.

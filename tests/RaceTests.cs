@@ -118,6 +118,14 @@ public class RaceTests {
 	}
 
 	[Fact]
+	public void TheMinimapDropsThePointerOfARacerThatLeaves() {
+		DrivingTests.LoadRace();
+		Object.Destroy(GameObject.Find("Van(Clone)"));
+		Player.Frames(2);
+		Assert.Equal(3, Object.FindObjectsOfType(typeof(HUDIcon)).Count(i => i.name == "MinimapPointer"));
+	}
+
+	[Fact]
 	public void AfterTheFinishARoadsideTriggerCutsTheMainCameraToItsRoadsideCameraOnTheCar() {
 		LevelInformation.lapsToWin = 1;
 		try {
