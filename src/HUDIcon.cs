@@ -469,7 +469,7 @@ public class HUDIcon : MonoBehaviour
         public bool isAbnormal {
             get {
                 // Exact float comparison against the full rectangle: any cropped edge makes the
-                // cutoff abnormal and forces UV recomputation on every reposition.
+                // cutoff abnormal.
                 return !(left == 0 && right == 1 && bottom == 0 && top == 1);
             }
         }
@@ -491,11 +491,10 @@ public class HUDIcon : MonoBehaviour
     }
     
     /// <summary>
-    /// Materials are cached per blend type and texture only; sorting is not part of the key, so the
-    /// first sorting requested for a pair is reused for every later request.
+    /// Materials are cached per blend type, sorting and texture.
     /// </summary>
-    private static Dictionary<BlendType, Dictionary<Texture2D, Material>> matSet =
-        new Dictionary<BlendType, Dictionary<Texture2D, Material>>();
+    private static Dictionary<KeyValuePair<BlendType, Sorting>, Dictionary<Texture2D, Material>> matSet =
+        new Dictionary<KeyValuePair<BlendType, Sorting>, Dictionary<Texture2D, Material>>();
     
     /// <summary>
     /// Gets the required material for the given settings.
@@ -514,13 +513,14 @@ public class HUDIcon : MonoBehaviour
     /// </param>
     public static Material GetMaterial(BlendType type, Sorting sorting, Texture2D tex)
     {   
-        if(!matSet.ContainsKey(type)) {
-            matSet.Add(type, new Dictionary<Texture2D, Material>());
+        KeyValuePair<BlendType, Sorting> key = new KeyValuePair<BlendType, Sorting>(type, sorting);
+        if(!matSet.ContainsKey(key)) {
+            matSet.Add(key, new Dictionary<Texture2D, Material>());
         }
-        Dictionary<Texture2D, Material> texSet = matSet[type];
+        Dictionary<Texture2D, Material> texSet = matSet[key];
         if(!texSet.ContainsKey(tex)) {
             // Materials are kept across scene loads and never removed from the cache, so each
-            // blend/texture pair is compiled once per run.
+            // blend/sorting/texture set is compiled once per run.
             Material m = new Material(GetShader(type, sorting));
             m.mainTexture = tex;
             DontDestroyOnLoad(m);
@@ -655,6 +655,7 @@ public class HUDIcon : MonoBehaviour
     private void OnDestroy()
     {
         HUDIconLayer.Unregister(this);
+        Destroy(mesh);
     }
     
     /// <summary>
@@ -745,12 +746,12 @@ public class HUDIcon : MonoBehaviour
         
         Vector3 FAR_CORNER = cam.ScreenToWorldPoint(new Vector3(
             rect.x + rect.width * cutoffSettings.left,
-            Screen.height - (Screen.height * cutoffSettings.bottom + rect.y),
+            Screen.height - (rect.height * (1f - cutoffSettings.top) + rect.y),
             cam.nearClipPlane + 1.1f - depth
         ));
         Vector3 NEAR_CORNER = cam.ScreenToWorldPoint(new Vector3(
             rect.x + rect.width * cutoffSettings.right,
-            Screen.height - (Screen.height * cutoffSettings.bottom + rect.y + rect.height * cutoffSettings.top ),
+            Screen.height - (rect.height * (1f - cutoffSettings.bottom) + rect.y),
             cam.nearClipPlane + 1.1f - depth
         ));
         
@@ -763,9 +764,9 @@ public class HUDIcon : MonoBehaviour
         // the quad exactly spans the cropped rect before scale.
         RotateScaleMesh(Vector3.Project(diff, layer.HUDTransform.right).magnitude * 0.5f * scale, 
             Vector3.Project(diff, layer.HUDTransform.up).magnitude * 0.5f * scale);
-        // UVs only need recomputing for a crop; an uncropped icon keeps the UVs from its last
-        // SetFrame.
-        if(cutoffSettings.isAbnormal) SetUV(cutoffSettings, currentFrame);
+        // UVs are recomputed from the cutoff, so a crop restored to the full rectangle shows the
+        // whole frame again.
+        SetUV(cutoffSettings, currentFrame);
         
         // Cleared last, so an exception above leaves the icon dirty and it is retried next frame.
         dirty = false;  

@@ -118,6 +118,21 @@ public class RaceTests {
 	}
 
 	[Fact]
+	public void AHUDIconCroppedToItsUpperHalfShowsItInPlaceAndUncroppedItsWholeFrameAgain() {
+		DrivingTests.LoadRace();
+		HUDIcon lap = GameObject.FindWithTag("HUD").GetComponent<HUD>().laps;
+		Player.Frames(2);
+		int frame = Player.Frame(lap);
+		lap.cutoffSettings.bottom = 0.5f;
+		Player.Frames(2);
+		Rect r = Master2D.Rectangle("HUD_LAP");
+		Assert.Equal(Screen.height - r.y - r.height * 0.25f, lap.layer.HUDCamera.WorldToScreenPoint(lap.transform.position).y, 1);
+		lap.cutoffSettings.bottom = 0f;
+		Player.Frames(2);
+		Assert.Equal(frame, Player.Frame(lap));
+	}
+
+	[Fact]
 	public void TheMinimapDropsThePointerOfARacerThatLeaves() {
 		DrivingTests.LoadRace();
 		Object.Destroy(GameObject.Find("Van(Clone)"));
