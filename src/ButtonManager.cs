@@ -71,6 +71,8 @@ public class ButtonManager : MonoBehaviour
 	public Texture2D pressedTexture;
 	private int oldFontSize;
 	private Vector3 oldOffset;
+	private int oldSmallFontSize;
+	private Vector3 oldSmallOffset;
 
 	void Awake()
 	{	
@@ -108,6 +110,8 @@ public class ButtonManager : MonoBehaviour
 		// again.
 		this.oldFontSize = buttonStyle.fontSize;
 		this.oldOffset = buttonStyle.contentOffset;
+		this.oldSmallFontSize = smallbuttonStyle.fontSize;
+		this.oldSmallOffset = smallbuttonStyle.contentOffset;
 	}
 	
 	static bool SelectionKey()
@@ -240,9 +244,11 @@ public class ButtonManager : MonoBehaviour
 		GUI.FocusControl(identifier);
 		
 		GUIStyle style = instance.buttonStyle;
-		// This sets the shared style's font size and leaves it changed.
+		// The shared style's font size is set for this button only and restored below.
+		int tempFontSize = style.fontSize;
 		style.fontSize = fontSize;
 		bool pressed = Master2D.Button(identifier, style, content, scale, instance.rolloverTime);
+		style.fontSize = tempFontSize;
 		pressed |= Master2D.highlight && Event.current.type == EventType.KeyUp && SelectionKey();
 		Master2D.highlight = false;
 		ClickSound(pressed, isBackButton, buttonType);
@@ -291,8 +297,10 @@ public class ButtonManager : MonoBehaviour
 		GUI.FocusControl (identifier);
 		
 		GUIStyle style = instance.smallbuttonStyle;
+		int tempFontSize = style.fontSize;
 		style.fontSize = fontSize;
 		bool pressed = Master2D.Button(identifier, style, content, scale, instance.rolloverTime);
+		style.fontSize = tempFontSize;
 		pressed |= Master2D.highlight && Event.current.type == EventType.KeyUp && SelectionKey();
 		Master2D.highlight = false;
 		ClickSound(pressed, isBackButton, buttonType);
@@ -314,7 +322,7 @@ public class ButtonManager : MonoBehaviour
 	{
 		SmallTab(backgroundID, GUIContent.none);
 		
-		GUIStyle style = instance.buttonStyle;
+		GUIStyle style = instance.smallbuttonStyle;
 		Texture2D temp = style.normal.background;
 		style.normal.background = null;
 		Color tempCol = style.normal.textColor;
@@ -359,6 +367,7 @@ public class ButtonManager : MonoBehaviour
 			currentButtons.Add(new ButtonInfo(keyboardSelectionIdentifier, r));
 	
 		//Highlight the button easily
+		Master2D.highlight = (activeButton == keyboardSelectionIdentifier);
 		RolloverSound(r, keyboardSelectionIdentifier, ButtonType.regular);
 		
 		Color backup = GUI.color;
@@ -542,9 +551,8 @@ public class ButtonManager : MonoBehaviour
 		//See which one is there first
 		foreach(ButtonInfo button in currentButtons)
 		{
-			// Input.mousePosition is not flipped here, so the y check uses bottom-up coordinates
-			// against GUI rects.
-			if(button.rect.Contains(Input.mousePosition))
+			// Input.mousePosition has its origin at the bottom, so y is flipped to match GUI rects.
+			if(button.rect.Contains(new Vector2( Input.mousePosition.x, Screen.height - Input.mousePosition.y )))
 			{
 				activeButton = button.name;
 				return;
@@ -593,8 +601,8 @@ public class ButtonManager : MonoBehaviour
 				buttonStyle.fontSize = oldFontSize;
 				buttonStyle.contentOffset = oldOffset;
 
-				smallbuttonStyle.fontSize = oldFontSize;
-				smallbuttonStyle.contentOffset = oldOffset;
+				smallbuttonStyle.fontSize = oldSmallFontSize;
+				smallbuttonStyle.contentOffset = oldSmallOffset;
 			}
 		}
 		

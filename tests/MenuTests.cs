@@ -47,7 +47,9 @@ public class MenuTests {
 
 	[Fact]
 	public void TheKeyboardSelectsAButtonWithTheArrowsAndPressesItWithReturn() {
+		LevelSelect.selection = 0;
 		Player.Start();
+		Input.mousePosition = Vector3.zero;
 		Player.Frames(70);
 		Player.Execute("key Return up");
 		Player.Frames(40);
@@ -58,6 +60,18 @@ public class MenuTests {
 		Player.Execute("key Return up");
 		Player.Frames(40);
 		Assert.Equal("_TrackSelectionScreen", Application.loadedLevelName);
+
+		// The first arrow selects the first button drawn, the first track's dot; the next moves to the second's.
+		for (int i = 0; i < 2; i++) {
+			Player.Execute("axis Horizontal 1");
+			Player.Frames(2);
+			Player.Execute("axis Horizontal 0");
+			Player.Frames(2);
+		}
+		Assert.Equal("DOT_AREA1", ButtonManager.currentHighlight);
+		Player.Execute("key Return up");
+		Player.Frames(2);
+		Assert.Equal(1, LevelSelect.selection);
 	}
 
 	[Fact]
