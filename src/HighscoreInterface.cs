@@ -94,6 +94,8 @@ public class HighscoreInterface : MonoBehaviour
         float minYArea = Master2D.Rectangle("SCROLLBAR").height - scrollThumbPos.height;
 
         contentRect.height *= scrollThumbScaleFactor;
+        // The view scrolls until the content's end meets the table's bottom; not at all if it fits.
+        float maxScroll = Mathf.Max(contentRect.height - tablePos.height, 0f);
         GUI.BeginScrollView(tablePos, scrollPos, contentRect, GUIStyle.none, GUIStyle.none);
 
         Rect rankPos = Master2D.Rectangle("TABLE", 0, 0);
@@ -147,8 +149,8 @@ public class HighscoreInterface : MonoBehaviour
             if (dragging)
             {
                 // Maps the mouse y, measured from the thumb centre at the top of the bar, to a
-                // scroll position across the full content height. The result is clamped below.
-                scrollPos.y = ((Event.current.mousePosition.y) - (Master2D.Rectangle("SCROLLBAR").y + scrollThumbPos.height * .5f)) / minYArea * contentRect.height;
+                // scroll position across the scroll range. The result is clamped below.
+                scrollPos.y = ((Event.current.mousePosition.y) - (Master2D.Rectangle("SCROLLBAR").y + scrollThumbPos.height * .5f)) / minYArea * maxScroll;
             }
         }
         if (Event.current.type == EventType.mouseUp)
@@ -156,7 +158,7 @@ public class HighscoreInterface : MonoBehaviour
             dragging = false;
         }
 
-        scrollThumbPos.y += minYArea * (scrollPos.y / contentRect.height);
+        scrollThumbPos.y += maxScroll > 0f ? minYArea * (scrollPos.y / maxScroll) : 0f;
         if (scrollThumbPos.Contains(Event.current.mousePosition))
         {
             // Enlarges the thumb on hover; the matrix is reset right after the draw so nothing
@@ -166,7 +168,7 @@ public class HighscoreInterface : MonoBehaviour
 
         GUI.DrawTexture(scrollThumbPos, Master2D.Content("SCROLLTHUMB").image);
         GUI.matrix =  Matrix4x4.identity;
-        scrollPos.y = Mathf.Clamp(scrollPos.y, 0, contentRect.height);
+        scrollPos.y = Mathf.Clamp(scrollPos.y, 0, maxScroll);
 
         if(ButtonManager.Button("BACK_BTN", new GUIContent(translator.Translate("back")), true))
         {
