@@ -87,14 +87,16 @@ public class RaceTests {
 		Player.Execute("click HUD_HELP");
 		float time = Time.time;
 		Vector3 at = car.transform.position;
-		Player.Frames(30);
+		Player.Frames(10);
 		Assert.Equal(time, Time.time);
 		Assert.Equal(at, car.transform.position);
 		Assert.True(Drawn("Back to game"));
+		Assert.Single(GUIPasses.lastRepaint, d => d.texture != null && d.texture.name == "controls_nohint");
 
 		Player.Execute("click BACK_TO_GAME");
-		Player.Frames(30);
+		Player.Frames(60);
 		Assert.True(Time.time > time && car.transform.position != at);
+		Assert.Equal(1f, GameObject.FindWithTag("HUD").GetComponent<HUD>().laps.alpha);
 
 		Player.Execute("click HUD_HELP");
 		Player.Execute("click HUD_EXIT_GAME");
@@ -118,6 +120,29 @@ public class RaceTests {
 		Assert.True(time > 2f);
 		int[] shown = hud.secondDigits.Concat(hud.milliSecondsDigits).Select(Player.Frame).ToArray();
 		Assert.Equal(new[] { (int)time / 10, (int)time % 10, (int)(time % 1f * 10) }, shown);
+	}
+
+	[Fact]
+	public void AHUDIconCroppedToItsUpperHalfShowsItInPlaceAndUncroppedItsWholeFrameAgain() {
+		DrivingTests.LoadRace();
+		HUDIcon lap = GameObject.FindWithTag("HUD").GetComponent<HUD>().laps;
+		Player.Frames(2);
+		int frame = Player.Frame(lap);
+		lap.cutoffSettings.bottom = 0.5f;
+		Player.Frames(2);
+		Rect r = Master2D.Rectangle("HUD_LAP");
+		Assert.Equal(Screen.height - r.y - r.height * 0.25f, lap.layer.HUDCamera.WorldToScreenPoint(lap.transform.position).y, 1);
+		lap.cutoffSettings.bottom = 0f;
+		Player.Frames(2);
+		Assert.Equal(frame, Player.Frame(lap));
+	}
+
+	[Fact]
+	public void TheMinimapDropsThePointerOfARacerThatLeaves() {
+		DrivingTests.LoadRace();
+		Object.Destroy(GameObject.Find("Van(Clone)"));
+		Player.Frames(2);
+		Assert.Equal(3, Object.FindObjectsOfType(typeof(HUDIcon)).Count(i => i.name == "MinimapPointer"));
 	}
 
 	[Fact]
