@@ -39,6 +39,7 @@ public class Missile : ItemController
 	Vector3 direction;
 	Vector3 vel;
 	Vector3 side;
+	bool exploded;
 
 	/// <summary>
 	/// Start runs as a coroutine, so the timeout detonation fires timeout seconds after spawn
@@ -213,6 +214,11 @@ public class Missile : ItemController
 
 	void Explode()
 	{
+		// Destroy is deferred, so later physics steps and collisions of this frame may call again.
+		if (exploded)
+			return;
+		exploded = true;
+
 		// Add effect
 		var poof = (GameObject) Instantiate(poofPrefab, rigidbody.position, Quaternion.identity);
 		ManagedAudio.GetClip(explodeSoundID).PlayOnce(poof);

@@ -125,6 +125,28 @@ public class ItemTests {
 	}
 
 	[Fact]
+	public void AMissileInRangeOfItsTargetOverSeveralPhysicsStepsOfAFrameExplodesOnce() {
+		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
+		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
+		Give(car, missile);
+		car.transform.position = new Vector3(-35, 0.3f, -40);
+		rival.transform.position = new Vector3(-27, 0.3f, -40);
+		rival.transform.forward = car.transform.forward = Vector3.right;
+		Player.Frames(10);
+		rival.rigidbody.velocity = Vector3.right * 10;
+		// Four physics steps a frame, as a frame four times the physics step long gives.
+		float step = Time.fixedDeltaTime;
+		Time.fixedDeltaTime = step / 4;
+		try {
+			Use();
+			Player.Frames(60);
+		} finally {
+			Time.fixedDeltaTime = step;
+		}
+		Assert.Single(Object.FindObjectsOfType(typeof(ParticleEmitter)).Cast<ParticleEmitter>(), p => p.name == "MissilePoof(Clone)");
+	}
+
+	[Fact]
 	public void GooMakesACarSlipOnceItIsGroundedAndOnlyOnce() {
 		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
 		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
