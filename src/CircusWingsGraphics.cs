@@ -51,7 +51,9 @@ public class CircusWingsGraphics : MonoBehaviour {
 	public void Activate () {
 		graphicsEnabled = true;
 		
-		// Stopping by name first restarts the fold-out from the beginning on repeated calls.
+		// Stopping by name first restarts the fold-out from the beginning on repeated calls, and
+		// cuts short a fold-in that would hide the wings after it.
+		StopCoroutine("DoEnd");
 		StopCoroutine("DoBegin");
 		StartCoroutine("DoBegin");
 	}

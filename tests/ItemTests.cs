@@ -165,4 +165,18 @@ public class ItemTests {
 		Player.Frames(150);
 		Assert.True(controls.tractionActive);
 	}
+
+	[Fact]
+	public void WingsActivatedAgainWhileTheyFoldInStayShownAndFly() {
+		GameObject car = DrivingTests.LoadRace();
+		CircusWingsGraphics wings = car.GetComponentInChildren<CircusWingsGraphics>();
+		wings.Activate();
+		Player.Frames(60);
+		wings.Deactivate();
+		Player.Frames(10);
+		wings.Activate();
+		Player.Frames(60);
+		Assert.True(wings.renderer.enabled);
+		Assert.True(wings.animation.IsPlaying("fly"));
+	}
 }

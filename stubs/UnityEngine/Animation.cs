@@ -61,12 +61,12 @@ namespace UnityEngine {
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 		public bool Play() { return clip != null && Play(clip.name); }
-		/// <summary>Plays the state from its start and stops the others.</summary>
+		/// <summary>Plays the state, a playing one from its start and a stopped one from its time (as set, or 0), and stops and rewinds the others.</summary>
 		public bool Play(string name) {
 			AnimationState s = this[name];
 			if (s == null) { Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
-			foreach (AnimationState o in states) if (o != s) { o.enabled = false; o.weight = 0f; }
-			s.time = 0f;
+			foreach (AnimationState o in states) if (o != s) { o.enabled = false; o.weight = 0f; o.time = 0f; }
+			if (s.enabled) s.time = 0f;
 			s.enabled = true;
 			s.weight = 1f;
 			return true;
