@@ -20,6 +20,7 @@ public class DriverAnimation : MonoBehaviour
     RacePosition position;
 
     bool doneCheering = false;
+    bool cheerCycleStarted = false;
 
     VehicleControls _ctrl;
 
@@ -131,8 +132,8 @@ public class DriverAnimation : MonoBehaviour
             {
                 a.Blend("boost", ctrl.boosting ? 1.0f : 0.0f);
             }
-            // Runs every frame until doneCheering is set, so the result animation and
-            // RevertAttentionToRoad start repeatedly during cheeringTime.
+            // The result animation plays until doneCheering is set; RevertAttentionToRoad starts
+            // the cheering cycle only once, as it goes on by itself.
             if (race && RacePhase.finished && !doneCheering)
             {
                 if (position.currentRank == 1)
@@ -143,7 +144,11 @@ public class DriverAnimation : MonoBehaviour
                 {
                     a.CrossFade("lose", 0.1f);
                 }
-                StartCoroutine("RevertAttentionToRoad");
+                if (!cheerCycleStarted)
+                {
+                    cheerCycleStarted = true;
+                    StartCoroutine("RevertAttentionToRoad");
+                }
             }
             yield return null;
         }
@@ -243,14 +248,14 @@ public class DriverAnimation : MonoBehaviour
     /// </summary>
     public void PlayAnim(Animation animation, string anim, float playTime)
     {
-        // Started by name, so the matching DoPlayAnim overload is chosen by the argument struct
-        // type.
-        StartCoroutine("DoPlayAnim",
+        // Started from the iterator, so the compiler picks the DoPlayAnim overload by the
+        // argument struct type; a start by name would not.
+        StartCoroutine(DoPlayAnim(
             new PlayAnimOverTimeInfo(
                 animation,
                 anim,
                 playTime,
-                animProps.GetFadeInTime(anim)));
+                animProps.GetFadeInTime(anim))));
     }
 
     IEnumerator DoPlayAnim(PlayAnimOverTimeInfo info)
@@ -287,11 +292,11 @@ public class DriverAnimation : MonoBehaviour
     /// </summary>
     public void PlayAnim(Animation animation, string anim)
     {
-        StartCoroutine("DoPlayAnim",
+        StartCoroutine(DoPlayAnim(
             new PlayAnimOnceInfo(
                 animation,
                 anim,
-                animProps.GetFadeInTime(anim)));
+                animProps.GetFadeInTime(anim))));
     }
 
     IEnumerator DoPlayAnim(PlayAnimOnceInfo info)
