@@ -75,7 +75,7 @@ public class CarEffects : MonoBehaviour
 
     private SkidmarkGenerator skidMaker;
 
-    private ParticleEmitter[] emitters;
+    public ParticleEmitter[] emitters;
 
     private bool slipSoundInProgress;
     private bool honkCooling;
