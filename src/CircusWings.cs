@@ -50,7 +50,8 @@ public class CircusWings : ItemController
 		float bse = baseSpeed / curve.length; 
 		float lookAhead = 15 / curve.length;
 
-		offset = caller.transform.position - curve.Evaluate(time);
+		pos = curve.Evaluate(curve.Reparameterize(time, 18)) + Vector3.up;
+		offset = caller.transform.position - pos;
 		
 
 		Timer t = new Timer(duration);

@@ -112,6 +112,7 @@ public class Goo : ThrownItem
 			yield return null;		
 		}
 
+		Destroy(projector.material);
         Utils.SafeDestroy(gameObject);
 	}
 }

@@ -54,7 +54,7 @@ public class Speed : ItemController
 
 		aus = loop.PlayLooping(caller.gameObject);
 		while (caller.boost && aus){
-			aus.volume = Channels.VolumeForClip(start, GetSpeedFrac(caller));
+			aus.volume = Channels.VolumeForClip(loop, GetSpeedFrac(caller));
 			yield return null;
 		}
 

@@ -13,6 +13,7 @@ public class ToastEffect : MonoBehaviour
 	Projector projector;
 	ParticleEmitter emitter;
 	Transform cam;
+	Material copy;
 
 	bool inProgress = false;
 
@@ -44,9 +45,10 @@ public class ToastEffect : MonoBehaviour
 		}
 
 		var oldMat = projector.material;
-		// A copy of the material lets each splat fade on its own without changing the shared
-		// asset.
-		projector.material = new Material(oldMat);
+		// A copy of the material, made once and kept for later splats, lets the splat fade on its
+		// own without changing the shared asset.
+		if (oldMat != copy)
+			projector.material = copy = new Material(oldMat);
 		var c = projector.material.color;
 
 		Timer timer;
