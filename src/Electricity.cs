@@ -14,7 +14,8 @@ public class Electricity : MonoBehaviour {
 	void Start () {
 		parent = transform.parent;
 		trans = transform;
-		cam = Camera.main.transform;
+		// No main camera is on while the highscore table is up; the effect then stays where it is.
+		cam = Camera.main ? Camera.main.transform : null;
 		col = parent.GetComponent<BoxCollider>();
 		// Pre-simulates a second so the effect starts already populated.
 		GetComponent<ParticleEmitter>().Simulate(1);
@@ -50,6 +51,7 @@ public class Electricity : MonoBehaviour {
 	
 	void Update () {
 		// Places the effect on the side of the parent's box facing the camera.
+		if (!cam) return;
 		Vector3 dir = parent.InverseTransformDirection(cam.position - parent.position);
 		dir = BoxClamp(dir, new Bounds(col.center, col.size));
 		trans.localPosition = dir * distanceFactor;

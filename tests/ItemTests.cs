@@ -111,6 +111,16 @@ public class ItemTests {
 		Player.Frames(240);
 		Assert.Null(shock.parent);
 		Assert.InRange(Vector3.Distance(shock.position, jelly), 0, 10);
+		// A sting while no main camera is on (the highscore table's) ends as well.
+		Vector3 away = car.transform.position + Vector3.right * 30;
+		car.transform.position = away;
+		Player.Frames(3);
+		Camera.main.enabled = false;
+		car.transform.position = new Vector3(jelly.x, 0.3f, jelly.z);
+		Player.Frames(3);
+		car.transform.position = away;
+		Player.Frames(240);
+		Assert.Null(car.transform.Find("Electricity(Clone)"));
 	}
 
 	[Fact]
