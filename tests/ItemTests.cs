@@ -165,16 +165,22 @@ public class ItemTests {
 		Assert.False(engine.boost);
 	}
 
-	[Fact]
-	public void AMissileHitSlowsTheCarAhead() {
+	/// <summary>Gives the player's car a missile and sets it on the start straight behind the rival (its AI off) at x, both heading on, the rival at 10 m/s.</summary>
+	static GameObject MissileBehindTheRival(float x) {
 		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
 		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
 		Give(car, missile);
 		car.transform.position = new Vector3(-35, 0.3f, -40);
-		rival.transform.position = new Vector3(-20, 0.3f, -40);
+		rival.transform.position = new Vector3(x, 0.3f, -40);
 		rival.transform.forward = car.transform.forward = Vector3.right;
 		Player.Frames(10);
 		rival.rigidbody.velocity = Vector3.right * 10;
+		return rival;
+	}
+
+	[Fact]
+	public void AMissileHitSlowsTheCarAhead() {
+		GameObject rival = MissileBehindTheRival(-20);
 		Use();
 		Player.Frames(180);
 		Assert.InRange(rival.rigidbody.velocity.magnitude, 0, 3);
@@ -182,14 +188,7 @@ public class ItemTests {
 
 	[Fact]
 	public void AMissileInRangeOfItsTargetOverSeveralPhysicsStepsOfAFrameExplodesOnce() {
-		GameObject car = DrivingTests.LoadRace(), rival = GameObject.FindWithTag("Racer");
-		foreach (AIInput driver in rival.GetComponents<AIInput>()) driver.enabled = false;
-		Give(car, missile);
-		car.transform.position = new Vector3(-35, 0.3f, -40);
-		rival.transform.position = new Vector3(-27, 0.3f, -40);
-		rival.transform.forward = car.transform.forward = Vector3.right;
-		Player.Frames(10);
-		rival.rigidbody.velocity = Vector3.right * 10;
+		MissileBehindTheRival(-27);
 		// Four physics steps a frame, as a frame four times the physics step long gives.
 		float step = Time.fixedDeltaTime;
 		Time.fixedDeltaTime = step / 4;
