@@ -47,6 +47,9 @@ public class AmbientTests {
 		}
 		Assert.Equal(-30, leftmost, 1);
 		Assert.True(gondola.position.x > leftmost + 5);
+		// The cabin's joint axis is given in its own space, so it lies along the turned cabin's right.
+		Transform cabin = GameObject.Find("Cabin").transform;
+		Assert.True(Utils.ApproximatelyEqual(cabin.right, cabin.TransformDirection(cabin.GetComponent<ConfigurableJoint>().axis)));
 	}
 
 	[Fact]
@@ -64,13 +67,5 @@ public class AmbientTests {
 		Texture2D big = GameObject.Find("TextGenerator").GetComponent<TextGenerator>().GetText("Ambient", 44);
 		Assert.Equal(154, big.width);
 		Assert.Equal(44, big.height);
-	}
-
-	[Fact]
-	public void TheGondolaCabinsJointAxisStaysAlongTheCabinsRight() {
-		LoadAmbient();
-		Player.Frames(30);
-		Transform cabin = GameObject.Find("Cabin").transform;
-		Assert.True(Utils.ApproximatelyEqual(cabin.right, cabin.TransformDirection(cabin.GetComponent<ConfigurableJoint>().axis)));
 	}
 }
