@@ -161,7 +161,7 @@ public class RingMastersHat : ItemController
 	}
 
 	void AddTrigger(){
-		var target = transform.parent as Transform;
+		var target = transform.parent;
 
 		var tGO = new GameObject("Magic Hat Trigger");
 		tGO.layer = target.gameObject.layer;
