@@ -143,7 +143,7 @@ public class AIInput : DriverInput
         else
         {
             controls.steeringInput = targetAngle;
-            if (!racePosition.facingWaypoint)
+            if (!racePosition.movingAwayFromWaypoint)
             {
                 // use the waypoint's drop speed while close to the waypoint
                 if ((transform.position - racePosition.currentWaypoint.location.position).magnitude < 45.0f)

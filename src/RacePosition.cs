@@ -114,11 +114,10 @@ public class RacePosition : MonoBehaviour
     /// </summary>
     public float totalProgress { get { return currentLap + curveTime; } }
 
-    public bool facingWaypoint {
+    public bool movingAwayFromWaypoint {
         get {
             // True when the angle between velocity and the direction to the waypoint is at least
-            // wrongDirectionAngle and speed exceeds 1, so it reports driving away from the
-            // waypoint despite its name.
+            // wrongDirectionAngle and speed exceeds 1.
             return Vector3.Angle(currentWaypoint.location.position - _transform.position, _rigid.velocity) >= wrongDirectionAngle && _rigid.velocity.magnitude > 1f;
         }
     }
@@ -384,7 +383,7 @@ public class RacePosition : MonoBehaviour
             if (currentProgress - lastProgress < progressThreshhold) {
                 // First slow check only flags blocked and starts an addTime grace timer; a respawn
                 // follows if still slow once it runs out.
-                if (!_blocked && !facingWaypoint) {
+                if (!_blocked && !movingAwayFromWaypoint) {
                     _blocked = true;
                     respawnTimer = new Timer(addTime);
                 } else if (_blocked && !respawnTimer) {

@@ -96,7 +96,7 @@ public class DrivingTests {
 
 		car.GetComponent<Rigidbody>().velocity = (Waypoint(0) - Waypoint(1)).normalized * 10;
 		Player.Frames(1);
-		Assert.True(position.facingWaypoint);
+		Assert.True(position.movingAwayFromWaypoint);
 	}
 
 	[Fact]
