@@ -224,16 +224,16 @@ public class VehicleSetup : MonoBehaviour {
 		DrawWheelGizmos(rearWheels, ws2);
 	}
 	
-	void DrawWheelGizmos(List<WheelControl> wheels, WheelSettings worldSettings) {
+	void DrawWheelGizmos(List<WheelControl> wheels, WheelSettings wheelSettings) {
 		foreach(WheelControl wheel in wheels) {
-			float radius = worldSettings.wheelRadius;
+			float radius = wheelSettings.wheelRadius;
 			Vector3 center = (wheel.graphic != null) ? wheel.graphic.transform.position : wheel.transform.position;
 			Gizmos.color = Color.cyan;
 			Gizmos.DrawLine(center, center+(transform.TransformDirection(Vector3.down)*(radius)));
 			Gizmos.DrawLine(center, center+(transform.TransformDirection(Vector3.right)*(0.1f)));
 			Gizmos.DrawWireSphere(center, radius);
 			Gizmos.color = Color.red;
-			Gizmos.DrawLine(wheel.transform.position, wheel.transform.position+(wheel.transform.TransformDirection(Vector3.down)*(worldSettings.suspensionRange)));
+			Gizmos.DrawLine(wheel.transform.position, wheel.transform.position+(wheel.transform.TransformDirection(Vector3.down)*(wheelSettings.suspensionRange)));
 		}
 	}
 }
