@@ -188,7 +188,7 @@ public class WheelControl : MonoBehaviour, SuspensionData {
 	public void Turn(float angle) {
 	    // angle is treated as the sideways component of a look direction, not degrees. At 0 the
 	    // wheel looks straight ahead, and at ±1 it is turned 90 degrees.
-	    trans.localRotation = Quaternion.LookRotation(new Vector3(angle,0,1f+-1f*Mathf.Abs(angle)));
+	    trans.localRotation = Quaternion.LookRotation(new Vector3(angle,0,1f-Mathf.Abs(angle)));
 	}
 	
 	public void ApplyTorque(float tq) {
