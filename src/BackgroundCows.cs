@@ -10,7 +10,7 @@ public class BackgroundCows : MonoBehaviour
 		if(Animations != null && Animations.Length > 0)
 		{
 			// A random clip and a random start time keep neighbouring cows out of sync.
-			string animation = (string)Utils.PickRandom(Animations);
+			string animation = Utils.PickRandom(Animations);
 			this.animation.CrossFade(animation, 0.1f);
 			AnimationState anim = this.animation[animation];
 			anim.normalizedTime = Random.value;

@@ -20,7 +20,7 @@ public class BalloonGenerator : MonoBehaviour
 		if(Vector3.Distance(trans.position, cam.position) > cullDistance)
 			return;
 		
-		Object prefab = (Object)Utils.PickRandom(balloonPrefabs);
+		Object prefab = Utils.PickRandom(balloonPrefabs);
 		// A random direction in a cube, normalized, then scaled below by a random amount up to
 		// spread.
 		Vector3 spawnPos = new Vector3(Random.value - Random.value,

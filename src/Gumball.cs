@@ -20,7 +20,7 @@ public class Gumball: MonoBehaviour {
 	/// </summary>
 	IEnumerator Start() {
 		mat = renderer.material;
-		color = (Color) Utils.PickRandom(colors);
+		color = Utils.PickRandom(colors);
 		Utils.SetColor(mat, color);
 		
 		coll = GetComponent<Collider>();
