@@ -38,7 +38,7 @@ public class CameraControl : MonoBehaviour {
 		
 		if (startScript == null) {
 			// With no start script set, the first enabled child is used.
-			CameraScript[] cams = (CameraScript[]) GetComponentsInChildren<CameraScript>();
+			CameraScript[] cams = GetComponentsInChildren<CameraScript>();
 			foreach (CameraScript c in cams) {
 				if (c.enabled) {
 					cam = c;
