@@ -121,20 +121,20 @@ public class EyesBase : MonoBehaviour, Eyes {
 	void OnDrawGizmosSelected() {
 				
 		// Turns the cosine back into a half-angle in degrees to draw the view cone edges.
-		float mindot		= Mathf.Acos(viewingAngle) * Mathf.Rad2Deg; 
+		float halfAngle		= Mathf.Acos(viewingAngle) * Mathf.Rad2Deg; 
 				
-		Vector3 feet 		= Quaternion.Euler(0.0f, mindot, 0.0f) * forward;
-		Vector3 right 		= Quaternion.Euler(0.0f, -mindot, 0.0f) * forward;
+		Vector3 right 		= Quaternion.Euler(0.0f, halfAngle, 0.0f) * forward;
+		Vector3 left 		= Quaternion.Euler(0.0f, -halfAngle, 0.0f) * forward;
 	
-		Gizmos.DrawLine(position, position + feet * viewRange);
 		Gizmos.DrawLine(position, position + right * viewRange);
+		Gizmos.DrawLine(position, position + left * viewRange);
 		
-		Vector3 lastPos 	= position + feet * viewRange;
+		Vector3 lastPos 	= position + right * viewRange;
 		int 	detail		= 20;
 				
 		for ( int i = 1; i <= detail; i++ ) {
 		
-			Vector3 currPos = position + Vector3.Slerp(feet * viewRange, right * viewRange, (float) i / (float) detail);
+			Vector3 currPos = position + Vector3.Slerp(right * viewRange, left * viewRange, (float) i / (float) detail);
 			Gizmos.DrawLine(lastPos, currPos);
 			lastPos			= currPos;
 			
