@@ -7,7 +7,7 @@ public class FlockManager : MonoBehaviour
 	/// Generates a Flock to push to memory, the Flock members must be given to it
 	/// </summary>
 	
-	private List<Flock> impl;
+	private List<Flock> flocks;
 
 	/// <summary>
 	/// The list is created in Awake so flocks registered from other objects' Start calls have
@@ -15,13 +15,13 @@ public class FlockManager : MonoBehaviour
 	/// </summary>
 	void Awake( )	
 	{
-		impl = new List<Flock>();
+		flocks = new List<Flock>();
 	}
 	
     public Flock AddFlock(List<GameObject> obs)
     {
 		Flock newFlock = new Flock();
-		impl.Add(newFlock);
+		flocks.Add(newFlock);
 		foreach(GameObject ob in obs)
 		{
 			// Each member object must carry a FlockMember on itself or a child; whatever this
@@ -35,7 +35,7 @@ public class FlockManager : MonoBehaviour
 	
 	public void AddFlock( Flock f )
 	{
-		impl.Add(f);
+		flocks.Add(f);
 	}
 	
 	/// <summary>
@@ -43,7 +43,7 @@ public class FlockManager : MonoBehaviour
 	/// </summary>
 	void FixedUpdate()
 	{
-		foreach(Flock f in impl)
+		foreach(Flock f in flocks)
 			f.DoUpdate();
 	}
 }
