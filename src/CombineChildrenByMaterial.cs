@@ -91,12 +91,12 @@ public class CombineItem
     /// <summary>
     /// Collider-based items have no renderer, so they cannot be passed through AddToList.
     /// </summary>
-    public CombineItem(MeshCollider mf, int s)
+    public CombineItem(MeshCollider mc, int s)
     {
-        mesh = mf.sharedMesh;
-        transform = mf.transform;
+        mesh = mc.sharedMesh;
+        transform = mc.transform;
         renderer = null;
-        collider = mf;
+        collider = mc;
         sorter = s;
     }
 
