@@ -35,15 +35,15 @@ public class WaterTrigger : MonoBehaviour {
 	}
 	
 	void Update() {
-		Bounds gizBounds = col.bounds;
+		Bounds waterBounds = col.bounds;
 		
 		foreach (KeyValuePair<GameObject, DragParts> kvp in bodyDrag) {
 			// A body destroyed in the water gets no exit event, so it is passed over.
 			if (kvp.Key == null) continue;
 			// This is the submerged fraction: 0 when the body's bottom touches the top of the
 			// water, and 1 at full depth. Lerp clamps it, so deeper bodies get maxDragFactor.
-			float raceDistSpeed = (gizBounds.max.y - kvp.Value.collider.bounds.min.y) / (gizBounds.max.y - gizBounds.min.y);
-			float dragFactor = Mathf.Lerp(minDragFactor, maxDragFactor, raceDistSpeed);
+			float submergedFraction = (waterBounds.max.y - kvp.Value.collider.bounds.min.y) / (waterBounds.max.y - waterBounds.min.y);
+			float dragFactor = Mathf.Lerp(minDragFactor, maxDragFactor, submergedFraction);
 			// Drag is scaled from the stored original each frame, never from the current value, so
 			// it does not accumulate.
 			kvp.Value.rigidBody.drag = kvp.Value.originalDrag * dragFactor;
