@@ -67,10 +67,10 @@ public class VisibilitySystem : MonoBehaviour {
 			// groups gives 4 per frame.
 			int groupSize = Mathf.Max(2, watchers.Count / numberOfGroups);
 			
-			for ( int groupIndex = 0, cnt = 0; groupIndex < watchers.Count; groupIndex++ ) {
+			for ( int watcherIndex = 0, cnt = 0; watcherIndex < watchers.Count; watcherIndex++ ) {
 				
-				if ( watchers[groupIndex].isActive ) {
-					UpdateEyes(watchers[groupIndex]);
+				if ( watchers[watcherIndex].isActive ) {
+					UpdateEyes(watchers[watcherIndex]);
 					cnt++;
 				}
 				
