@@ -8,7 +8,7 @@ public class SeaWeedScript : MonoBehaviour {
 	public float amplitude = .7f;
 	public float waves = 10;
 	public float speed = .5f;
-	float baseFloat;
+	float phase;
 	
 	LineRenderer ren;
 	Transform cam, trans;
@@ -24,7 +24,7 @@ public class SeaWeedScript : MonoBehaviour {
 		trans = transform;
 		cam = Camera.main.transform;
 		// A random phase keeps neighbouring plants from swaying in sync.
-		baseFloat = Random.Range(0, 2*Mathf.PI);
+		phase = Random.Range(0, 2*Mathf.PI);
 		ren = GetComponent<LineRenderer>();
 		ren.SetVertexCount(vertexCount);
 	}
@@ -46,7 +46,7 @@ public class SeaWeedScript : MonoBehaviour {
 		// factor zeroes the base and grows toward the tip.
 		return Vector3.Cross(cam.position-trans.position, Vector3.up).normalized
 					*  amplitude
-					*  Mathf.Sin(baseFloat + (factor + Time.time * speed) * waves)
+					*  Mathf.Sin(phase + (factor + Time.time * speed) * waves)
 					*  factor;
 	}
 	
