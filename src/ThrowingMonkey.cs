@@ -38,7 +38,7 @@ public class ThrowingMonkey : MonoBehaviour {
 					currentTarget = newTarget;
 					animProp.animation.CrossFade("throw");
 					// Waits for the whole throw clip before picking again. CreateProjectile is
-					// presumably fired from the animation itself.
+					// called by an event on the throw clip.
 					yield return new WaitForSeconds(animProp.animation["throw"].length);
 		 		}
 			}
