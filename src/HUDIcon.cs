@@ -744,20 +744,20 @@ public class HUDIcon : MonoBehaviour
         // happens from the owning layer.
         Camera cam = layer.HUDCamera;
         
-        Vector3 FAR_CORNER = cam.ScreenToWorldPoint(new Vector3(
+        Vector3 topLeft = cam.ScreenToWorldPoint(new Vector3(
             rect.x + rect.width * cutoffSettings.left,
             Screen.height - (rect.height * (1f - cutoffSettings.top) + rect.y),
             cam.nearClipPlane + 1.1f - depth
         ));
-        Vector3 NEAR_CORNER = cam.ScreenToWorldPoint(new Vector3(
+        Vector3 bottomRight = cam.ScreenToWorldPoint(new Vector3(
             rect.x + rect.width * cutoffSettings.right,
             Screen.height - (rect.height * (1f - cutoffSettings.bottom) + rect.y),
             cam.nearClipPlane + 1.1f - depth
         ));
         
-        Vector3 diff = NEAR_CORNER - FAR_CORNER;
+        Vector3 diff = bottomRight - topLeft;
         
-        transform.position = (FAR_CORNER + NEAR_CORNER) * 0.5f;
+        transform.position = (topLeft + bottomRight) * 0.5f;
         transform.forward = -layer.HUDTransform.forward;
         
         // The mesh half-extents are the corner-to-corner distance projected onto the HUD axes, so
