@@ -4,7 +4,7 @@ public class ScrollingBackgroundIcon : MonoBehaviour {
 	
 	public Vector2 animationOffset = new Vector2(1.0f, 0.0f);
 	public Vector2 repeatOffset = new Vector2(15.0f, 15.0f);
-	string textureName1 = "_MainTex";
+	string textureName = "_MainTex";
 	Vector2 uvOffset = Vector2.zero;
 	HUDIcon icon;
 
@@ -18,8 +18,8 @@ public class ScrollingBackgroundIcon : MonoBehaviour {
 		uvOffset += animationOffset * Time.deltaTime;
 		
 		if (renderer.enabled) {
-			icon.renderer.materials[0].SetTextureScale(textureName1, repeatOffset);
-			icon.renderer.materials[0].SetTextureOffset(textureName1, uvOffset);
+			icon.renderer.materials[0].SetTextureScale(textureName, repeatOffset);
+			icon.renderer.materials[0].SetTextureOffset(textureName, uvOffset);
 		}
 	}
 }
