@@ -23,7 +23,7 @@ public class LoadingScreen : MonoBehaviour
       yield return null;
     }
 
-    // The fake delay runs only in the editor, where nothing streams and the tips would otherwise
+    // The fake delay runs only in the editor, where nothing streams and the bar would otherwise
     // flash by.
     if (Application.isEditor)
       if (Time.time - time < minLoadingTime)
