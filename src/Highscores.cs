@@ -27,7 +27,7 @@ public class Highscores : MonoBehaviour
 
 	    /// <summary>
 	    /// Reads the keys pn{count} and ps{count}. The rank is count plus one, so index 0 is rank
-	    /// 1. A missing key or a score that cannot be parsed throws, which UploadScores catches.
+	    /// 1. A missing key or a score that cannot be parsed throws, which ReadScores catches.
 	    /// </summary>
 	    public Result(Dictionary<string, string> d, int count)
 	    {
@@ -76,13 +76,13 @@ public class Highscores : MonoBehaviour
     public void OnHighscoresRetrieved(string data)
     {
         leaderBoardStatusText = "HIGHSCORE LIST CALLBACK - message - '" + data + "'";
-        UploadScores(data);
+        ReadScores(data);
     }
 
     public void OnHighscoreSubmitted(string data)
     {
         submitStatusText = "HIGHSCORE SUBMISSION CALLBACK - message = '" + data + "'";
-        UploadScores(data);
+        ReadScores(data);
     }
 
     void Start()
@@ -121,13 +121,13 @@ public class Highscores : MonoBehaviour
     /// The list is replaced before parsing, so a failed parse keeps the entries read before the
     /// error and drops the old list.
     /// </summary>
-    private void UploadScores(string xml)
+    private void ReadScores(string data)
     {
         results = new List<Result>(100);
         try
         {
 
-            var dict = CreateDictionary(WWW.UnEscapeURL(xml));
+            var dict = CreateDictionary(WWW.UnEscapeURL(data));
             int count = int.Parse(dict["count"]);
             for (int i = 0; i < count; ++i)
             {
