@@ -31,16 +31,14 @@ public class AntiRollBar : MonoBehaviour
         {
             // Compression as a fraction of suspension range, from the depth of the contact point
             // below the wheel minus the radius.
-            var leftCompensation = (-leftTrans.InverseTransformPoint(leftWheel.contactPoint).y-leftWheel.settings.wheelRadius) / leftWheel.settings.suspensionRange;
-            leftCompression = leftCompensation;
+            leftCompression = (-leftTrans.InverseTransformPoint(leftWheel.contactPoint).y-leftWheel.settings.wheelRadius) / leftWheel.settings.suspensionRange;
         }
         
         var rightCompression = 1.0f;
         var rightGrounded = rightWheel.grounded;
         if (rightGrounded)
         {
-            var rightCompensation = (-rightTrans.InverseTransformPoint(rightWheel.contactPoint).y - rightWheel.settings.wheelRadius) / rightWheel.settings.suspensionRange;
-            rightCompression = rightCompensation;
+            rightCompression = (-rightTrans.InverseTransformPoint(rightWheel.contactPoint).y - rightWheel.settings.wheelRadius) / rightWheel.settings.suspensionRange;
         }
 
         // Equal compression gives zero force. A difference of 0.2 at 5000 gives 1000 per side.
