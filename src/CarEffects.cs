@@ -143,7 +143,7 @@ public class CarEffects : MonoBehaviour
             }
             else
             {
-                var randomCrashSound = ManagedAudio.GetClip((string)Utils.PickRandom(crashSounds));
+                var randomCrashSound = ManagedAudio.GetClip(Utils.PickRandom(crashSounds));
                 // The sound plays at the first contact point.
                 var contactPoint = collision.contacts[0].point;
                 randomCrashSound.PlayOnce(contactPoint);
@@ -154,7 +154,7 @@ public class CarEffects : MonoBehaviour
 
     public void PlayCrashSound()
     {
-        var randomCrashSound = ManagedAudio.GetClip((string)Utils.PickRandom(crashSounds));
+        var randomCrashSound = ManagedAudio.GetClip(Utils.PickRandom(crashSounds));
         randomCrashSound.PlayOnce(gameObject);
     }
 
