@@ -70,6 +70,6 @@ public class DriverSounds : MonoBehaviour
     {
         if (sounds == null || sounds.Length == 0)
             return;
-        ManagedAudio.GetClip((string)Utils.PickRandom(sounds)).PlayOnce(gameObject);
+        ManagedAudio.GetClip(Utils.PickRandom(sounds)).PlayOnce(gameObject);
     }
 }
