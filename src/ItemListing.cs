@@ -55,7 +55,7 @@ public class ItemListing : MonoBehaviour
 			odds[i] /= sum;
 		}
 
-		Item r = (Item)Utils.PickRandom(list, odds);
+		Item r = Utils.PickRandom(list, odds);
 		
 		return r;
 	}
