@@ -97,7 +97,7 @@ public class CircusWings : ItemController
 		ManagedClip loop = ManagedAudio.GetClip("rocketwind");
 		AudioSource aus = loop.PlayLooping(caller.gameObject);
 		aus.volume = 0;
-		loop.channel.FadeSingleSource((ManagedAudioSet)loop, aus, 1.0f, 1.0f);
+		loop.channel.FadeSingleSource(loop, aus, 1.0f, 1.0f);
 
 		Inventory inv = caller.GetComponent<Inventory>();
 		// Pickups are blocked while flying and unblocked on landing.
@@ -171,7 +171,7 @@ public class CircusWings : ItemController
 
 		Destroy(bp);
 		inv.blockPickup = false;
-		yield return loop.channel.FadeSingleSource((ManagedAudioSet)loop, aus, 0.0f, 1.0f);
+		yield return loop.channel.FadeSingleSource(loop, aus, 0.0f, 1.0f);
 		loop.CleanUp(aus);
 
 		Utils.SafeDestroy(gameObject);
