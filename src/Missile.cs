@@ -190,7 +190,7 @@ public class Missile : ItemController
 			curveTime = (curveTime + step * Time.deltaTime) % 1f;
 
 			RaycastHit hit;
-			int layers = (int) Utils.GetLayer("Surface") | (int) Utils.GetLayer("Road") | (int) Utils.GetLayer("Offroad");
+			int layers = Utils.GetLayer("Surface") | Utils.GetLayer("Road") | Utils.GetLayer("Offroad");
 
 			// Casting down from 50 units above the curve point makes the missile hover at height
 			// above whatever ground lies under the track.
