@@ -179,8 +179,8 @@ public class Missile : ItemController
 			direction = targetT.position - trans.position;
 		}
 		else{
-			var normCurveDir = curve.Evaluate(curveTime);
-			direction = normCurveDir - trans.position;
+			var curvePoint = curve.Evaluate(curveTime);
+			direction = curvePoint - trans.position;
 
 			// Re-anchoring the parameter to the closest point each step keeps the seek point just
 			// ahead of the missile instead of drifting.
@@ -194,7 +194,7 @@ public class Missile : ItemController
 
 			// Casting down from 50 units above the curve point makes the missile hover at height
 			// above whatever ground lies under the track.
-			if (Physics.Raycast(normCurveDir + Vector3.up * 50, -Vector3.up, out hit, Mathf.Infinity, layers)){
+			if (Physics.Raycast(curvePoint + Vector3.up * 50, -Vector3.up, out hit, Mathf.Infinity, layers)){
 				direction = hit.point + (Vector3.up * height) - trans.position;
 			}
 		}
@@ -227,11 +227,11 @@ public class Missile : ItemController
 		Destroy(gameObject);
 
 		// Calculate hits
-		var size = Physics.OverlapSphere(rigidbody.position, radius, layerMask.value);
+		var colliders = Physics.OverlapSphere(rigidbody.position, radius, layerMask.value);
 
 		bool hit = false;
 
-		foreach (var col in size){
+		foreach (var col in colliders){
 			var go = col.gameObject;
 			
 			var racePos = go.GetComponent<RacePosition>();
