@@ -127,13 +127,13 @@ public class Inventory : MonoBehaviour
         var ic = currentItem.spawnedObjectPrefab.GetComponent<ItemController>();
 
         //create a timer to activate AI behaviour
-        var maxWait = ic.minWait + (ic.maxWait - ic.minWait) * Random.value;
+        var wait = ic.minWait + (ic.maxWait - ic.minWait) * Random.value;
 
         // A negative minWait gives an infinite timer, so the timer never forces AI use.
         itemTimer = new Timer(
             ic.minWait < 0.0f
             ? float.PositiveInfinity
-            : maxWait);
+            : wait);
 
         // toggleEnded is true for exactly one frame after the cycle finishes.
         _toggleEnded = true;
