@@ -285,8 +285,8 @@ public class CarEffects : MonoBehaviour
     /// </summary>
     private void DoSpeedEffect()
     {
-        var kmPerHour = velocityTracker.velocity.magnitude;
-        var speedFactor = Mathf.Clamp01((kmPerHour - speedEffectStart) / (speedEffectEnd - speedEffectStart));
+        var speed = velocityTracker.velocity.magnitude;
+        var speedFactor = Mathf.Clamp01((speed - speedEffectStart) / (speedEffectEnd - speedEffectStart));
 
         var cam = Camera.main;
 
