@@ -44,10 +44,10 @@ public class DriverAnimation : MonoBehaviour
     void Start()
     {
         position = GetComponent<RacePosition>();
-        GameObject af = GameObject.FindWithTag("Race");
-        if (af)
+        GameObject raceGO = GameObject.FindWithTag("Race");
+        if (raceGO)
         {
-            race = af.GetComponent<RacePhase>();
+            race = raceGO.GetComponent<RacePhase>();
         }
         if (driver)
         {
