@@ -21,7 +21,7 @@ public class GooProjectile : ItemController
 		List<RacePosition> l = caller.GetNearbyCars();
 		foreach(RacePosition rp in l)
 		{
-			Vector3 dif = caller.transform.transform.position - rp.transform.position;
+			Vector3 dif = caller.transform.position - rp.transform.position;
 
 			float d = dif.magnitude;
 
