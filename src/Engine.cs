@@ -211,7 +211,7 @@ public class Engine : MonoBehaviour
 
             // The direction's x is the steering fraction and z is 1 minus its size; with power 1
             // and a 45-degree angle, (0.5, 0, 0.5) faces 45 degrees.
-            wheel.transform.localRotation = Quaternion.LookRotation(new Vector3(right * steeringPower * (steeringAngle / 90.0f), 0.0f, 1.0f + -1.0f * Mathf.Abs(steeringPower * (steeringAngle / 90.0f))));
+            wheel.transform.localRotation = Quaternion.LookRotation(new Vector3(right * steeringPower * (steeringAngle / 90.0f), 0.0f, 1.0f - Mathf.Abs(steeringPower * (steeringAngle / 90.0f))));
 
             //get the wheel to do any updates it needs to
             if (wheel.driven)
@@ -304,7 +304,7 @@ public class Engine : MonoBehaviour
         if (!RacePhase.inProgress)
         {
             // Motor speed is held at zero until the race starts.
-            motorSpeed = 0; ;
+            motorSpeed = 0;
         }
 
         UpdateWheels(frontWheels, steeringInput);
