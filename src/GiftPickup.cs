@@ -51,11 +51,6 @@ public class GiftPickup: MonoBehaviour {
 		ren.sharedMaterial = origMaterial;
 	}
 
-	enum GiftMode {
-		normal,
-		evil
-	}
-
 	GiftMode mode;
 
 	/// <summary>
